@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+namespace _3S.ElreVia.Controls.Controls
+{
+	public class ContextMenuEx : ContextMenuStrip
+	{
+		public ContextMenuEx()
+		{}
+	}
+}
