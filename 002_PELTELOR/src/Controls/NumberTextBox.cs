@@ -43,8 +43,9 @@ namespace Controls {
     }
 
     protected static void _InvalidBeep() {
-      // Blocks the UI thread until the 1000 Hz tone has played for 100 ms.
-      Win32Api.Win32.Beep(1000, 100);
+      // Blocks the UI thread until the 1000 Hz tone has played for 100 ms. kernel32 is there on Windows only.
+      if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+        Win32Api.Win32.Beep(1000, 100);
     }
   }
 }

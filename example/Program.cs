@@ -1,0 +1,19 @@
+using System;
+using System.Windows.Forms;
+
+namespace Example
+{
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            var tabs = new TabControl { Dock = DockStyle.Fill };
+            tabs.TabPages.Add(ControlsTab.Create());
+            var main = new Form { Text = "Example", Width = 1000, Height = 700 };
+            main.Controls.Add(tabs);
+            Application.Run(main);
+        }
+    }
+}
