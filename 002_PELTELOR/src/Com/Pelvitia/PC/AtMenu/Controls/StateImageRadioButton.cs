@@ -1033,10 +1033,12 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
         {
             // Releasing any mouse button clears the pushed state, not only the left button.
             m_pushed = false;
-            this.Capture = false;
             this.Invalidate();
             this.Update();
+            // Capture is released after the base handler, which raises Click only while the
+            // capture is still held under Mono.
             base.OnMouseUp(mouseEventArg);
+            this.Capture = false;
         }
 
         /// <summary>

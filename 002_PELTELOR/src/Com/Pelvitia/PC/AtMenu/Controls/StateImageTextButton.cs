@@ -143,21 +143,23 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
 
         public StateImageTextButton()
         {
+            // The layout values are set first: InitializeComponent's Size lays out the children.
+            InitializeMember();
             InitializeComponent();
             m_doAnimation = false;
-            InitializeMember();
         }
 
         public StateImageTextButton(bool doAnimation)
         {
+            // The layout values are set first: InitializeComponent's Size lays out the children.
+            InitializeMember();
             InitializeComponent();
             m_doAnimation = doAnimation;
-            InitializeMember();
         }
 
         /// <summary>
         /// Sets the default layout percentages and creates the synchronization objects; both
-        /// constructors call it after InitializeComponent.
+        /// constructors call it before InitializeComponent.
         /// </summary>
         private void InitializeMember()
         {
