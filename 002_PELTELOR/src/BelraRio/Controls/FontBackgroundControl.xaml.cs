@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Media = System.Windows.Media;
 using Microsoft.Win32;
 using System.Windows.Controls.Primitives;
-using root;
 
 namespace BelraRio.Controls
 {
