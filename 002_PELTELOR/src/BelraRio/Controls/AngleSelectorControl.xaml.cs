@@ -47,9 +47,6 @@ namespace BelraRio.Controls
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
-            // The XAML also wires this handler, so it runs twice per change and AngleChanged fires
-            // twice.
-            AngleSelector.SelectionChanged += new SelectionChangedEventHandler(AngleSelector_SelectionChanged);
         }
 
         private void AngleSelector_SelectionChanged(object sender, SelectionChangedEventArgs e)
