@@ -245,13 +245,13 @@ namespace selmetor.controls {
 			}
 			switch (mintButtonType) {
 				case 0:
-					selmetor.common.API.DrawIconEx(hMemDC, 3, 1, mBackColorIcon.Handle.ToInt32(), 16, 16, 0, 0, 3);
+					selmetor.common.API.DrawIconEx(hMemDC, 3, 1, mBackColorIcon.Handle, 16, 16, 0, 0, 3);
 					break;
 				case 1:
-					selmetor.common.API.DrawIconEx(hMemDC, 3, 1, mTextColorIcon.Handle.ToInt32(), 16, 16, 0, 0, 3);
+					selmetor.common.API.DrawIconEx(hMemDC, 3, 1, mTextColorIcon.Handle, 16, 16, 0, 0, 3);
 					break;
 				case 2:
-					selmetor.common.API.DrawIconEx(hMemDC, 3, 1, mPenIcon.Handle.ToInt32(), 16, 16, 0, 0, 3);
+					selmetor.common.API.DrawIconEx(hMemDC, 3, 1, mPenIcon.Handle, 16, 16, 0, 0, 3);
 					break;
 			}
 			// The 5 by 3 pixel arrow bitmap is drawn onto the right part at (26, 10).

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 using Math = System.Math;
 
-namespace selmetor.controls
+namespace selmetor.controls.util
 {
 	public class ColorUtility
 	{

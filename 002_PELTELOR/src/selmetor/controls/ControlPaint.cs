@@ -6,7 +6,7 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-namespace selmetor.controls
+namespace selmetor.controls.util
 {
 	using Imaging = System.Drawing.Imaging;
 	using Math = System.Math;

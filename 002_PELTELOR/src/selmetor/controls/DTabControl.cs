@@ -177,7 +177,7 @@ namespace selmetor.controls
 			/// </summary>
 			public void Remove(object value) 
 			{
-				this.c.Controls.Remove((GTabControl)value) ;
+				this.c.Controls.Remove((GTabPage)value) ;
 			}
 
 			/// <summary>
@@ -296,6 +296,10 @@ namespace selmetor.controls
 		public event EventHandler  SelectedIndexChanged;
 		#endregion
 		#region 覆盖基类方法与重写方法
+		public DTabControl()
+		{
+			_GTabPages=new GTabPageCollection(this);
+		}
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			try
@@ -316,25 +320,19 @@ namespace selmetor.controls
 				this.SuspendLayout ();
 				switch(_Alignment)
 				{
+					// The pages' area is the client area less the tab strip, kept as padding so the
+					// control's own bounds stay put.
 					case GAlignment.Top:
-						this.Location =new Point(0,_ItemSize.Height);
-						this.Width =this.Width;
-						this.Height =this.Height-_ItemSize.Height ;
+						this.Padding =new Padding(0,_ItemSize.Height,0,0);
 						break;
 					case GAlignment.Right:
-						this.Location=new Point(0,0);
-						this.Width=Width-_ItemSize.Width ;
-						this.Height=this.Height;
+						this.Padding=new Padding(0,0,_ItemSize.Width,0);
 						break;
 					case GAlignment.Bottom:
-						this.Location=new Point(0,0);
-						this.Width=this.Width;
-						this.Height=this.Height-_ItemSize.Height;
+						this.Padding=new Padding(0,0,0,_ItemSize.Height);
 						break;
 					default:
-						this.Location=new Point(_ItemSize.Width,0);
-						this.Width=this.Width-_ItemSize.Width;
-						this.Height=this.Height;
+						this.Padding=new Padding(_ItemSize.Width,0,0,0);
 						break;
 
 				}

@@ -11,6 +11,17 @@ namespace selmetor.controls
     public class FormEX : Form
     {
        #region 变量
+        public FormEX()
+        {
+            InitializeComponent();
+            this.Hook = new GlobalHook();
+            this._CaptionButtonSize = new Size(16, 16);
+            this._CloseImage = new GImage();
+            this._Maximage = new GImage();
+            this._Minimage = new GImage();
+            this._Resumeimage = new GImage();
+            this._Helpimage = new GImage();
+        }
         public new void Close()
         {
             this.Hook.Stop(true, true, true);

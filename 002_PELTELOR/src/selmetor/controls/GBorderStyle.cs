@@ -28,6 +28,7 @@ namespace selmetor.controls
 		Dash,
 		Dot,
 		DashDot,
-		DashDotDot
+		DashDotDot,
+		Default
 	}
 }

@@ -13,6 +13,7 @@ namespace selmetor.controls
     using System.Collections;
     using System.Drawing;
     using System.Windows.Forms;
+    using selmetor.common;
 
     public class GTabControl : GPanel
     {

@@ -66,5 +66,8 @@ namespace selmetor.controls
 		Pressed,//鼠标按下
 		Actived,//鼠标滑过
 		Selected,//鼠标选定
+		Active = Actived,
+		Over = Actived,
+		Down = Pressed,
 	}
 }

@@ -11,7 +11,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-public class ToolBar : System.Windows.Forms.PictureBox {
+public partial class ToolBar : System.Windows.Forms.PictureBox {
     public delegate void ButtonClickEventHandler(object Sender, ButtonClickEventArgs e);
 
     [System.Runtime.InteropServices.ProgId("ToolBar.ButtonClickEventArgs")]
@@ -159,7 +159,7 @@ public class ToolBar : System.Windows.Forms.PictureBox {
                 if (index == mintClickedButton) {
                     hollow = false;
                     common.API.DrawRectangle(mhMemDC, marrBound[index].Left, marrBound[index].Top, marrBound[index].Width, marrBound[index].Height, mBorderColor, mDarkFillColor, ref hollow, 1);
-                    common.API.DrawIconEx(mhMemDC, marrBound[index].Left + 4, 4, marrIcon[index].Handle.ToInt32(), 16, 16, 0, 0, 3);
+                    common.API.DrawIconEx(mhMemDC, marrBound[index].Left + 4, 4, marrIcon[index].Handle, 16, 16, 0, 0, 3);
                     continue;
                 }
 
@@ -170,13 +170,13 @@ public class ToolBar : System.Windows.Forms.PictureBox {
                     // offset 3, against the normal offset of 4, so the icon looks lifted. The
                     // brush is deleted right after use.
                     hPen = common.API.CreateSolidBrush(mShadowColor);
-                    common.API.DrawState(mhMemDC, hPen, 0, marrIcon[index].Handle.ToInt32(), 0, marrBound[index].Left + 5, 5, 16, 16, 131);
+                    common.API.DrawState(mhMemDC, hPen, 0, marrIcon[index].Handle, 0, marrBound[index].Left + 5, 5, 16, 16, 131);
                     common.API.DeleteObject(hPen);
-                    common.API.DrawIconEx(mhMemDC, marrBound[index].Left + 3, 3, marrIcon[index].Handle.ToInt32(), 16, 16, 0, 0, 3);
+                    common.API.DrawIconEx(mhMemDC, marrBound[index].Left + 3, 3, marrIcon[index].Handle, 16, 16, 0, 0, 3);
                     continue;
                 }
 
-                common.API.DrawIconEx(mhMemDC, marrBound[index].Left + 4, 4, marrIcon[index].Handle.ToInt32(), 16, 16, 0, 0, 3);
+                common.API.DrawIconEx(mhMemDC, marrBound[index].Left + 4, 4, marrIcon[index].Handle, 16, 16, 0, 0, 3);
             }
         }
 
