@@ -45,7 +45,7 @@ namespace Example
             tool.AddButton(SystemIcons.Warning, "Warning");
             tool.AddSplitter();
             tool.AddButton(SystemIcons.Error, "Error");
-            tool.ButtonClick += (s, e) => toolLabel.Text = "tool button " + e.Index;
+            tool.ButtonClick += (s, e) => status.Text = "ToolBar button " + e.Index;
             tool.SetToolTip += (s, e) => toolLabel.Text = "tip " + e.Text;
 
             // Tab controls.

@@ -300,6 +300,7 @@ namespace selmetor.controls
 			list.Items.Clear();
 			foreach (object item in items) list.Items.Add(item);
 			list.SelectedIndex = selectedIndex < list.Items.Count ? selectedIndex : -1;
+			list.Font = Font;
 			list.Size = new Size(Width, Math.Max(1, Math.Min(items.Count, 8)) * list.ItemHeight + 4);
 			dropDown.Show(this, new Point(0, Height));
 		}
