@@ -321,13 +321,10 @@ namespace selmetor.common
 			if (OnWindows) return W.PostMessage(hwnd, msg, wParam, lParam);
 			// SC_CONTEXTHELP: the form's help is asked for, as the help mode would on a click.
 			Form f = Control.FromHandle(hwnd) as Form;
-			if (f == null || msg != NativeDef.WM.SYSCOMMAND || wParam != NativeDef.SysCommand.ContextHelp)
+			System.Reflection.MethodInfo help = typeof(Form).GetMethod("OnHelpButtonClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			if (f == null || help == null || msg != NativeDef.WM.SYSCOMMAND || wParam != NativeDef.SysCommand.ContextHelp)
 				return false;
-			f.BeginInvoke(new MethodInvoker(delegate
-			{
-				f.GetType().GetMethod("OnHelpButtonClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-					.Invoke(f, new object[] { new System.ComponentModel.CancelEventArgs() });
-			}));
+			f.BeginInvoke(new MethodInvoker(delegate { help.Invoke(f, new object[] { new System.ComponentModel.CancelEventArgs() }); }));
 			return true;
 		}
 
