@@ -12,6 +12,7 @@ namespace Example
             var tabs = new TabControl { Dock = DockStyle.Fill };
             tabs.TabPages.Add(ControlsTab.Create());
             tabs.TabPages.Add(AtMenuTab.Create());
+            tabs.TabPages.Add(SelmetorTab.Create());
             var main = new Form { Text = "Example", Width = 1100, Height = 760 };
             main.Controls.Add(tabs);
             Application.Run(main);
