@@ -158,7 +158,7 @@ namespace Obvenix.Controls
 
                 // The arrow is drawn in every state, even when no background is painted. It is a
                 // 3x3 box placed about at the centre of the arrow area.
-                DrawArrow(new ToolStripArrowRenderEventArgs(g, e.Item, new Rectangle(DroupeDownBtn.X + DroupeDownBtn.Width / 2 - 1, DroupeDownBtn.Height / 2 + 1, 3, 3), e.ToolStrip.ForeColor, ArrowDirection.Down));
+                DrawArrow(new ToolStripArrowRenderEventArgs(g, e.Item, new Rectangle(DroupeDownBtn.X + DroupeDownBtn.Width / 2 - 1, DroupeDownBtn.Height / 2 + 1, 3, 3), e.ToolStrip.ForeColor, System.Windows.Forms.ArrowDirection.Down));
             }
         }
 

@@ -5,7 +5,7 @@
  * (admin name, email, site name, admin password) go into smartControls: one control per TabIndex,
  * holding one item per profile. All other fields go into profileControls, one list per profile.
  * LoadControls then builds a page for the shared fields and one page per profile. Edits flow back
- * to the properties from change events, and ValidateAll runs the shared fields' Validate methods.
+ * to the properties from change events, and ValidateAll runs the fields' Validate methods.
  */
 using System;
 using System.Collections.Generic;
@@ -571,14 +571,15 @@ namespace Obvenix.Controls
         /// <param name="control">The control.</param>
         private void SetTipText(Control control)
         {
-            // ITipControl instances get their own TipText; any other control gets an empty tip.
+            // ITipControl instances get their own TipText; the Smart* boxes, which take their tips
+            // from their items, get an empty one. Controls ToolTip cannot extend get none.
             if (control is ITipControl)
             {
                 ITipControl tipControl = control as ITipControl;
 
                 Tip.SetTipText(tipControl, tipControl.TipText);
             }
-            else
+            else if (Tip.CanExtend(control))
                 Tip.SetTipText(control, string.Empty);
         }
 
@@ -619,10 +620,10 @@ namespace Obvenix.Controls
 		public bool ValidateAll()
         {
             // Runs every check rather than stopping at the first failure, so all error tips show
-            // at once, and any failure makes the result false. Only the shared controls in
-            // smartControls are walked. Example: if one item's callback returns an error and
-            // another returns null, one error tip lands on the shared main box and the method
-            // returns false.
+            // at once, and any failure makes the result false. The shared controls in
+            // smartControls come first, then each profile's own fields. Example: if one item's
+            // callback returns an error and another returns null, one error tip lands on the
+            // shared main box and the method returns false.
             bool flag = true;
             for (int i = 0; i < smartControls.Count; i++)
             {
@@ -662,6 +663,31 @@ namespace Obvenix.Controls
                     }
                 }
             }
+            foreach (List<Control> controls in profileControls.Values)
+            {
+                foreach (Control control in controls)
+                {
+                    string err = null;
+                    if (control is LabelTextBox && ((LabelTextBox)control).ValidateCallback != null)
+                        err = ((LabelTextBox)control).ValidateCallback();
+                    else if (control is LabelPasswordTextBox)
+                    {
+                        LabelPasswordTextBox ptb = control as LabelPasswordTextBox;
+                        if (ptb.IsCreatePassword && !ptb.ValidateConfirmPassword())
+                        { flag = false; Tip.AddErrorTip(ptb.ConfirmPasswordTextBox, "两次输入的密码不一致"); }
+                        else if (ptb.ValidateCallback != null)
+                        {
+                            string pswErr = ptb.ValidateCallback();
+                            if (!string.IsNullOrEmpty(pswErr))
+                            { flag = false; Tip.AddErrorTip(ptb.PasswordTextBox, pswErr); }
+                        }
+                    }
+                    else if (control is CheckBoxGroup && !((CheckBoxGroup)control).Validate())
+                        flag = false;
+                    if (!string.IsNullOrEmpty(err))
+                    { flag = false; Tip.AddErrorTip(control, err); }
+                }
+            }
             return flag;
         }
 
@@ -672,11 +698,9 @@ namespace Obvenix.Controls
         /// <param name="index">The index.</param>
         private void extendList(List<Control> os, int index)
         {
-            // Pads os with nulls, recomputing the bound against the growing os.Count on each pass.
-            // From an empty list with index 1: i=0 adds (0<=2), i=1 adds (1<=1), and i=2 stops
-            // (2<=0 fails), leaving slots 0 and 1. When os.Count is already above index+1, nothing
-            // is added.
-            for (int i = 0; i <= ((index + 1) - os.Count); i++)
+            // Pads os with nulls until slot index exists. From an empty list with index 2 it adds
+            // slots 0, 1 and 2; when slot index already exists, nothing is added.
+            for (int i = os.Count; i <= index; i++)
             {
                 os.Add(null);
             }

@@ -229,6 +229,7 @@ namespace Obvenix.Controls
                         }
                 this.nodeContains.Controls.Add(control);
             }
+            this.RefreshHeight();
         }
         void OnControlHeightChanged(object sender, DynamicHeightChangedEventArgs e)
         {

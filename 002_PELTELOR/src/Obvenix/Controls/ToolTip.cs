@@ -525,9 +525,9 @@ namespace Obvenix.Controls
             else
             {
                 Point location = Point.Empty;
-                ClientToScreen(activeControl.Handle, ref location);
+                location = activeControl.PointToScreen(location);
                 Point parentLocation = Point.Empty;
-                ClientToScreen(Parent.Handle, ref parentLocation);
+                parentLocation = Parent.PointToScreen(parentLocation);
                 if (location.Y < parentLocation.Y)
                 {
                     this.Top = 0;
