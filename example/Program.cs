@@ -13,6 +13,7 @@ namespace Example
             tabs.TabPages.Add(ControlsTab.Create());
             tabs.TabPages.Add(AtMenuTab.Create());
             tabs.TabPages.Add(SelmetorTab.Create());
+            tabs.TabPages.Add(ObvenixTab.Create());
             var main = new Form { Text = "Example", Width = 1100, Height = 760 };
             main.Controls.Add(tabs);
             Application.Run(main);
