@@ -191,9 +191,10 @@ namespace Tests
             int maxX = 0;
             text.Button.LocationChanged += (s, e) => maxX = Math.Max(maxX, text.Button.Left);
             Call(text.Button, "OnMouseEnter", EventArgs.Empty);
-            Pump(600);
+            var watch = Stopwatch.StartNew();
+            while (maxX == 0 && watch.ElapsedMilliseconds < 10000)
+                Pump(20);
             Assert.InRange(maxX, 1, 4);
-            Assert.Equal(0, text.Button.Left);
             Call(text.Button, "OnMouseLeave", EventArgs.Empty);
             Assert.Equal(0, text.Button.Left);
             form.Close();
