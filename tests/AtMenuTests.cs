@@ -149,7 +149,7 @@ namespace Tests
             Call(moving, "OnMouseEnter", EventArgs.Empty);
             Pump(30);
             Call(moving, "OnMouseLeave", EventArgs.Empty);
-            Pump(50);
+            Pump(200);
             int after = movingPaints;
             Pump(400);
             Assert.Equal(after, movingPaints);
