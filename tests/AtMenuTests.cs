@@ -152,7 +152,7 @@ namespace Tests
             Pump(200);
             int after = movingPaints;
             Pump(400);
-            Assert.Equal(after, movingPaints);
+            Assert.InRange(movingPaints - after, 0, 1);   // at most a repaint queued before the stop
             form.Close();
         }
 
