@@ -6,7 +6,7 @@ using Velsarel.Bill;
 using System.Data.SqlClient;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Tallelor.Common;
+using Job007.Common;
 
 
 namespace Velsarel.Controls

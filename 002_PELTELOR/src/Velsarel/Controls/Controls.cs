@@ -110,15 +110,15 @@ namespace Velsarel.Controls
 
 			try
 			{
-				skin = Page.LoadControl( pathToDefaultLoad );
+				skin = Page.LoadControl( pathToLoad );
 			}
-			catch(System.IO.FileNotFoundException)
+			catch(System.Web.HttpException)
 			{
 				try
 				{
 					skin = Page.LoadControl( pathToDefaultLoad );
 				}
-				catch(System.IO.FileNotFoundException)
+				catch(System.Web.HttpException)
 				{
 					throw new Exception(
 						"错误:皮肤文件  " +

@@ -1,6 +1,6 @@
 using System;
 using System.Web;
-using WelveLio.Bill;
+using TongZhuang.Bill;
 using Velsarel.Model;
 using Velsarel.Bill;
 
@@ -8,7 +8,7 @@ using Velsarel.Bill;
 using System.Data.SqlClient;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Tallelor.Common;
+using Job007.Common;
 
 using WebControls;
 
@@ -89,7 +89,7 @@ namespace Velsarel.Controls.Admin
 			// 每页记录数。
             int PageSize = 12;
 			int RecordCount = 0;
-			DataList1.DataSource = CategoryBill.CategoryReturnTable(string.Format("Parent='{0}'",webContext.Parent),webContext.Page ,PageSize, "CategoryID DESC", ref RecordCount );
+			DataList1.DataSource = CategoryBill.CategoryReturnTable(string.Format("Parent='{0}'",webContext.Parent),webContext.Page ,PageSize, "CategoryID DESC", out RecordCount );
 			DataList1.DataBind();
 			if(RecordCount>0)
 			{

@@ -10,7 +10,7 @@ using FreeTextBoxControls;
 using System.Data.SqlClient;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Tallelor.Common;
+using Job007.Common;
 
 
 
@@ -38,7 +38,7 @@ namespace Velsarel.Controls.Admin
 		private string infoID="";
 		private int ID = 0;
 		
-		private Tallelor.Common.WebContext webContext=new Tallelor.Common.WebContext();
+		private Job007.Common.WebContext webContext=new Job007.Common.WebContext();
 		private DetailBill DetailBill = new DetailBill();
 		private DetailModel DetailModel = new DetailModel();
 		private InfoPictureBill InfoPictureBill = new InfoPictureBill();		//InfoPicture

@@ -20,7 +20,7 @@ namespace Velsarel.Controls.Detail
         private Literal literal_time;
         private Literal literal_Detail;
 
-        WelveLio.Bill.Pager Pagers;
+        TongZhuang.Bill.Pager Pagers;
 
         public Detail()
         {
@@ -33,7 +33,7 @@ namespace Velsarel.Controls.Detail
             Literal_Origin = (Literal)skin.FindControl("Literal_Origin");
             literal_time = (Literal)skin.FindControl("literal_time");
             literal_Detail = (Literal)skin.FindControl("literal_Detail");
-            Pagers = (WelveLio.Bill.Pager)skin.FindControl("Pagers");
+            Pagers = (TongZhuang.Bill.Pager)skin.FindControl("Pagers");
 
             this.DataBindTop();
             this.DataBindDeatail();
@@ -55,7 +55,7 @@ namespace Velsarel.Controls.Detail
                 Pagers.PageIndex = Convert.ToInt32(WebContext.GetQueryString("Page", true));
             }
 
-            DataTable dt = new Bill.ListBill().ListReturnTable("Table_InfoDetail", "InfoID=" + GetInfoId(), Pagers.PageIndex, Pagers.PageSize, "PostDate asc", out RecordCount); //显示所有,无论属性如何
+            DataTable dt = new Bill.ListBill().ListReturnTable("Table_InfoDetail", "InfoID=" + GetInfoId(), Pagers.PageIndex, Pagers.PageSize, "PostDate asc", ref RecordCount); //显示所有,无论属性如何
             Pagers.RecordCount = RecordCount;
             if (dt.Rows.Count > 0)
             {

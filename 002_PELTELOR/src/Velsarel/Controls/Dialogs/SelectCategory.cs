@@ -9,7 +9,7 @@ namespace Velsarel.Controls.Dialogs
 	public class SelectCategory : SkinnedJobWebControl
 	{
 		private string skinFileName = "Dialogs/SelectCategory.ascx";
-		WelveLio.Bill.WebContexts webcontext = new WelveLio.Bill.WebContexts();
+		TongZhuang.Bill.WebContexts webcontext = new TongZhuang.Bill.WebContexts();
 		CategoryBill CategoryBill = new CategoryBill();
 
 		protected WebControls.CustomRepeater DataList1;

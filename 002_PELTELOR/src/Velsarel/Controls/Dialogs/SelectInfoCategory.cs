@@ -1,9 +1,6 @@
 using System;
-using WelveLio.Bill;
-using WelveLio.Controls;
-using WelveLio.Model;
+using TongZhuang.Bill;
 using Velsarel.Bill;
-using Velsarel.Controls.Enums;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Controls;   

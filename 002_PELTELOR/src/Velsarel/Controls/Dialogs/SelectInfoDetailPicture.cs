@@ -4,7 +4,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Tallelor.Common;
+using Job007.Common;
 using Velsarel.Model;
 using Velsarel.Bill;
 using Velsarel.Controls;
@@ -31,7 +31,7 @@ namespace Velsarel.Controls.Dialogs
 		protected Repeater DataList1;
 		protected WebControls.Pager Page1;
 			
-		Tallelor.Common.WebContext webContext=new Tallelor.Common.WebContext();
+		Job007.Common.WebContext webContext=new Job007.Common.WebContext();
 		PictureBill PictureBill = new PictureBill();
 		PictureModel PictureModel = new PictureModel();
 
@@ -104,7 +104,7 @@ namespace Velsarel.Controls.Dialogs
 			}
 			int PageSize = 2 ;
 			int RecordCount = 0 ;
-			DataList1.DataSource =PictureBill.ListReturnTable("View_Picture",sqlWhere,WebContext.GetQueryInt("Page",1),PageSize,"PictureId desc",ref RecordCount);
+			DataList1.DataSource =PictureBill.ListReturnTable("View_Picture",sqlWhere,WebContext.GetQueryInt("Page",1),PageSize,"PictureId desc",out RecordCount);
 			DataList1.DataBind();
 			if(RecordCount>0)
 			{
@@ -189,7 +189,7 @@ namespace Velsarel.Controls.Dialogs
 			PictureModel.EnableIf = 1;
 
 			int ifAdd=0;
-			ifAdd=PictureBill.Table_PictureAdd(PictureModel,ref infopictureID);
+			ifAdd=PictureBill.Table_PictureAdd(PictureModel,out infopictureID);
 			if(ifAdd==0)//资料添加成功，返回资料ID
 			{
 				Page.RegisterStartupScript("","<script type='text/javascript'>Select(',"+infopictureID+",,"+((PictureModel.PictureType==0)?PictureModel.PictureUrl:PictureModel.SmallPictureUrl)+",');</script>");

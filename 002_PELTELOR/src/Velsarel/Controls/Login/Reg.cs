@@ -1,6 +1,4 @@
-using Velsarel.Dbclass;
 using Velsarel.Dbclass.Da;
-using Velsarel.Dbclass.Model;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
