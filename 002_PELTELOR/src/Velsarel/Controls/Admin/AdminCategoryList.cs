@@ -64,6 +64,7 @@ namespace Velsarel.Controls.Admin
 			{
 				case "Delete":		//删除
 					CategoryModel.CategoryID = Convert.ToInt32(ID.Text);
+					CategoryBill.CategoryDelete(CategoryModel);
 
 					DataBinder();
 					break;
@@ -79,6 +80,7 @@ namespace Velsarel.Controls.Admin
                 for (int i = 0; i < Id.Length; i++)
                 {
                     CategoryModel.CategoryID = Convert.ToInt32(Id[i]);
+                    CategoryBill.CategoryDelete(CategoryModel);
                 }
                 DataBinder();
             }

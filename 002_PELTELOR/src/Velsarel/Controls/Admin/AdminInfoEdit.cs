@@ -178,7 +178,7 @@ namespace Velsarel.Controls.Admin
       string ID=Job007.Common.WebContext.GetQueryString("ID",true);
       string InfoId="";
       DetailBill DetailBill = new DetailBill();
-      DetailBill.GetInfoID(ref InfoId);
+      if(ID=="") DetailBill.GetInfoID(ref InfoId); else InfoId=ID;
       Table_Info.ID=InfoId;
       Table_Info.InfoCategoryID=Convert.ToInt32(CategoryValue.Value);
       Table_Info.TopInfoCategoryID=TopCategoryValue.Value;

@@ -61,7 +61,7 @@ namespace Velsarel.Controls.Admin
                 foreach (string strId in strDelect.Split(','))
                 {
                     Table_InfoModel.ID = strId;
-                    InfoBill.Table_InfoDelete(this.Table_InfoModel, CategoryBill.GetTableNameByParentId("1", 2), id);
+                    InfoBill.Table_InfoDelete(this.Table_InfoModel, CategoryBill.GetTableNameByParentId("3", 2), id);
                 }
                 DataBinder();
             }

@@ -99,7 +99,7 @@ namespace Velsarel.Controls.Admin
 			if(WebContext.GetQueryInt("ID",0)>0) // 编辑
 			{
 				//执行修改
-				DetailModel=DetailBill.GetObjReturnDetailModel("Table_InfoDetail","*","infoID="+infoID);
+				DetailModel=DetailBill.GetObjReturnDetailModel("Table_InfoDetail","*","ID="+WebContext.GetQueryInt("ID",0));
 
 				Title.Text = DetailModel.Title;
 				Detail.Text = DetailModel.Detail;
@@ -150,7 +150,7 @@ namespace Velsarel.Controls.Admin
 				
 				DetailBill.Table_InfoDetailUpdate(DetailModel);
 
-				InfoPictureModel.InfoId = DetailModel.ID;
+				InfoPictureModel.InfoId = DetailModel.DeatilID;
 				InfoPictureModel.InfoType = 2;
 
 				InfoPictureBill.Table_InfoPictureDelete(InfoPictureModel);
@@ -170,12 +170,12 @@ namespace Velsarel.Controls.Admin
 					{
 						string FirstTemp;
 						string SecondTemp;
-						FirstTemp =sarr[i].Split(',')[1];
+						FirstTemp =sarr[i].Split(',')[2];
 					
 						InfoPictureModel.Id = FirstTemp==string.Empty?0:Convert.ToInt32(FirstTemp);
 
 
-						InfoPictureModel.InfoId =infoID;
+						InfoPictureModel.InfoId =DetailModel.DeatilID;
 						InfoPictureModel.InfoType =2;
 
 						SecondTemp =sarr[i].Split(',')[1];
