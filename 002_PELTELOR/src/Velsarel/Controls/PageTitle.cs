@@ -35,7 +35,7 @@ namespace Velsarel.Controls
                 }
                 description = "禾田网河源" + categoryname + "频道，为您提供最新最快的河源" + categoryname + "，是河源" + categoryname + "免费发布和查询的首选平台";
             }
-            else if (InfoId != "")
+            else if (InfoId != "" && Job007.Common.WebContext.GetQueryInt("InfoID", 0) > 0)
             {
                 string parentid = Job007.Common.WebContext.GetQueryString("parentid", true);
                 string parentname = CategoryBill.GetCategoryName(parentid.Remove(0, parentid.LastIndexOf(".") + 1));

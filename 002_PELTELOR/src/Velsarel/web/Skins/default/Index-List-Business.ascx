@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<div class="listblock" id="list-Business"><h3>商务服务</h3><asp:Repeater ID="RpIndexListNews" runat="server"><ItemTemplate><asp:Literal ID="Businessid" runat="server" Visible="false" Text='<%# Eval("Businessid") %>' /><asp:Literal ID="Title" runat="server" Visible="false" Text='<%# Eval("Title") %>' /><asp:Literal ID="ParentID" runat="server" Visible="false" Text='<%# Eval("ParentID") %>' /><asp:Literal ID="Link" runat="server" /></ItemTemplate></asp:Repeater></div>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<div class="listblock" id="list-Fortuney"><h3>掌上生活</h3><asp:Repeater ID="RpIndexListNews" runat="server"><ItemTemplate><asp:Literal ID="FortuneyID" runat="server" Visible="false" Text='<%# Eval("FortuneyID") %>' /><asp:Literal ID="Description" runat="server" Visible="false" Text='<%# Eval("Description") %>' /><asp:Literal ID="ParentID" runat="server" Visible="false" Text='<%# Eval("ParentID") %>' /><asp:Literal ID="Link" runat="server" /></ItemTemplate></asp:Repeater></div>

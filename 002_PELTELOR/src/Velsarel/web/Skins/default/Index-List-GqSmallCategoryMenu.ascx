@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<div class="listblock" id="list-GqSmallCategoryMenu"><h3>分类</h3><asp:Repeater ID="RpIndexListNews" runat="server"><ItemTemplate><asp:Literal ID="CategoryID" runat="server" Visible="false" Text='<%# Eval("CategoryID") %>' /><asp:Literal ID="CategoryName" runat="server" Visible="false" Text='<%# Eval("CategoryName") %>' /><asp:Literal ID="Link" runat="server" /></ItemTemplate></asp:Repeater></div>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<div class="listblock" id="list-Technology"><h3>农业技术</h3><asp:Repeater ID="RpIndexListNews" runat="server"><ItemTemplate><asp:Literal ID="TechnologyID" runat="server" Visible="false" Text='<%# Eval("TechnologyID") %>' /><asp:Literal ID="Title" runat="server" Visible="false" Text='<%# Eval("Title") %>' /><asp:Literal ID="ParentID" runat="server" Visible="false" Text='<%# Eval("ParentID") %>' /><asp:Literal ID="Link" runat="server" /></ItemTemplate></asp:Repeater></div>

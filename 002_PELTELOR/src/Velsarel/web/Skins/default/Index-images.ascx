@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<div class="picblock" id="block-images"><h3>产品图片</h3><ul><asp:Repeater ID="repeater_image" runat="server"><ItemTemplate><li><a href='<%# Velsarel.Bill.SiteUrls.GetSiteUrls().InfoDetail(Eval("TopCategoryID").ToString(), Eval("ID").ToString()) %>'><img src='<%# Eval("PictureUrl") %>' alt="" /><span><%# Eval("Title") %></span></a></li></ItemTemplate></asp:Repeater></ul></div>
