@@ -385,9 +385,9 @@ namespace Tests
             Assert.Contains("<a href='?Parent=0.1.2.13'>蔬菜</a>", infoCategories);
         }
 
-        static byte[] Png(Color color)
+        static byte[] Png(Color color, int width = 300, int height = 200)
         {
-            using (var bitmap = new Bitmap(300, 200))
+            using (var bitmap = new Bitmap(width, height))
             using (var g = Graphics.FromImage(bitmap))
             using (var stream = new MemoryStream())
             {
@@ -397,15 +397,16 @@ namespace Tests
             }
         }
 
-        string Upload(string dialog, string name, Color color)
+        string Upload(string dialog, string name, Color color, int width = 300, Dictionary<string, string> values = null)
         {
             string html = Get(dialog);
             var content = new MultipartFormDataContent();
-            foreach (var field in Fields(html)) content.Add(new StringContent(field.Value), field.Key);
             var fields = Fields(html);
+            foreach (var value in values ?? new Dictionary<string, string>()) fields[Name(fields, html, value.Key)] = value.Value;
+            foreach (var field in fields) content.Add(new StringContent(field.Value), field.Key);
             content.Add(new StringContent(name), Name(fields, html, "PictureName"));
             content.Add(new StringContent("x"), Name(fields, html, "Save1"));
-            content.Add(new ByteArrayContent(Png(color)), Name(fields, html, "PictureUrl"), "photo.png");
+            content.Add(new ByteArrayContent(Png(color, width, width * 2 / 3)), Name(fields, html, "PictureUrl"), "photo.png");
             var none = new ByteArrayContent(new byte[0]);
             none.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data") { Name = "\"" + Name(fields, html, "SmallPictureUrl") + "\"", FileName = "\"\"" };
             content.Add(none);
@@ -433,6 +434,29 @@ namespace Tests
 
             string detailPicture = Upload("/Dialogs/SelectInfoDetailPicture.aspx", "内容图", Color.Red);
             Assert.Matches("Select\\(',\\d+,,/UploadFiels/PictureUrlImages/[^']+,'\\)", detailPicture);
+        }
+
+        [Fact]
+        public void PictureDialog_DrawsTheWatermarkWhereAsked()
+        {
+            SignIn();
+            string mark = Regex.Match(Upload("/Dialogs/SelectPicture.aspx", "水印", Color.Blue, 30), "Select\\('\\d+,([^']+)'\\)").Groups[1].Value;
+            Post("/manage/AdminSiteSetting.aspx", "SaveButton", new Dictionary<string, string> { { "IsUploadAddWatermark", "on" }, { "WatermarkPath", mark } });
+            try
+            {
+                string uploaded = Upload("/Dialogs/SelectPicture.aspx", "加水印", Color.Red, 300, new Dictionary<string, string> { { "ChBxMarkIf", "on" }, { "MarkPosition", "3" } });
+                string url = Regex.Match(uploaded, "Select\\('\\d+,([^']+)'\\)").Groups[1].Value;
+                using (var image = new Bitmap(new MemoryStream(client.GetByteArrayAsync(url).Result)))
+                {
+                    Assert.Equal(Color.Red.ToArgb(), image.GetPixel(0, 0).ToArgb());
+                    Assert.Equal(Color.Blue.ToArgb(), image.GetPixel(299, 199).ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), image.GetPixel(299, 150).ToArgb());
+                }
+            }
+            finally
+            {
+                Post("/manage/AdminSiteSetting.aspx", "SaveButton", new Dictionary<string, string> { { "WatermarkPath", "" } }, "IsUploadAddWatermark");
+            }
         }
     }
 }

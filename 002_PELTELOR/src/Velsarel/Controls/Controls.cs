@@ -88,8 +88,8 @@ namespace Velsarel.Controls
 		///  将用户定义的皮肤(ASCX)加载和返回
 		/// </summary>
 		/// <remarks>
-		///  皮肤从默认的模板目录 /Skins/default/ 加载，
-		///  找不到时抛出异常，此控件不会强制加载任何硬编码的皮肤
+		///  皮肤从当前皮肤的目录 /Skins/皮肤名/ 加载，没有时从默认的模板目录 /Skins/default/ 加载，
+		///  都找不到时抛出异常，此控件不会强制加载任何硬编码的皮肤
 		///  </remarks>
 		protected Control LoadSkin()
 		{
