@@ -128,7 +128,9 @@ namespace Tests
             int placed = 0;
             bill.Table_InfoPictureAdd(new InfoPictureModel { InfoId = "121", InfoType = 1, PictureId = id, EnableIf = 1 }, ref placed);
             Assert.Equal("/UploadFiels/t.png", new PictureBill().GetOnePictureByCateogryid("121"));
-            bill.Table_InfoPictureDelete(new InfoPictureModel { InfoId = "121" });
+            bill.Table_InfoPictureDelete(new InfoPictureModel { InfoId = "121", InfoType = 2 });
+            Assert.Equal("/UploadFiels/t.png", new PictureBill().GetOnePictureByCateogryid("121"));
+            bill.Table_InfoPictureDelete(new InfoPictureModel { InfoId = "121", InfoType = 1 });
             Assert.Equal("", new PictureBill().GetOnePictureByCateogryid("121"));
             new PictureBill().Table_PictureDelete(picture);
         }

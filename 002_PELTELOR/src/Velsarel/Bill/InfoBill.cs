@@ -104,10 +104,10 @@ namespace Velsarel.Bill
 			return Db.Execute( "update Table_InfoPicture set InfoId=@info, InfoType=@type, PictureId=@picture, PictureTitle=@title, EditTime=@edited, EnableIf=@enable where Id=@id", Values( picture ) );
 		}
 
-		/// <summary>Removes the pictures of picture.InfoId (of picture.InfoType only, when it is set).</summary>
+		/// <summary>Removes the pictures of type picture.InfoType placed on picture.InfoId.</summary>
 		public int Table_InfoPictureDelete( InfoPictureModel picture )
 		{
-			return Db.Execute( "delete from Table_InfoPicture where InfoId=@info and (@type=0 or InfoType=@type)", "info", Db.Number( picture.InfoId ), "type", picture.InfoType );
+			return Db.Execute( "delete from Table_InfoPicture where InfoId=@info and InfoType=@type", "info", Db.Number( picture.InfoId ), "type", picture.InfoType );
 		}
 	}
 }
