@@ -1,6 +1,6 @@
 using System;
 using System.Web;
-using WelveLio.Bill;
+using TongZhuang.Bill;
 using Velsarel.Model;
 using Velsarel.Bill;
 
@@ -8,7 +8,7 @@ using Velsarel.Bill;
 using System.Data.SqlClient;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Tallelor.Common;
+using Job007.Common;
 
 using WebControls;
 
@@ -64,6 +64,7 @@ namespace Velsarel.Controls.Admin
 			{
 				case "Delete":		//删除
 					CategoryModel.CategoryID = Convert.ToInt32(ID.Text);
+					CategoryBill.CategoryDelete(CategoryModel);
 
 					DataBinder();
 					break;
@@ -79,6 +80,7 @@ namespace Velsarel.Controls.Admin
                 for (int i = 0; i < Id.Length; i++)
                 {
                     CategoryModel.CategoryID = Convert.ToInt32(Id[i]);
+                    CategoryBill.CategoryDelete(CategoryModel);
                 }
                 DataBinder();
             }
@@ -89,7 +91,7 @@ namespace Velsarel.Controls.Admin
 			// 每页记录数。
             int PageSize = 12;
 			int RecordCount = 0;
-			DataList1.DataSource = CategoryBill.CategoryReturnTable(string.Format("Parent='{0}'",webContext.Parent),webContext.Page ,PageSize, "CategoryID DESC", ref RecordCount );
+			DataList1.DataSource = CategoryBill.CategoryReturnTable(string.Format("Parent='{0}'",webContext.Parent),webContext.Page ,PageSize, "CategoryID DESC", out RecordCount );
 			DataList1.DataBind();
 			if(RecordCount>0)
 			{

@@ -5,9 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using Velsarel.Dbclass;
 using Velsarel.Dbclass.Da;
-using Velsarel.Dbclass.Model;
 using Velsarel.Bill;
 using TongZhuang.Bill;
 namespace Velsarel.Controls.Admin
@@ -63,7 +61,7 @@ namespace Velsarel.Controls.Admin
                 foreach (string strId in strDelect.Split(','))
                 {
                     Table_InfoModel.ID = strId;
-                    InfoBill.Table_InfoDelete(this.Table_InfoModel, CategoryBill.GetTableNameByParentId("1", 2), id);
+                    InfoBill.Table_InfoDelete(this.Table_InfoModel, CategoryBill.GetTableNameByParentId("3", 2), id);
                 }
                 DataBinder();
             }
