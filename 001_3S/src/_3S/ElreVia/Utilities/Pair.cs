@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Utilities
+namespace PELTELOR.ElreVia.Utilities
 {
 	/// <summary>
 	/// A mutable struct with public fields. Copies are independent, so changing one copy does not
@@ -17,4 +17,4 @@ namespace _3S.ElreVia.Utilities
 		} // end Pair<T1, T2>(T1, T2)
 
 	} // end struct Pair
-} // end namespace _3S.ElreVia.Utilities
+} // end namespace PELTELOR.ElreVia.Utilities

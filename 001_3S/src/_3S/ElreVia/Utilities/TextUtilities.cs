@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace _3S.ElreVia.Utilities
+namespace PELTELOR.ElreVia.Utilities
 {
 	/// <summary>
 	/// Abstract class with functions to perform common operations on text
@@ -116,6 +116,17 @@ namespace _3S.ElreVia.Utilities
 			} // end for (int i = 0; i < stText.Length; i++)
 			return nWidth;
 		} // end GetVirtualWidth(String, int)
+
+		/// <summary>
+		/// Returns the virtual column of the character offset <paramref name="nColumn"/> in a
+		/// line: the virtual width of the text before it. Offsets past the end of the line count
+		/// one column each.
+		/// </summary>
+		public static int GetVirtualColumn(String stText, int nTabSize, int nColumn)
+		{
+			int nLength = Math.Min(Math.Max(nColumn, 0), stText.Length);
+			return GetVirtualWidth(stText.Substring(0, nLength), nTabSize) + Math.Max(nColumn - stText.Length, 0);
+		} // end GetVirtualColumn(String, int, int)
 
 		/// <summary>
 		/// Finds the offset of the character inside a string which reaches the
@@ -376,4 +387,4 @@ namespace _3S.ElreVia.Utilities
 		} // end TabsToSpaces(String, int)
 
 	} // End of class TextUtilities
-} // End of namespace _3S.ElreVia.Utilities
+} // End of namespace PELTELOR.ElreVia.Utilities

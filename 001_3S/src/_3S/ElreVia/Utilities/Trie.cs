@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.Utilities
+namespace PELTELOR.ElreVia.Utilities
 {
 	/// <summary>
 	/// A dictionary keyed by sequences. Each node holds the data for the sequence of edge labels
@@ -781,4 +781,4 @@ namespace _3S.ElreVia.Utilities
 			IList<T> GetSequence();
 		} // end of interface ITrieNode
 	} // end of class Trie<T, D>
-} // end of namespace _3S.ElreVia.Utilities
+} // end of namespace PELTELOR.ElreVia.Utilities

@@ -5,7 +5,6 @@
  * them.
  */
 using System.Windows.Automation.Provider;
-using System.Windows.Automation.Peers;
 using System.Runtime.InteropServices;
 
 namespace PELTELOR.ElreVia.Controls.Common

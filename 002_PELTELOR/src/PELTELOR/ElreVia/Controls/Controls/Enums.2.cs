@@ -17,14 +17,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 	/// <summary>
 	/// A delegate for the <see cref="GfxGraphView"/>
-	/// event <see cref="GfxGraphView.AllowCellSelection"/>.
-	/// </summary>
-	public delegate bool CellSelectionHandler(
-		GfxCell lastFocusedCell, GfxCell clickedCell,
-		bool bShift, bool bCtrl, GfxSelectionEvent selectionEvent);
-
-	/// <summary>
-	/// A delegate for the <see cref="GfxGraphView"/>
 	/// event <see cref="GfxGraphView.AllowContentModifying"/>.
 	/// </summary>
 	public delegate void ContentModifyingEventHandler(object sender, System.ComponentModel.CancelEventArgs e);

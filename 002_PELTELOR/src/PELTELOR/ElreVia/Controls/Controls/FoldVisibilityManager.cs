@@ -1,5 +1,4 @@
 using System;
-using PELTELOR.ElreVia.Controls.Undo;
 using PELTELOR.ElreVia.Controls.Draw;
 
 namespace PELTELOR.ElreVia.Controls.Controls

@@ -18,6 +18,14 @@ using System.Windows.Forms;
 namespace PELTELOR.ElreVia.Controls.Controls
 {
 	/// <summary>
+	/// A delegate for the <see cref="GfxGraphView"/>
+	/// event <see cref="GfxGraphView.AllowCellSelection"/>.
+	/// </summary>
+	public delegate bool CellSelectionHandler(
+		GfxCell lastFocusedCell, GfxCell clickedCell,
+		bool bShift, bool bCtrl, GfxSelectionEvent selectionEvent);
+
+	/// <summary>
 	/// Base class for all cells of the graphical editor control.
 	/// </summary>
 	public abstract class GfxCell

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Controls.Design;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Controls.Controls

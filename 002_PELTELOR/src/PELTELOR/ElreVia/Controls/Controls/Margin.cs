@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Controls.Undo;
 using PELTELOR.ElreVia.Controls.Draw;
 using PELTELOR.ElreVia.PInvoke;
 using System.ComponentModel;

@@ -220,7 +220,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		}
 
 		private void Paint(Graphics g, int nScreenLine, int nPhysicalLine, int nStart,
-			int nEnd, int y, PELTELOR.ElreVia.Controls.Selection s)
+			int nEnd, int y, PELTELOR.ElreVia.Controls.Controls.Selection s)
 		{
 			if (nEnd <= s.Start || nStart > s.End) return; // no selection in this line
 
@@ -231,12 +231,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			int nOffStart = buf.GetLineStartOffset(nPhysicalLine);
 
 			int x1, x2;
-			if (s is PELTELOR.ElreVia.Controls.RectSelection)
+			if (s is PELTELOR.ElreVia.Controls.Controls.RectSelection)
 			{
 				nStart -= nOffStart; nEnd -= nOffStart;
 
-				PELTELOR.ElreVia.Controls.RectSelection rs =
-					(PELTELOR.ElreVia.Controls.RectSelection)s;
+				PELTELOR.ElreVia.Controls.Controls.RectSelection rs =
+					(PELTELOR.ElreVia.Controls.Controls.RectSelection)s;
 				int nStartCol = rs.GetStartColumn(buf);
 				int nEndCol = rs.GetEndColumn(buf);
 				int nMaxLen = buf.GetLineLength(nPhysicalLine);
@@ -294,7 +294,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 			if (x1 < 0) x1 = 0;
 			if (x2 < 0) x2 = 0;
-			if (s is PELTELOR.ElreVia.Controls.RectSelection && x1 == x2) ++x2;
+			if (s is PELTELOR.ElreVia.Controls.Controls.RectSelection && x1 == x2) ++x2;
 			g.FillRectangle(_control.ContainsFocus ?
 				_selectionBrush : _inactiveSelectionBrush, x1, y, x2 - x1, _textArea.LineHeight);
 		}

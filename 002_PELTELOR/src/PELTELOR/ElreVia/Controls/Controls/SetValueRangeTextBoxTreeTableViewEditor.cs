@@ -8,7 +8,7 @@ using System.Resources;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-	public class SetValueRangeTextBoxTreeTableViewEditor : PELTELOR.ElreVia.Controls.TextBoxTreeTableViewEditor
+	public class SetValueRangeTextBoxTreeTableViewEditor : PELTELOR.ElreVia.Controls.Controls.TextBoxTreeTableViewEditor
 	{		
 		#region construction
 		
@@ -89,7 +89,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		#region fields
 		private static int _iMin;	// min
 		private static int _iMax;	// max
-		private static ITreeTableViewEditor s_textBox = new PELTELOR.ElreVia.Controls.TextBoxTreeTableViewEditor();		
+		private static ITreeTableViewEditor s_textBox = new PELTELOR.ElreVia.Controls.Controls.TextBoxTreeTableViewEditor();		
 		#endregion
 	}
 }

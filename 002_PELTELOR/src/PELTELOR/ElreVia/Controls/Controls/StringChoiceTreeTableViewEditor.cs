@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections;
 
-using PELTELOR.ElreVia.Utils;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.PInvoke;
-using PELTELOR.ElreVia.Controls.Resources;
 using System.Windows.Automation.Provider;
 using System.Windows.Automation;
 

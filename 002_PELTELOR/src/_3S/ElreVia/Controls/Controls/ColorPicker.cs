@@ -4,10 +4,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
 
-namespace _3S.ElreVia.Controls.Controls
+namespace PELTELOR.ElreVia.Controls.Controls
 {
 	public class ColorPicker : System.Windows.Forms.UserControl
 	{

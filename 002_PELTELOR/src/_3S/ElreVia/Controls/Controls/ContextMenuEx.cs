@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.Controls.Controls
+namespace PELTELOR.ElreVia.Controls.Controls
 {
 	public class ContextMenuEx : ContextMenuStrip
 	{

@@ -3,9 +3,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Text;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.Controls.Controls
+namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class MultiLinkLabelTreeTableViewRendererEditor : LabelTreeTableViewRenderer, ITreeTableViewEditor
     {

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.Controls.Controls
+namespace PELTELOR.ElreVia.Controls.Controls
 {
 	public class ProgressControl : System.Windows.Forms.UserControl
 	{

@@ -1,10 +1,10 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.ControlsContrib.Common;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.ControlsContrib.Common;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Controls.Controls
+namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class SplitContainerEx : SplitContainer
     {

@@ -1,7 +1,7 @@
 using System.Resources;
-using _3S.ElreVia.UtilitiesContrib;
+using PELTELOR.ElreVia.UtilitiesContrib;
 
-namespace _3S.ElreVia.Controls.Controls
+namespace PELTELOR.ElreVia.Controls.Controls
 {
 	internal abstract class Strings
 	{

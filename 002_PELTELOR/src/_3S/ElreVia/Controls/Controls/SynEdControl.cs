@@ -16,9 +16,9 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Controls.Controls
+namespace PELTELOR.ElreVia.Controls.Controls
 {
     public partial class SynEdControl : UserControl
     {
