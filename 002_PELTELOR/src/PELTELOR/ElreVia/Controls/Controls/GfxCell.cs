@@ -61,6 +61,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		public GfxCell(GfxCellAttributes attributes)
 		{	
 			_attributes = attributes;
+			_attributes.Changed += 
+				new GfxCellAttributesEventHandler(OnAttributeChanged);
 
 			_cells = new GfxCellCollection(this);
 		}
@@ -1475,6 +1477,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					// carry both the previous and the new value.
 					String stOldText = _stText;
 					_stText = value;
+					Invalidate();
 					
 					// The event is raised after the field is updated, so handlers that read Text
 					// see the new value.

@@ -159,7 +159,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             {
                 if (leftMostCell != null)
                 {
-                    if (item.Rect.Left >= leftMostCell.Left)
+                    if (item.Rect.Left >= leftMostCell.AbsoluteBounds.Left)
                     {
                         continue;
                     }
@@ -177,7 +177,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             {
                 if (topMostCell != null)
                 {
-                    if (item.Rect.Top >= topMostCell.Top)
+                    if (item.Rect.Top >= topMostCell.AbsoluteBounds.Top)
                     {
                         continue;
                     }
@@ -195,7 +195,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             {
                 if (rightMostCell != null)
                 {
-                    if (item.Rect.Right <= rightMostCell.Right)
+                    if (item.Rect.Right <= rightMostCell.AbsoluteBounds.Right)
                     {
                         continue;
                     }
@@ -213,7 +213,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             {
                 if (bottomMostCell != null)
                 {
-                    if (item.Rect.Bottom <= bottomMostCell.Bottom)
+                    if (item.Rect.Bottom <= bottomMostCell.AbsoluteBounds.Bottom)
                     {
                         continue;
                     }

@@ -160,13 +160,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				return;
 			if (this._owningCell != null)
 			{
-				cell.Container = this;
-				this._owningCell.RaiseCellRemoved(new GfxCellEventArgs(cell));	
+				this._owningCell.RaiseCellRemoved(new GfxCellEventArgs(cell));
+				cell.Container = null;	
 			}
 			else if (this._owningControl != null)
 			{
-				cell.Container = this;
-				this._owningControl.RaiseCellRemoved(new GfxCellEventArgs(cell));	
+				this._owningControl.RaiseCellRemoved(new GfxCellEventArgs(cell));
+				cell.Container = null;	
 			}			
 			
 		}
