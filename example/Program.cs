@@ -14,6 +14,7 @@ namespace Example
             tabs.TabPages.Add(AtMenuTab.Create());
             tabs.TabPages.Add(SelmetorTab.Create());
             tabs.TabPages.Add(ObvenixTab.Create());
+            tabs.TabPages.Add(ElreViaGfxPage.Create());
             var main = new Form { Text = "Example", Width = 1100, Height = 760 };
             main.Controls.Add(tabs);
             Application.Run(main);

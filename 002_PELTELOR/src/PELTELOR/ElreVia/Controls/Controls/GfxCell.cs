@@ -18,6 +18,14 @@ using System.Windows.Forms;
 namespace PELTELOR.ElreVia.Controls.Controls
 {
 	/// <summary>
+	/// A delegate for the <see cref="GfxGraphView"/>
+	/// event <see cref="GfxGraphView.AllowCellSelection"/>.
+	/// </summary>
+	public delegate bool CellSelectionHandler(
+		GfxCell lastFocusedCell, GfxCell clickedCell,
+		bool bShift, bool bCtrl, GfxSelectionEvent selectionEvent);
+
+	/// <summary>
 	/// Base class for all cells of the graphical editor control.
 	/// </summary>
 	public abstract class GfxCell
@@ -53,6 +61,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		public GfxCell(GfxCellAttributes attributes)
 		{	
 			_attributes = attributes;
+			_attributes.Changed += 
+				new GfxCellAttributesEventHandler(OnAttributeChanged);
 
 			_cells = new GfxCellCollection(this);
 		}
@@ -1467,6 +1477,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					// carry both the previous and the new value.
 					String stOldText = _stText;
 					_stText = value;
+					Invalidate();
 					
 					// The event is raised after the field is updated, so handlers that read Text
 					// see the new value.
