@@ -603,6 +603,7 @@ namespace RennoFen.GMTool.Controls
             this.cbTimeType.Name = "cbTimeType";
             this.cbTimeType.Size = new System.Drawing.Size(141, 21);
             this.cbTimeType.TabIndex = 35;
+            this.cbTimeType.SelectedIndexChanged += new System.EventHandler(this.cbTimeType_SelectedIndexChanged);
             // 
             // nTime
             // 
