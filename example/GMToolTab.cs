@@ -111,7 +111,7 @@ namespace Example
                 new UTextBox { Text = "GM", Location = new Point(70, 27), Width = 100 },
                 new UNumberField { Value = 42, Location = new Point(180, 27), Width = 60 },
                 combo,
-                new UDateTimePicker { Location = new Point(165, 60), Width = 150 },
+                new UDateTimePicker { Location = new Point(165, 60), Width = 150, Format = DateTimePickerFormat.Short },
                 new UCheckBox { Text = "Check", Location = new Point(15, 95), Checked = true },
                 new URadioButton { Text = "One", Location = new Point(120, 95), Checked = true },
                 new URadioButton { Text = "Two", Location = new Point(210, 95) },
