@@ -15,6 +15,7 @@ namespace Example
             tabs.TabPages.Add(SelmetorTab.Create());
             tabs.TabPages.Add(ObvenixTab.Create());
             tabs.TabPages.Add(ElreViaGfxPage.Create());
+            tabs.TabPages.Add(GMToolTab.Create());
             var main = new Form { Text = "Example", Width = 1100, Height = 760 };
             main.Controls.Add(tabs);
             Application.Run(main);
