@@ -13,10 +13,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		TagListViewItem[] GetTagListViewItems();
 	}
 
+	/// <summary>A tag starts Disabled (not chosen); a click makes it Enabled.</summary>
 	public enum TagListViewItemState
 	{
-		Enabled,
-		Disabled
+		Disabled,
+		Enabled
 	}
 
 	public enum TagListViewSelectionMode

@@ -40,5 +40,41 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			get { return _showEvenIfFocused; }
 			set { _showEvenIfFocused = value ; }
 		}
+
+		private const int WM_PAINT = 0x000F;
+
+		/// <summary>
+		/// Off Windows EM_SETCUEBANNER does nothing, so the cue text is drawn after the text
+		/// box has painted itself, while it is empty.
+		/// </summary>
+		protected override void WndProc(ref Message m)
+		{
+			base.WndProc(ref m);
+			if (m.Msg == WM_PAINT && Environment.OSVersion.Platform != PlatformID.Win32NT
+				&& TextLength == 0 && _cueText.Length > 0 && (_showEvenIfFocused || !Focused))
+			{
+				using (System.Drawing.Graphics g = CreateGraphics())
+					TextRenderer.DrawText(g, _cueText, Font, ClientRectangle, System.Drawing.SystemColors.GrayText,
+						TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
+			}
+		}
+
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			Invalidate();
+		}
+
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			Invalidate();
+		}
+
+		protected override void OnLostFocus(EventArgs e)
+		{
+			base.OnLostFocus(e);
+			Invalidate();
+		}
 	}
 }

@@ -264,8 +264,38 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 			//
 			this._internalImageList.ColorDepth = ColorDepth.Depth8Bit;
 			this._internalImageList.ImageSize = new System.Drawing.Size(15, 15);
-			this._internalImageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("_internalImageList.ImageStream")));
+			this._internalImageList.Images.AddRange(CreateInternalImages());
 			this._internalImageList.TransparentColor = System.Drawing.Color.Magenta;
+		}
+
+		///	<summary>
+		///	Draws the internal images in the order of <see cref="Images"/>: plus, minus,
+		///	checked and unchecked boxes, 15x15 on magenta (the transparent colour).
+		///	</summary>
+		private static Image[] CreateInternalImages () {
+			Image[] images = new Image[4];
+			for (int i = 0; i < images.Length; i++) {
+				Bitmap bitmap = new Bitmap (15, 15);
+				using (Graphics g = Graphics.FromImage (bitmap)) {
+					g.Clear (Color.Magenta);
+					bool bPlusMinus = i == (int)Images.Plus || i == (int)Images.Minus;
+					Rectangle box = bPlusMinus ? new Rectangle (3, 3, 8, 8) : new Rectangle (1, 1, 12, 12);
+					g.FillRectangle (Brushes.White, box);
+					g.DrawRectangle (bPlusMinus ? Pens.Gray : Pens.Black, box);
+					if (bPlusMinus) {
+						g.DrawLine (Pens.Black, 5, 7, 9, 7);
+						if (i == (int)Images.Plus) {
+							g.DrawLine (Pens.Black, 7, 5, 7, 9);
+						}
+					} else if (i == (int)Images.Checked) {
+						using (Pen pen = new Pen (Color.Black, 2)) {
+							g.DrawLines (pen, new Point[] { new Point (3, 7), new Point (6, 10), new Point (11, 4) });
+						}
+					}
+				}
+				images[i] = bitmap;
+			}
+			return images;
 		}
 
 		///	<summary>
