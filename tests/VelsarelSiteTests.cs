@@ -241,9 +241,12 @@ namespace Tests
         [Fact]
         public void Detail_WithAWrongIdShowsNoInfo()
         {
-            string html = Get("/Detail.aspx?parentid=0.1.2.13.15&InfoID=abc");
-            Assert.Contains("<h1></h1>", html);
-            Assert.DoesNotContain("正文", html);
+            foreach (string url in new[] { "/Detail.aspx?parentid=0.1.2.13.15&InfoID=abc", "/Detail.aspx?InfoID=abc" })
+            {
+                string html = Get(url);
+                Assert.Contains("<h1></h1>", html);
+                Assert.DoesNotContain("正文", html);
+            }
         }
 
         [Fact]

@@ -85,6 +85,9 @@ namespace Velsarel.Bill
 		/// <summary>Page pageIndex (from 1) of pageSize rows, with the count of all rows.</summary>
 		public static DataTable Page( string table, string where, int pageIndex, int pageSize, string order, out int recordCount )
 		{
+			recordCount = 0;
+			if ( table == "" )
+				return new DataTable();   // no channel for the given parent id: no rows
 			recordCount = Convert.ToInt32( Scalar( "select count(*) from " + table + Where( where ) ) );
 			if ( pageIndex < 1 )
 				pageIndex = 1;

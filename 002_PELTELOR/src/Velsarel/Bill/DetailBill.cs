@@ -20,9 +20,11 @@ namespace Velsarel.Bill
 			return Db.Table( "select " + fields + " from " + view + Db.Where( where ) );
 		}
 
-		/// <summary>The first info row of table that where finds; an empty info when none.</summary>
+		/// <summary>The first info row of table that where finds; an empty info when none, or when no table is named.</summary>
 		public Table_InfoModel GetObjByID( string table, string fields, string where )
 		{
+			if ( table == "" )
+				return new Table_InfoModel();
 			DataTable rows = GetDataTableByID( table, fields, where );
 			return rows.Rows.Count > 0 ? InfoBill.ReadInfo( rows.Rows[0] ) : new Table_InfoModel();
 		}
