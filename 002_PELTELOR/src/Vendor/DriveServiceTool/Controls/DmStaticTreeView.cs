@@ -89,7 +89,7 @@ namespace Vendor.DriveServiceTool.Controls
             // 
             // imageList_ObjectTree
             // 
-            this.imageList_ObjectTree.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList_ObjectTree.ImageStream")));
+            PlaceholderImages.Fill(this.imageList_ObjectTree, PlaceholderImages.ObjectTree);
             this.imageList_ObjectTree.TransparentColor = System.Drawing.Color.Fuchsia;
             this.imageList_ObjectTree.Images.SetKeyName(0, "DmObject");
             this.imageList_ObjectTree.Images.SetKeyName(1, "Folder");

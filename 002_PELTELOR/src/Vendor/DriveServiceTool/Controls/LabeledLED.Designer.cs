@@ -40,7 +40,7 @@ namespace Vendor.DriveServiceTool.Controls
             //
             // imageList_Led
             //
-            this.imageList_Led.ImageStream = ( (System.Windows.Forms.ImageListStreamer)( resources.GetObject( "imageList_Led.ImageStream" ) ) );
+            PlaceholderImages.Fill( this.imageList_Led, System.Drawing.Color.DarkGray, System.Drawing.Color.Lime, System.Drawing.Color.Red );
             this.imageList_Led.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList_Led.Images.SetKeyName( 0, "LED0.bmp" );
             this.imageList_Led.Images.SetKeyName( 1, "LED1.bmp" );
@@ -48,7 +48,7 @@ namespace Vendor.DriveServiceTool.Controls
             //
             // imageList_Direction
             //
-            this.imageList_Direction.ImageStream = ( (System.Windows.Forms.ImageListStreamer)( resources.GetObject( "imageList_Direction.ImageStream" ) ) );
+            PlaceholderImages.Fill( this.imageList_Direction, System.Drawing.Color.SkyBlue, System.Drawing.Color.Orange, System.Drawing.Color.MediumPurple );
             this.imageList_Direction.TransparentColor = System.Drawing.Color.White;
             this.imageList_Direction.Images.SetKeyName( 0, "15-5 Input.bmp" );
             this.imageList_Direction.Images.SetKeyName( 1, "15-5 Output.bmp" );
