@@ -9,7 +9,7 @@ using Vendor.DriveServiceTool.Interfaces;
 
 namespace Example
 {
-    /// <summary>The DriveServiceTool family: device trees and LED on the in-memory drive stand-in.</summary>
+    /// <summary>The DriveServiceTool family: device trees, LED and parameter grid on the in-memory drive stand-in.</summary>
     static class DriveServiceToolTab
     {
         public static TabPage Create()
@@ -108,6 +108,38 @@ namespace Example
             blink.CheckedChanged += (s, e) => led.Blink = blink.Checked;
             var red = new CheckBox { Text = "Red", Location = new Point(895, 70), Width = 60 };
             red.CheckedChanged += (s, e) => { led.OnColor = red.Checked ? LabeledLED.LED_Colors.Red : LabeledLED.LED_Colors.Green; led.State = driveA.Online; };
+
+            // The parameter grid shows what is chosen in the static tree; values are edited on the device.
+            var grid = new ParaGrid { Location = new Point(10, 410), Size = new Size(1060, 290), EditLevel = BService.Instance.GlobalUserLevel, CanRemoveRows = true };
+            var show = new Button { Text = "Show selected in grid", Location = new Point(10, 380), Width = 150 };
+            EventHandler fill = (s, e) =>
+            {
+                IDmObject obj = view.SelectedObject ?? driveA;
+                grid.BeginInit();
+                grid.Clear();
+                foreach (IDmObject child in obj is IParaDevice ? obj.Childs : new[] { obj })
+                    if (child is IParaGroup)
+                        grid.Add((IParaGroup)child);
+                    else if (child is IPara)
+                        grid.Add((IPara)child);
+                grid.EndInit();
+                grid.AutoUpdate = true;
+            };
+            show.Click += fill;
+            fill(null, EventArgs.Empty);
+            var searchGrid = new CheckBox { Text = "Search", Location = new Point(170, 382), Width = 70 };
+            searchGrid.CheckedChanged += (s, e) => grid.SearchVisible = searchGrid.Checked;
+            var speed = new Button { Text = "Drive turns", Location = new Point(245, 380), Width = 90 };
+            var random = new Random();
+            speed.Click += (s, e) => ((SubPara)project.ChildAt("1/1/1/3/301/0")).SetOnDevice(random.Next(-3000, 3000).ToString());
+            string listFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "drive-paras.txt");
+            var save = new Button { Text = "Save list", Location = new Point(340, 380), Width = 80 };
+            save.Click += (s, e) => grid.SaveSubParameterListFile(listFile);
+            var load = new Button { Text = "Load list", Location = new Point(424, 380), Width = 80 };
+            load.Click += (s, e) => { grid.BeginInit(); grid.Clear(); grid.ReadSubParameterListFile(listFile); grid.EndInit(); };
+            var changed = new Label { Location = new Point(510, 384), Size = new Size(560, 20) };
+            grid.SubParaValueChanged += (para, oldValue, newValue) => changed.Text = para.IdRootPath + ": " + oldValue + " -> " + newValue;
+            page.Controls.AddRange(new Control[] { grid, show, searchGrid, speed, save, load, changed });
 
             page.Controls.AddRange(new Control[] { addPara, removePara, rename, live, level, hide, search, find, mark, part,
                 delParas, delGroups, view, getChecked, getAll, check, checkedText, online, led, blink, red });

@@ -1,9 +1,11 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
 using DriveDevice;
 using Vendor.DriveServiceTool.Abstracts;
 using Vendor.DriveServiceTool.Controls;
@@ -267,6 +269,232 @@ namespace Tests
             led.State = false;
             tick.Invoke(led, new object[] { null, EventArgs.Empty });
             Assert.Equal(0, image.ImageIndex);
+        }
+
+        // ParaGrid: 1/1/1/1 = Motor group of drive A, 1/1/1/2 = Control group.
+
+        static ParaGrid NewGrid(Project project, uint level, params string[] paths)
+        {
+            var grid = Show(new ParaGrid { EditLevel = level });
+            grid.BeginInit();
+            grid.Clear();
+            foreach (string path in paths)
+                grid.Add((IParaGroup)At(project, path));
+            grid.EndInit();
+            return grid;
+        }
+
+        static Row RowOf(ParaGrid grid, IDmObject obj)
+        {
+            foreach (Row row in grid.c1FlexGrid1.Rows)
+                if (row.UserData == obj)
+                    return row;
+            return null;
+        }
+
+        static DataGridView ViewOf(ParaGrid grid)
+        {
+            return (DataGridView)grid.c1FlexGrid1.Controls[0];
+        }
+
+        /// <summary>Types the text into the value cell as a user does; false when the editor refused it.</summary>
+        static bool Edit(ParaGrid grid, Row row, string text)
+        {
+            DataGridView view = ViewOf(grid);
+            view.CurrentCell = view.Rows[row.Index - 1].Cells[grid.c1FlexGrid1.Cols[ParaGrid.ColName_Value].Index];
+            if (!view.BeginEdit(true))
+                return false;
+            view.EditingControl.Text = text;
+            view.NotifyCurrentCellDirty(true);
+            if (view.EndEdit())
+                return true;
+            view.CancelEdit();
+            view.EndEdit();
+            return false;
+        }
+
+        [Fact]
+        public void ParaGrid_ShowsGroupParametersAndSubParametersAsTree()
+        {
+            Project project = NewProject(1);
+            var grid = NewGrid(project, 1, "1/1/1/2", "1/1/1/2");
+            Row group = RowOf(grid, At(project, "1/1/1/2"));
+            Row limits = RowOf(grid, At(project, "1/1/1/2/200"));
+            Row ramp = RowOf(grid, At(project, "1/1/1/2/200/2"));
+            Row control = RowOf(grid, At(project, "1/1/1/2/201/0"));
+            Assert.True(group.IsNode && group.Node.Level == 0);
+            Assert.True(limits.IsNode && limits.Node.Level == 1);
+            Assert.False(ramp.IsNode);
+            Assert.True(control.IsNode && control.Node.Level == 1);
+            Assert.Equal("Ramp", ramp[ParaGrid.ColName_Name]);
+            Assert.Equal("500", ramp[ParaGrid.ColName_Value]);
+            Assert.Equal("047Fh", control[ParaGrid.ColName_Value]);
+            Assert.Equal(3, limits.Node.Children);
+            // The second Add of the group brings group and parameter rows again, but no sub-parameter twice.
+            Assert.Equal(2, grid.c1FlexGrid1.Rows.Cast<Row>().Count(r => r.UserData == At(project, "1/1/1/2/200")));
+            Assert.Equal(1, grid.c1FlexGrid1.Rows.Cast<Row>().Count(r => r.UserData == At(project, "1/1/1/2/200/2")));
+
+            // EndInit collapses the tree; opening the nodes shows the rows below them.
+            DataGridView view = ViewOf(grid);
+            Assert.False(view.Rows[ramp.Index - 1].Visible);
+            group.Node.Collapsed = false;
+            limits.Node.Collapsed = false;
+            Assert.True(view.Rows[ramp.Index - 1].Visible);
+            grid.FindForm().Close();
+        }
+
+        [Fact]
+        public void ParaGrid_EditWithinMaskOrListWritesToDevice()
+        {
+            Project project = NewProject(1);
+            var grid = NewGrid(project, 1, "1/1/1/1");
+            grid.ExpandAll();
+            var speed = (SubPara)At(project, "1/1/1/1/100/0");
+            string changed = null;
+            grid.SubParaValueChanged += (para, oldValue, newValue) => changed = oldValue + ">" + newValue;
+            Row row = RowOf(grid, speed);
+            Assert.Equal("0999", row.EditMask);
+            Assert.True(Edit(grid, row, "2500"));
+            Assert.Equal("2500", speed.DirectAsString);
+            Assert.Equal("1500>2500", changed);
+            CellStyle style = grid.c1FlexGrid1.GetCellRange(row.Index, grid.c1FlexGrid1.Cols[ParaGrid.ColName_Value].Index).Style;
+            Assert.Equal(grid.c1FlexGrid1.Styles["Modified"].BuildString(), style.BuildString());
+
+            Assert.False(Edit(grid, row, "25a0"));
+            Assert.False(Edit(grid, row, "25000"));
+            Assert.Equal("2500", speed.DirectAsString);
+
+            // A list value is chosen from the combo list.
+            var direction = (SubPara)At(project, "1/1/1/1/102/0");
+            row = RowOf(grid, direction);
+            Assert.Equal("|Forward(0)=clockwise|Reverse(1)=counter-clockwise", row.ComboList);
+            DataGridView view = ViewOf(grid);
+            view.CurrentCell = view.Rows[row.Index - 1].Cells[grid.c1FlexGrid1.Cols[ParaGrid.ColName_Value].Index];
+            view.BeginEdit(true);
+            ComboBox combo = view.Controls.OfType<ComboBox>().Single(c => c.Visible);
+            combo.SelectedIndex = 1;
+            Assert.Equal("Reverse", direction.DirectAsString);
+            Assert.Equal("Reverse", row[ParaGrid.ColName_Value]);
+            grid.FindForm().Close();
+        }
+
+        [Fact]
+        public void ParaGrid_ReadOnlyRowsRefuseEditsUntilTheLevelAllows()
+        {
+            Project project = NewProject(1);
+            var grid = NewGrid(project, 1, "1/1/1/2");
+            grid.ExpandAll();
+            var word = (SubPara)At(project, "1/1/1/2/201/0");
+            Row row = RowOf(grid, word);
+            Assert.False(Edit(grid, row, "0001h"));
+            Assert.Equal("047Fh", word.DirectAsString);
+            Assert.False(Edit(grid, RowOf(grid, At(project, "1/1/1/2/200")), "x"));
+
+            grid.EditLevel = 3;
+            Assert.True(Edit(grid, row, "0001h"));
+            Assert.Equal("0001h", word.DirectAsString);
+            grid.FindForm().Close();
+        }
+
+        [Fact]
+        public void ParaGrid_TimersShowValuesChangedInDevice()
+        {
+            Project project = NewProject(1);
+            var grid = NewGrid(project, 1, "1/1/1/3");
+            grid.ExpandAll();
+            var actual = (SubPara)At(project, "1/1/1/3/301/0");
+            Row row = RowOf(grid, actual);
+            grid.AutoUpdate = true;
+            BService.Instance.HaltTimers = true;
+            try
+            {
+                actual.SetOnDevice("1234");
+                Pump(400);
+                Assert.NotEqual("1234", row[ParaGrid.ColName_Value]);
+            }
+            finally
+            {
+                BService.Instance.HaltTimers = false;
+            }
+            Pump(400);
+            Assert.Equal("1234", row[ParaGrid.ColName_Value]);
+            grid.Close();
+            actual.SetOnDevice("-5");
+            Pump(400);
+            Assert.Equal("1234", row[ParaGrid.ColName_Value]);
+            grid.FindForm().Close();
+        }
+
+        [Fact]
+        public void ParaGrid_SearchFiltersRowsByNumberOrText()
+        {
+            Project project = NewProject(1);
+            var grid = NewGrid(project, 1, "1/1/1/1", "1/1/1/2");
+            grid.SearchVisible = true;
+            grid.SearchFilter = ParaGrid.SearchType.Number;
+            grid.SearchText = "201-100";
+            DataGridView view = ViewOf(grid);
+            Func<string, bool> shown = path => view.Rows[RowOf(grid, At(project, path)).Index - 1].Visible;
+            Assert.True(shown("1/1/1/1/100/0"));
+            Assert.True(shown("1/1/1/2/200/2"));
+            Assert.False(shown("1/1/1/2/202/0"));
+            Assert.False(shown("1/1/1/1"));
+
+            grid.SearchFilter = ParaGrid.SearchType.Name;
+            grid.SearchText = "RAMP";
+            Assert.True(shown("1/1/1/2/200/2"));
+            Assert.False(shown("1/1/1/2/200/1"));
+
+            grid.SearchVisible = false;
+            Assert.True(shown("1/1/1/2/200/1"));
+            grid.FindForm().Close();
+        }
+
+        [Fact]
+        public void ParaGrid_SavesAndLoadsPathList()
+        {
+            Project project = NewProject(1);
+            var grid = NewGrid(project, 1, "1/1/1/2");
+            string file = Path.GetTempFileName();
+            try
+            {
+                grid.SaveSubParameterListFile(file);
+                Assert.Equal(new[] { "1/1/1/2/200/0", "1/1/1/2/200/1", "1/1/1/2/200/2", "1/1/1/2/201/0", "1/1/1/2/202/0" }, File.ReadAllLines(file));
+                File.WriteAllLines(file, new[] { "1/1/2/1/100/0", "1/1/1/2/200/2", "", "1/1/1/2/201/0" });
+                grid.Clear();
+                grid.ReadSubParameterListFile(file);
+                Assert.Equal(3, grid.c1FlexGrid1.Rows.Count);
+                Assert.Same(At(project, "1/1/2/1/100/0"), grid.c1FlexGrid1.Rows[1].UserData);
+                Assert.Same(At(project, "1/1/1/2/200/2"), grid.c1FlexGrid1.Rows[2].UserData);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+            grid.FindForm().Close();
+        }
+
+        [Fact]
+        public void ParaGrid_DeleteKeyRemovesSelectedSubParameterRowsWhenAllowed()
+        {
+            Project project = NewProject(1);
+            var grid = NewGrid(project, 1, "1/1/1/2");
+            grid.ExpandAll();
+            DataGridView view = ViewOf(grid);
+            view.ClearSelection();
+            view.Rows[RowOf(grid, At(project, "1/1/1/2/200")).Index - 1].Selected = true;
+            view.Rows[RowOf(grid, At(project, "1/1/1/2/200/1")).Index - 1].Selected = true;
+            MethodInfo key = typeof(ParaGrid).GetMethod("c1FlexGrid1_KeyDown", BindingFlags.Instance | BindingFlags.NonPublic);
+            int count = grid.c1FlexGrid1.Rows.Count;
+            key.Invoke(grid, new object[] { null, new KeyEventArgs(Keys.Delete) });
+            Assert.Equal(count, grid.c1FlexGrid1.Rows.Count);
+
+            grid.CanRemoveRows = true;
+            key.Invoke(grid, new object[] { null, new KeyEventArgs(Keys.Delete) });
+            Assert.Equal(count - 1, grid.c1FlexGrid1.Rows.Count);
+            Assert.Null(RowOf(grid, At(project, "1/1/1/2/200/1")));
+            Assert.NotNull(RowOf(grid, At(project, "1/1/1/2/200")));
+            grid.FindForm().Close();
         }
     }
 }

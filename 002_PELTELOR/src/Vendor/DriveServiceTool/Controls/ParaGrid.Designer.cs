@@ -42,7 +42,7 @@ namespace Vendor.DriveServiceTool.Controls
             // 
             // imageList_Status
             // 
-            this.imageList_Status.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList_Status.ImageStream")));
+            PlaceholderImages.Fill(this.imageList_Status, System.Drawing.Color.LimeGreen, System.Drawing.Color.Silver);
             this.imageList_Status.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList_Status.Images.SetKeyName(0, "editable.bmp");
             this.imageList_Status.Images.SetKeyName(1, "noteditable.bmp");

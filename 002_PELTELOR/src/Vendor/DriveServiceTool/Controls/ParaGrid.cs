@@ -625,7 +625,7 @@ namespace Vendor.DriveServiceTool.Controls
             foreach (Row actRow in c1FlexGrid1.Rows)
                 try
                 {
-                    if ((ISubPara)actRow.UserData == subPara)
+                    if ((actRow.UserData as ISubPara) == subPara)
                     {
                         if (content != null)
                             content.Remove(subPara);
