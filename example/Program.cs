@@ -16,6 +16,7 @@ namespace Example
             tabs.TabPages.Add(ObvenixTab.Create());
             tabs.TabPages.Add(GMToolTab.Create());
             tabs.TabPages.Add(ElreViaTab.Create());
+            tabs.TabPages.Add(DriveServiceToolTab.Create());
             var main = new Form { Text = "Example", Width = 1100, Height = 760 };
             main.Controls.Add(tabs);
             Application.Run(main);
