@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using PELTELOR.ElreVia.Controls.Draw;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {

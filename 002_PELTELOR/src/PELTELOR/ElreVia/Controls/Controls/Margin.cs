@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls.Draw;
+using TextRenderer = PELTELOR.ElreVia.Controls.Draw.TextRenderer;
 using PELTELOR.ElreVia.PInvoke;
 using System.ComponentModel;
 
@@ -92,7 +93,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// </summary>
 		public void Repaint(int x, int y, int nWidth, int nHeight)
 		{
-			Invalidate(new Rectangle(x, y, nWidth, nHeight));
+			// Mono does not clip the area to the control, so rows above the top are cut off here.
+			Invalidate(Rectangle.Intersect(new Rectangle(x, y, nWidth, nHeight), ClientRectangle));
 		}
 
 		/// <summary>
@@ -486,7 +488,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_fontHandle = IntPtr.Zero;
 			}
 			Font font = new Font(_owner.Properties.MarginFont, _owner.Properties.ZoomedMarginFontSize, _owner.Properties.MarginFontStyle);
-			_fontHandle = font.ToHfont();
+			_fontHandle = TextRenderer.ToHfont(font);
 		}
 
 		#endregion

@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			get { return _fZoomFactor; }
 			set
 			{
-				if (_fZoomFactor <= 0f)
+				if (value <= 0f)
 				{
 					throw new ArgumentOutOfRangeException("Zoom factor must be positive.");
 				}

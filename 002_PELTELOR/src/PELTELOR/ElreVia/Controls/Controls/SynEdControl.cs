@@ -1031,7 +1031,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         nCaretLineEnd--;
       }
       // keep current column
-      int nVirtual = OffsetToXY(_nCaretLine, _nCaret - nCaretLineStart).X;
+      int nVirtual = ((System.Drawing.Point)OffsetToXY(_nCaretLine, _nCaret - nCaretLineStart)).X;
       try
       {
         _buffer.BeginCompoundAction();
@@ -1255,7 +1255,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
     /// <summary />
     public void CollapseFold()
     {
-      int magicX = OffsetToXY(_nCaretLine, _nCaret - _buffer.GetLineStartOffset(_nCaretLine)).X;
+      int magicX = ((System.Drawing.Point)OffsetToXY(_nCaretLine, _nCaret - _buffer.GetLineStartOffset(_nCaretLine))).X;
       _fvm.CollapseFold(_nCaretLine);
       if (!_fvm.IsLineVisible(_nCaretLine))
       {
@@ -1269,7 +1269,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
     /// <summary />
     public void ExpandFold(bool bFully)
     {
-      int nMagicX = OffsetToXY(_nCaretLine, _nCaret - _buffer.GetLineStartOffset(_nCaretLine)).X;
+      int nMagicX = ((System.Drawing.Point)OffsetToXY(_nCaretLine, _nCaret - _buffer.GetLineStartOffset(_nCaretLine))).X;
       int expanded = _fvm.ExpandFold(_nCaretLine, bFully);
       if (!bFully && expanded != -1)
       {

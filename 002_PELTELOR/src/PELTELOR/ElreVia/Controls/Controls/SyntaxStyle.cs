@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         if (_fontHandle == System.IntPtr.Zero)
         {
           System.Drawing.Font font = new System.Drawing.Font(_properties.Font, _properties.ZoomedFontSize, _fontStyle);
-          _fontHandle = font.ToHfont();
+          _fontHandle = PELTELOR.ElreVia.Controls.Draw.TextRenderer.ToHfont(font);
         }
         return _fontHandle;
       }
