@@ -242,6 +242,128 @@ namespace Tests
         }
     }
 
+    public class ElreViaSynEdPopupTests
+    {
+        static SynEdControl ShowEditor(string text, out Form form)
+        {
+            form = new Form { Width = 500, Height = 400, StartPosition = FormStartPosition.Manual };
+            var editor = new SynEdControl { Dock = DockStyle.Fill };
+            form.Controls.Add(editor);
+            editor.Text = text;
+            form.Show();
+            Application.DoEvents();
+            return editor;
+        }
+
+        static readonly IntelliSenseItem[] Items =
+        {
+            new IntelliSenseItem(null, "Print", null, "Print", "Writes a value.", new[] { "Methods" }),
+            new IntelliSenseItem(null, "PrintLine", null, "PrintLine", "Writes a line.", new[] { "Methods" }),
+            new IntelliSenseItem(null, "Count", null, "Count", "The number.", new[] { "Fields" }),
+        };
+
+        [Fact]
+        public void IntelliSense_FiltersAsOneTypesAndInsertsTheChosenItem()
+        {
+            var editor = ShowEditor("x.", out Form form);
+            using (form)
+            {
+                editor.CaretPosition = 2;
+                editor.ShowIntelliSense(Items);
+                Assert.True(editor.IntelliSenseVisible);
+                IntelliSenseItem chosen = null;
+                editor.IntelliSenseView.Done += (s, e) => chosen = e.SelectedItem;
+                editor.UserInput('P');
+                editor.UserInput('r');
+                editor.UserInput('i');
+                editor.UserInput('n');
+                editor.UserInput('t');
+                editor.UserInput('L');
+                Assert.True(editor.IntelliSenseView.Close(false));
+                Assert.Equal("PrintLine", chosen.MainText);
+                Assert.Equal("x.PrintLine", editor.Text);
+                Assert.Equal(editor.Text.Length, editor.CaretPosition);
+                Assert.False(editor.IntelliSenseVisible);
+            }
+        }
+
+        [Fact]
+        public void IntelliSense_ClosesWithoutChoiceWhenTheWordEnds()
+        {
+            var editor = ShowEditor("ab", out Form form);
+            using (form)
+            {
+                editor.CaretPosition = 2;
+                editor.ShowIntelliSense(Items);
+                editor.UserInput(' ');
+                Assert.False(editor.IntelliSenseVisible);
+                Assert.Equal("ab ", editor.Text);
+                editor.ShowIntelliSense(Items);
+                editor.Backspace();
+                editor.Backspace();
+                editor.Backspace();
+                Assert.False(editor.IntelliSenseVisible);
+                Assert.Equal("", editor.Text);
+            }
+        }
+
+        [Fact]
+        public void QuickTip_FollowsTheCaretOnItsLine()
+        {
+            var editor = ShowEditor("call(\nnext", out Form form);
+            using (form)
+            {
+                var data = new QuickTipData();
+                data.AddHeaderLine(new QuickTipHeaderLine("void call(int a)", System.Drawing.FontStyle.Bold));
+                var line = new QuickTipParameterLine();
+                line.AddParameterCell(new QuickTipParameterCell("a", System.Drawing.FontStyle.Italic));
+                line.AddParameterCell(new QuickTipParameterCell("the value", System.Drawing.FontStyle.Regular));
+                data.AddParameterLine(line);
+                editor.CaretPosition = 5;
+                editor.ShowQuickTip(data, 5);
+                Assert.True(editor.QuickTipVisible);
+                editor.UserInput('1');
+                Assert.True(editor.QuickTipVisible);
+                editor.GotoNextLine(false);
+                Assert.False(editor.QuickTipVisible);
+            }
+        }
+
+        [Fact]
+        public void SynPrint_PrintsTokensWithLineBreaksPageByPage()
+        {
+            var text = new System.Text.StringBuilder("a b\tc");
+            for (int i = 0; i < 59; i++)
+                text.Append("\nline ").Append(i);
+            var editor = ShowEditor(text.ToString(), out Form form);
+            using (form)
+            {
+                SynPrintChunk[] chunks = editor.CreatePrintChunks(0, 1);
+                Assert.Equal(new[] { "a", " ", "b", "\t", "c", "\n", "line", " ", "0" }, Array.ConvertAll(chunks, c => c.Text));
+                Assert.Equal(Token.WHITESPACE, chunks[3].Id);
+                Assert.Equal(1, chunks[5].Line);
+
+                int last = editor.Buffer.LineCount - 1;
+                var print = new SynPrint(editor.CreatePrintChunks(0, last), editor.Properties, 0, last);
+                int pages = 0;
+                bool more = true;
+                using (var bitmap = new System.Drawing.Bitmap(400, 400))
+                using (var g = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    while (more && pages < 20)
+                    {
+                        more = print.PrintPage(g, new System.Drawing.Rectangle(0, 0, 400, 400), out int consumed);
+                        Assert.True(consumed <= 400);
+                        pages++;
+                    }
+                }
+                // 60 lines of roughly 14 pixels on 400-pixel pages need two to five pages
+                Assert.InRange(pages, 2, 5);
+                Assert.Throws<ArgumentNullException>(() => { new SynPrint(null, editor.Properties, 0, 1); });
+            }
+        }
+    }
+
     static class SynEdTestExtensions
     {
         public static T[] Select<T>(this int[] values, Func<int, T> f)

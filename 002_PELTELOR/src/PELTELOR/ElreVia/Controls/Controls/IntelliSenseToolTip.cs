@@ -48,6 +48,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 		}
 
+		protected override bool ShowWithoutActivation
+		{
+			get { return true; }
+		}
+
 		public int	CharsPerLine
 		{
 			get	{	return s_nCharsPerLine;	}

@@ -184,8 +184,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			// high gives 16-pixel rows.
 			ITEM_HEIGHT = TextRenderer.MeasureText("MeasureMe", this.Font).Height + 3;
 
-			// make the intellisense window a child of the edit control:
-			SetWindowLong(this.Handle, GWL_HWNDPARENT, control.Handle);
+			// make the intellisense window a child of the edit control (off Windows: owned by its form)
+			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+				SetWindowLong(this.Handle, GWL_HWNDPARENT, control.Handle);
+			else
+				Owner = control.FindForm();
 
 			_control = control;
 			// The pop-up follows the editor when it moves, and wheel turns over the editor scroll
@@ -335,7 +338,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			if (this._bEnabledScopeFilter)
 			{
 				int maxScopeTextWitdh = 0;
-				foreach (var scopeName in _itemProvider.RegisteredScopes)
+				foreach (string scopeName in _itemProvider.RegisteredScopes)
 				{
 					if (scopeName != null)
 					{
@@ -543,6 +546,26 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 
 			labelFilter.Text = string.Format("({0}/{1})", scopePosition, _itemProvider.ScopeCount);
+		}
+
+		/// <summary>The list opens without taking the focus from the editor.</summary>
+		protected override bool ShowWithoutActivation
+		{
+			get { return true; }
+		}
+
+		/// <summary>Whether the Windows keyboard and mouse hooks feed the list.</summary>
+		internal bool HooksInstalled
+		{
+			get { return _keyboardHookHandle != IntPtr.Zero; }
+		}
+
+		/// <summary>
+		/// A key the editor forwards where the hooks are not installed; true when the list used it.
+		/// </summary>
+		internal bool HandleForwardedKey(Keys keyData)
+		{
+			return !HooksInstalled && HandleKeyboardMessage(keyData, 0);
 		}
 
 		/// <summary>

@@ -389,6 +389,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 			if (_ehContentChanged != null)
 				_ehContentChanged.Invoke(this, new ContentChangedEventArgs(nStartLine, nChangedLines, nOffset, nLength));
+			UpdateIntelliSense();
 		}
 
 		internal void NotifyContentRemoved(int nStartLine, int nOffset, int nChangedLines, int nLength)
@@ -409,8 +410,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					s.StartLine = _buffer.FindLineByOffset(s.Start);
 					s.EndLine = _buffer.FindLineByOffset(s.End);
 				}
-				if (_intellisensePosition > nOffset)
-					_intellisensePosition = ShiftForRemoval(_intellisensePosition, nOffset, nLength);
 				RefreshChangedLines(nStartLine, nChangedLines);
 				int nNewCaret = ShiftForRemoval(_nCaret, nOffset, nLength);
 				_nCaret = Math.Min(_nCaret, _buffer.Length);
@@ -424,6 +423,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 			if (_ehContentChanged != null)
 				_ehContentChanged.Invoke(this, new ContentChangedEventArgs(nStartLine, -nChangedLines, nOffset, -nLength));
+			UpdateIntelliSense();
 		}
 
 		private static int ShiftForRemoval(int nPos, int nOffset, int nLength)
@@ -486,6 +486,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			_queuedJobs.Clear();
 			foreach (QueuedJob job in jobs)
 				job();
+			UpdateIntelliSense();
 		}
 
 		/// <summary>Rebuilds everything that depends on the properties and repaints.</summary>

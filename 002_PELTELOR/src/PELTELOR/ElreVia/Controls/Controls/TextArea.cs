@@ -213,6 +213,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			base.OnKeyDown(e);
 			if (_owner != null && !IsDisposed)
 			{
+				if (_owner.ForwardKeyToIntelliSense(e.KeyData))
+				{
+					e.Handled = true;
+					e.SuppressKeyPress = true;
+					return;
+				}
 				if (e.KeyData == Keys.Apps || e.KeyData == (Keys.F10 | Keys.Shift))
 				{
 					_owner.RaiseContextMenuRequested(true);
@@ -220,6 +226,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					return;
 				}
 				_owner.HandleKeyDown(e);
+				_owner.UpdateIntelliSense();
 			}
 		}
 
@@ -227,7 +234,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			base.OnKeyPress(e);
 			if (_owner != null && !IsDisposed)
+			{
 				_owner.HandleKeyPress(e);
+			}
 		}
 
 		protected override void WndProc(ref Message m)
@@ -292,6 +301,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			Focus();
 			if (_owner == null)
 				return;
+			_owner.ForwardMouseDownToIntelliSense();
 			int nOffset = _owner.XYToOffset(e.X, e.Y);
 			if (nOffset < 0)
 				return;
