@@ -143,9 +143,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 			_zoomContextMenu = new CommandBarContextMenu();
 			_zoomButton = new Button();
-			_zoomButton.FlatStyle = FlatStyle.Flat;
-			_zoomButton.FlatAppearance.BorderSize = 0;
-			_zoomButton.Text = "v";
+			_zoomButton.Text = "\u25BE";
+			_zoomButton.Padding = Padding.Empty;
 			_zoomButton.TabStop = false;
 			_zoomButton.Click += OnZoomButtonClick;
 			_zoomValue = new Label();

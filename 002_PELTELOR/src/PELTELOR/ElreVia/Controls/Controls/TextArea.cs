@@ -293,6 +293,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			if (_owner != null)
 				_owner.HandleMouseWheel(e);
+			// handled here, so the owner does not get the same turn again
+			if (e is HandledMouseEventArgs)
+				((HandledMouseEventArgs)e).Handled = true;
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
