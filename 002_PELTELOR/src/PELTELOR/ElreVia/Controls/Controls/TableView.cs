@@ -10,6 +10,7 @@
  */
 using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.PInvoke;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
@@ -733,8 +734,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		protected virtual void OnCellPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			TableCell cell = sender as TableCell;
-			// Only "Value" changes of attached cells are forwarded, wrapped in a
-			// CellValueChangedEventArgs. All other cell property changes are ignored here.
+			// Every property change repaints the cell. Only "Value" changes of attached cells are
+			// forwarded, wrapped in a CellValueChangedEventArgs.
+			if (cell != null)
+				cell.Invalidate();
 			if (e.PropertyName.Equals("Value") && cell != null && _ehCellValueChanged != null)
 				_ehCellValueChanged.Invoke(new object[] { this, new CellValueChangedEventArgs(cell) });
 		}
@@ -848,12 +851,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		private void OnColumnHeaderPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			// Any header property change copies text, alignment and width to the list view column
-			// at the header's index, whichever property changed.
+			// at the header's index, whichever property changed, and repaints the cells, which
+			// may draw through the header's renderer.
 			TableColumnHeader header = (TableColumnHeader)sender;
 			ColumnHeader item = _listViewEx.Columns[header.Index];
 			item.Text = header.Text;
 			item.TextAlign = header.TextAlign;
 			item.Width = header.Width;
+			_listViewEx.Invalidate();
 		}
 
 		/// <summary>
@@ -971,10 +976,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// </summary>
 		public bool PreFilterMessage(ref Message m)
 		{
-			// Only key-down messages addressed to this control's own window are handled, and only
-			// while an editor is open. The IsDisposed check keeps Handle from being read on a
-			// disposed control, because the filter sees messages for the whole application.
-			if (m.Msg == (int)WindowsMessages.WM_KEYDOWN && !IsDisposed && m.HWnd == Handle && _editControl != null)
+			// Only key-down messages are handled, and only while an editor is open and has the
+			// focus, so they are addressed to it. The IsDisposed check matters because the filter
+			// sees messages for the whole application.
+			if (m.Msg == (int)WindowsMessages.WM_KEYDOWN && !IsDisposed && _editControl != null && _editControl.ContainsFocus)
 			{
 				// The low 16 bits of WParam carry the virtual-key code, which maps directly onto
 				// Keys.
