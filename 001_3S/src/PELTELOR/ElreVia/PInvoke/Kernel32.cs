@@ -38,6 +38,18 @@ namespace PELTELOR.ElreVia.PInvoke
 		[DllImport("kernel32.dll", SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
 		internal static extern bool FindClose(IntPtr hFindFile);
+
+		/// <summary>INVALID_FILE_ATTRIBUTES (0xFFFFFFFF) on failure.</summary>
+		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+		public static extern uint GetFileAttributes(string lpFileName);
+
+		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool SetFileAttributes(string lpFileName, FileAttributes dwFileAttributes);
+
+		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool DeleteFile(string lpFileName);
 	}
 
 	/// <summary>Win32 error codes the library checks.</summary>
@@ -53,6 +65,7 @@ namespace PELTELOR.ElreVia.PInvoke
 		public const int ERROR_ALREADY_EXISTS = 183;
 		public const int ERROR_FILENAME_EXCED_RANGE = 206;
 		public const int ERROR_DIR_NOT_EMPTY = 145;
+		public const int ERROR_DIRECTORY = 267;
 	}
 
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
