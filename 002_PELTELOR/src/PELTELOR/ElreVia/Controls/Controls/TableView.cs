@@ -734,9 +734,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		protected virtual void OnCellPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			TableCell cell = sender as TableCell;
-			// Every property change repaints the cell. Only "Value" changes of attached cells are
-			// forwarded, wrapped in a CellValueChangedEventArgs.
-			if (cell != null)
+			// Every property change repaints the cell once the list is shown. Only "Value" changes
+			// of attached cells are forwarded, wrapped in a CellValueChangedEventArgs.
+			if (cell != null && _listViewEx.IsHandleCreated)
 				cell.Invalidate();
 			if (e.PropertyName.Equals("Value") && cell != null && _ehCellValueChanged != null)
 				_ehCellValueChanged.Invoke(new object[] { this, new CellValueChangedEventArgs(cell) });
