@@ -419,7 +419,7 @@ namespace Example
 
 	/// <summary>
 	/// The example's model node: values by column, children in a list; changes go to the model's
-	/// events. A value of another type than the cell's is not taken.
+	/// events. Text for a cell of another type is converted; a value of another type is not taken.
 	/// </summary>
 	class DemoNode : ITreeTableNode3, IExpansionPreservableTreeTableNode
 	{
@@ -445,6 +445,8 @@ namespace Example
 		public void SetValue(int nColumnIndex, object value)
 		{
 			object old = _values[nColumnIndex];
+			if (value is string && old != null && !(old is string))
+				value = System.ComponentModel.TypeDescriptor.GetConverter(old.GetType()).ConvertFromString((string)value);
 			if (value == null || (old != null && !old.GetType().IsInstanceOfType(value) && !value.GetType().IsInstanceOfType(old)))
 				return;
 			_values[nColumnIndex] = value;

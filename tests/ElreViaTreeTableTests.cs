@@ -307,5 +307,252 @@ namespace Tests
 		}
 
 		#endregion
+
+		#region issue 6: editing and editors
+
+		/// <summary>A shown view of one row: a name column and one column with the editor, holding value.</summary>
+		static TreeTableView OneCell(ITreeTableViewEditor editor, object value, out Node node, out Form form)
+		{
+			Model model = new Model(editor);
+			node = model.Root("row", value);
+			TreeTableView view = new TreeTableView { Model = model };
+			form = Show(view);
+			return view;
+		}
+
+		static Control StartEdit(TreeTableView view, Node node, char cImmediate = (char)0, long lPosition = 0L)
+		{
+			Assert.True(view.BeginEdit(view.GetViewNode(node), 1, cImmediate, lPosition));
+			Assert.True(view.IsEditing(view.GetViewNode(node), 1));
+			return view.Controls.Cast<Control>().Last();
+		}
+
+		/// <summary>Starts an edit, lets set change the editor's control, accepts, and gives the model's value.</summary>
+		static object EditAndAccept(ITreeTableViewEditor editor, object value, Action<Control> set)
+		{
+			Node node;
+			Form form;
+			TreeTableView view = OneCell(editor, value, out node, out form);
+			using (form)
+			{
+				set(StartEdit(view, node));
+				view.EndEdit(false);
+				Assert.False(view.IsEditing(view.GetViewNode(node), 1));
+				Assert.Equal(node.GetValue(1), view.GetViewNode(node).CellValues[1]);
+				return node.GetValue(1);
+			}
+		}
+
+		[Fact]
+		public void TextBoxEditor_AcceptWritesValue_CancelLeavesIt()
+		{
+			Node node;
+			Form form;
+			TreeTableView view = OneCell(TextBoxTreeTableViewEditor.TextBox, "old", out node, out form);
+			using (form)
+			{
+				List<string> events = new List<string>();
+				view.AfterEdit += (s, e) => events.Add("after " + e.Value);
+				view.EditCanceled += (s, e) => events.Add("cancel " + e.Value);
+				TextBox textBox = (TextBox)StartEdit(view, node);
+				Assert.Equal(view.GetBounds(view.GetViewNode(node), 1, CellBoundsPortion.Editable).Location, textBox.Location);
+				textBox.Text = "new";
+				view.EndEdit(false);
+				Assert.Equal("new", node.GetValue(1));
+
+				((TextBox)StartEdit(view, node)).Text = "typed";
+				view.EndEdit(true);
+				Assert.Equal("new", node.GetValue(1));
+				Assert.Equal(new[] { "after new", "cancel new" }, events.ToArray());
+				Assert.Empty(view.Controls.OfType<TextBox>());
+			}
+		}
+
+		[Fact]
+		public void TextBoxEditor_ImmediateCharacterAndPositionOffset()
+		{
+			Node node;
+			Form form;
+			TreeTableView view = OneCell(TextBoxTreeTableViewEditor.TextBox, "abcdef", out node, out form);
+			using (form)
+			{
+				TextBox textBox = (TextBox)StartEdit(view, node, 'Q');
+				Assert.Equal("Q", textBox.Text);
+				view.EndEdit(false);
+				Assert.Equal("Q", node.GetValue(1));
+
+				node.SetValue(1, "abcdef");
+				textBox = (TextBox)StartEdit(view, node, (char)0, ControlPositionHelper.CombinePosition(2, 3));
+				Assert.Equal(new[] { 2, 3 }, new[] { textBox.SelectionStart, textBox.SelectionLength });
+				view.EndEdit(true);
+			}
+		}
+
+		[Fact]
+		public void GenericCellEditor_Range32OutOfRangeThrowsAndKeepsValue()
+		{
+			Range32CellTreeTableViewCellData start = new Range32CellTreeTableViewCellData("10", 0, 100, false, null);
+			Node node;
+			Form form;
+			TreeTableView view = OneCell(GenericCellTreeTableViewEditor.Prompt, start, out node, out form);
+			using (form)
+			{
+				StartEdit(view, node).Text = "5000";
+				Assert.Throws<Range32CellOutOfRangeException>(() => view.EndEdit(false));
+				Assert.Same(start, node.GetValue(1));
+				Assert.False(view.IsEditing(view.GetViewNode(node), 1));
+
+				StartEdit(view, node).Text = "42";
+				view.EndEdit(false);
+				Assert.Equal("42", ((Range32CellTreeTableViewCellData)node.GetValue(1)).Value);
+			}
+		}
+
+		[Fact]
+		public void GenericCellEditor_FixedChoice()
+		{
+			object value = EditAndAccept(GenericCellTreeTableViewEditor.Prompt, new FixedChoiceCellTreeTableViewCellData(0, new[] { "a", "b", "c" }),
+				c => ((ComboBox)c).SelectedIndex = 2);
+			Assert.Equal(2, ((FixedChoiceCellTreeTableViewCellData)value).Selection);
+		}
+
+		[Fact]
+		public void OpacityValueEditor_UpdatesImmediately_CancelRestoresOldValue()
+		{
+			OpacityValueTreeTableViewEditor editor = new OpacityValueTreeTableViewEditor(0x3366CC);
+			Node node;
+			Form form;
+			TreeTableView view = OneCell(editor, 200, out node, out form);
+			using (form)
+			{
+				ColorAlphaControl alpha = (ColorAlphaControl)StartEdit(view, node);
+				Assert.Equal(200, alpha.Value);
+				alpha.Value = 100;
+				Assert.Equal(100, node.GetValue(1));
+				Assert.False(editor.FromEndEdit);
+				view.EndEdit(true);
+				Assert.Equal(200, node.GetValue(1));
+				Assert.True(editor.FromEndEdit);
+
+				((ColorAlphaControl)StartEdit(view, node)).Value = 50;
+				view.EndEdit(false);
+				Assert.Equal(50, node.GetValue(1));
+			}
+		}
+
+		[Fact]
+		public void CheckBoxEditor_TogglesAtOnce()
+		{
+			Node node;
+			Form form;
+			TreeTableView view = OneCell(CheckBoxTreeTableViewEditor.CheckBox, true, out node, out form);
+			using (form)
+			{
+				Assert.True(view.BeginEdit(view.GetViewNode(node), 1));
+				Assert.Equal(false, node.GetValue(1));
+				Assert.False(view.IsEditing(view.GetViewNode(node), 1));
+			}
+		}
+
+		[Fact]
+		public void TextEditors_TypedTextBecomesTheValue()
+		{
+			Assert.Equal("a\r\nb", EditAndAccept(MultiLineTextBoxTreeTableViewEditor.TextBox, "x", c => c.Text = "a\r\nb"));
+			Assert.Equal("x * 2", EditAndAccept(ExpressionTextBoxTreeTableViewEditor.TextBox, "x", c => c.Text = "x * 2"));
+			Image image = new Bitmap(4, 4);
+			IconLabelTreeTableViewCellData icon = (IconLabelTreeTableViewCellData)EditAndAccept(IconTextBoxTreeTableViewEditor.TextBox,
+				new IconLabelTreeTableViewCellData(image, "label"), c => c.Text = "renamed");
+			Assert.Equal("renamed", icon.Label);
+			Assert.Same(image, icon.Image);
+		}
+
+		[Fact]
+		public void SetValueRangeEditor_RefusesOutOfRange()
+		{
+			SetValueRangeTextBoxTreeTableViewEditor editor = new SetValueRangeTextBoxTreeTableViewEditor("0;100");
+			Assert.Equal(40, EditAndAccept(editor, 5, c => c.Text = "40"));
+			Node node;
+			Form form;
+			TreeTableView view = OneCell(editor, 5, out node, out form);
+			using (form)
+			{
+				StartEdit(view, node).Text = "400";
+				Assert.Throws<ArgumentOutOfRangeException>(() => view.EndEdit(false));
+				Assert.Equal(5, node.GetValue(1));
+			}
+		}
+
+		[Fact]
+		public void ChoiceEditors_SelectionBecomesTheValue()
+		{
+			string[] items = { "low", "medium", "high" };
+			Assert.Equal(2, EditAndAccept(new FixedChoiceTreeTableViewEditor(items), 0, c => ((ComboBox)c).SelectedIndex = 2));
+			Assert.Equal("'medium'", EditAndAccept(new StringChoiceTreeTableViewEditor(items), "low", c => ((ComboBox)c).SelectedItem = ((ComboBox)c).Items.Cast<object>().First(i => i.ToString().ToLower() == "medium")));
+			// The drop-down's own entry gives the default value; typed text is converted to the cell's type.
+			Assert.Equal((short)-1, EditAndAccept(new DropDownEditableTreeTableViewEditor(-1, ""), (short)5, c => ((ComboBox)c).SelectedIndex = 0));
+			Assert.Equal((short)7, EditAndAccept(new DropDownEditableTreeTableViewEditor(-1, ""), (short)5, c => { ((ComboBox)c).SelectedIndex = -1; c.Text = "7"; }));
+		}
+
+		[Fact]
+		public void IconComboBoxEditor_SelectedItemsTagBecomesTheValue()
+		{
+			Icon icon = SystemIcons.Information;
+			IconComboBoxItem[] items = { new IconComboBoxItem("one", icon, "tag1"), new IconComboBoxItem("two", icon, "tag2") };
+			Assert.Equal("tag2", EditAndAccept(new IconComboBoxTreeTableViewEditor(items), "tag1", c => ((ComboBox)c).SelectedIndex = 1));
+		}
+
+		[Fact]
+		public void ColorEditors_PickedColorAndAlphaBecomeTheValue()
+		{
+			Assert.Equal(Color.FromArgb(255, 10, 20, 30), EditAndAccept(new ColorTreeTableViewEditor(), Color.Red,
+				c => c.Controls.OfType<ColorPicker>().Single().Color = Color.FromArgb(10, 20, 30)));
+			Assert.Equal(Color.FromArgb(128, 10, 20, 30), EditAndAccept(new ColorAndAlphaTreeTableViewEditor(), Color.Red, c =>
+			{
+				c.Controls.OfType<ColorPicker>().Single().Color = Color.FromArgb(10, 20, 30);
+				c.Controls.OfType<ColorAlphaControl>().Single().Value = 128;
+			}));
+		}
+
+		[Fact]
+		public void DialogEditors_TextBesideTheButtonBecomesTheValue()
+		{
+			// The button opens the dialog; what the panel's text box holds is written back.
+			Assert.Equal("/tmp/b.txt", EditAndAccept(new FileTreeTableViewEditor("All|*.*", "File"), "/tmp/a.txt", c => c.Controls.OfType<TextBox>().Single().Text = "/tmp/b.txt"));
+			Assert.Equal("/var", EditAndAccept(new FolderTreeTableViewEditor("Folder", true), "/tmp", c => c.Controls.OfType<TextBox>().Single().Text = "/var"));
+			Assert.Equal("Serif, 12pt", EditAndAccept(FontTreeTableViewEditor.FontEditor, new Font(FontFamily.GenericSansSerif, 9f), c => c.Controls.OfType<TextBox>().Single().Text = "Serif, 12pt"));
+		}
+
+		[Fact]
+		public void FontEditors_TypedFontKeepsTheColor()
+		{
+			ColorFont colorFont = (ColorFont)EditAndAccept(ColorFontTreeTableViewEditor.ColorFontEditor, new ColorFont(Color.Green, new Font(FontFamily.GenericSansSerif, 9f)),
+				c => c.Controls.OfType<TextBox>().Single().Text = FontFamily.GenericSerif.Name + ", 12pt");
+			Assert.Equal(Color.Green, colorFont.Color);
+			Assert.Equal(12f, colorFont.Font.SizeInPoints);
+			ColorFont colored = (ColorFont)EditAndAccept(new ColoredFontTreeTableViewEditor(true), new ColorFont(Color.Blue, new Font(FontFamily.GenericSansSerif, 9f)),
+				c => c.Controls.OfType<TextBox>().Single().Text = FontFamily.GenericSerif.Name + ", 14pt");
+			Assert.Equal(Color.Blue, colored.Color);
+			Assert.Equal(FontFamily.GenericSerif.Name, colored.Font.Name);
+		}
+
+		[Fact]
+		public void MultiLinkLabelEditor_ShowsTheLinksOverTheCell()
+		{
+			Links links = new Links();
+			Node node;
+			Form form;
+			TreeTableView view = OneCell(MultiLinkLabelTreeTableViewRendererEditor.Editor, links, out node, out form);
+			using (form)
+			{
+				Assert.True(MultiLinkLabelTreeTableViewRendererEditor.Editor.OneClickEdit(view.GetViewNode(node), 1));
+				Control control = StartEdit(view, node);
+				Assert.IsType<LinkLabelControl>(control);
+				Assert.Equal("see link", MultiLinkLabelTreeTableViewRendererEditor.Renderer.GetStringRepresentation(view.GetViewNode(node), 1));
+				view.EndEdit(true);
+				Assert.Same(links, node.GetValue(1));
+			}
+		}
+
+		#endregion
 	}
 }

@@ -85,7 +85,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					_model.StructureChanged += new TreeTableModelEventHandler(OnModelStructureChanged);
 					_model.ColumnsChanged += new EventHandler(OnModelColumnsChanged);
 				}
-				Reload();
+				Reload(true);
 			}
 		}
 
@@ -581,21 +581,46 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		private void HookEditControl(Control control, bool bHook)
 		{
 			if (bHook)
-			{
 				control.KeyDown += OnEditKeyDown;
-				control.Leave += OnEditLeave;
-			}
 			else
-			{
 				control.KeyDown -= OnEditKeyDown;
-				control.Leave -= OnEditLeave;
-			}
-			foreach (Control child in control.Controls)
+			if (control == _editControl || _editControl == null)
 			{
 				if (bHook)
-					child.KeyDown += OnEditKeyDown;
+					control.Leave += OnEditLeave;
 				else
-					child.KeyDown -= OnEditKeyDown;
+					control.Leave -= OnEditLeave;
+			}
+			foreach (Control child in control.Controls)
+				HookEditControl(child, bHook);
+		}
+
+		/// <summary>
+		/// Ends the edit for a key or a focus change; a value the editor or the model refuses is
+		/// shown as a warning, and the cell keeps its value.
+		/// </summary>
+		private void EndEditByUser(bool bCancel)
+		{
+			try
+			{
+				EndEdit(bCancel);
+			}
+			catch (Exception ex)
+			{
+				PELTELOR.ElreVia.Controls.MessageBoxes.DisplayMessage.Warning(ex.Message);
+			}
+		}
+
+		private bool BeginEditByUser(TreeTableViewNode node, int nModelColumnIndex, char cImmediate)
+		{
+			try
+			{
+				return BeginEdit(node, nModelColumnIndex, cImmediate, 0L);
+			}
+			catch (Exception ex)
+			{
+				PELTELOR.ElreVia.Controls.MessageBoxes.DisplayMessage.Warning(ex.Message);
+				return false;
 			}
 		}
 
@@ -605,13 +630,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			{
 				e.Handled = true;
 				e.SuppressKeyPress = true;
-				EndEdit(true);
+				EndEditByUser(true);
 			}
 			else if (e.KeyCode == Keys.Return && !IsMultilineInput(sender as Control, e))
 			{
 				e.Handled = true;
 				e.SuppressKeyPress = true;
-				EndEdit(false);
+				EndEditByUser(false);
 			}
 		}
 
@@ -626,7 +651,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			// A dialog opened by the editor also moves the focus away; the editor ends the edit
 			// itself in that case.
-			EndEdit(false);
+			EndEditByUser(false);
 		}
 
 		protected override bool ProcessDialogKey(Keys keyData)
@@ -636,12 +661,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				Keys key = keyData & Keys.KeyCode;
 				if (key == Keys.Escape)
 				{
-					EndEdit(true);
+					EndEditByUser(true);
 					return true;
 				}
 				if (key == Keys.Return && !(_editControl is TextBoxBase && ((TextBoxBase)_editControl).Multiline && (keyData & Keys.Control) == 0))
 				{
-					EndEdit(false);
+					EndEditByUser(false);
 					return true;
 				}
 			}
@@ -673,7 +698,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					{
 						ITreeTableViewEditor editor = _model != null && nColumn >= 0 ? _model.GetColumnEditor(nColumn) : null;
 						if (editor != null && editor.OneClickEdit(node, nColumn))
-							BeginEdit(node, nColumn);
+							BeginEditByUser(node, nColumn, (char)0);
 					}
 				}
 				if (NodeMouseClick != null)
@@ -695,8 +720,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			if (node != null && e.Button == MouseButtons.Left &&
 				!GetBounds(node, nColumn, CellBoundsPortion.PlusMinus).Contains(e.X, e.Y))
 			{
-				if (!IsEditing(node, nColumn))
-					InvokeNode(node, nColumn);
+				if (!IsEditing(node, nColumn) && !BeginEditByUser(node, nColumn, (char)0))
+					node.Toggle();
 				if (NodeMouseDoubleClick != null)
 					NodeMouseDoubleClick(this, new TreeTableViewMouseEventArgs(node, e.Location));
 			}
@@ -761,7 +786,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			if (!e.Handled && _focusedNode != null && !char.IsControl(e.KeyChar) && _editControl == null)
 			{
-				if (BeginEdit(_focusedNode, _nFocusedColumn, e.KeyChar, 0L))
+				if (BeginEditByUser(_focusedNode, _nFocusedColumn, e.KeyChar))
 				{
 					e.Handled = true;
 					return;
@@ -836,12 +861,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 						Focus(node, GetModelColumnIndex(nViewColumn + 1));
 					break;
 				case Keys.F2:
-					BeginEdit(node, _nFocusedColumn);
+					BeginEditByUser(node, _nFocusedColumn, (char)0);
 					return true;
 				case Keys.Space:
 					ITreeTableViewEditor editor = _model != null && _nFocusedColumn >= 0 ? _model.GetColumnEditor(_nFocusedColumn) : null;
 					if (editor != null && editor.OneClickEdit(node, _nFocusedColumn))
-						return BeginEdit(node, _nFocusedColumn);
+						return BeginEditByUser(node, _nFocusedColumn, (char)0);
 					return false;
 				default:
 					return false;
@@ -1048,7 +1073,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			if (IsRoot(e.Parent))
 			{
-				Reload();
+				Reload(false);
 				return;
 			}
 			TreeTableViewNode node = GetViewNode(e.Parent);
@@ -1079,15 +1104,18 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		private void OnModelColumnsChanged(object sender, EventArgs e)
 		{
-			Reload();
+			Reload(true);
 		}
 
 		#endregion
 
 		#region helpers
 
-		/// <summary>Rebuilds columns and root nodes, keeping the expanded model nodes expanded.</summary>
-		private void Reload()
+		/// <summary>
+		/// Rebuilds the root nodes, and the columns if asked, keeping the expanded model nodes
+		/// expanded. The columns stay when only the rows change, as when a header click sorts.
+		/// </summary>
+		private void Reload(bool bColumns)
 		{
 			EndEdit(true);
 			HashSet<ITreeTableNode> expanded = new HashSet<ITreeTableNode>();
@@ -1101,11 +1129,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_materialized.Clear();
 				_selected.Clear();
 				_focusedNode = null;
-				Columns.Clear();
+				if (bColumns)
+				{
+					Columns.Clear();
+					for (int i = 0; _model != null && i < _model.ColumnCount; i++)
+						Columns.Add(_model.GetColumnName(i), DEFAULT_COLUMN_WIDTH, _model.GetColumnAlignment(i));
+				}
 				if (_model != null)
 				{
-					for (int i = 0; i < _model.ColumnCount; i++)
-						Columns.Add(_model.GetColumnName(i), DEFAULT_COLUMN_WIDTH, _model.GetColumnAlignment(i));
 					ITreeTableNode sentinel = _model.Sentinel;
 					List<TreeTableViewNode> roots = new List<TreeTableViewNode>();
 					for (int i = 0; i < sentinel.ChildCount; i++)
