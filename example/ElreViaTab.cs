@@ -21,6 +21,7 @@ namespace Example
             var tabs = new TabControl { Dock = DockStyle.Fill, Name = "ElreViaTabs" };
             tabs.TabPages.Add(ElreVia1ListsSection.Create());
             tabs.TabPages.Add(ElreVia2BoxesSection.Create());
+            tabs.TabPages.Add(ElreViaTreeTablePage.Create());
             tabs.TabPages.Add(ElreViaTablePage.Create());
             tabs.TabPages.Add(ElreViaEditorPage.Create());
             tabs.TabPages.Add(ElreViaGfxPage.Create());
