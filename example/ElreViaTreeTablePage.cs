@@ -368,6 +368,8 @@ namespace Example
 			{
 				IPropertyNode node = e.PropertyNodes[i];
 				object value = i < e.Values.Count ? e.Values[i] : null;
+				if (node.PropertyItem.ObjectWrapper == null && value != null)
+					node.PropertyItem.DataObject = value;
 				switch (node.PropertyItem.Name)
 				{
 					case "Title": _widget.Title = Convert.ToString(value); break;

@@ -554,5 +554,250 @@ namespace Tests
 		}
 
 		#endregion
+
+		#region issue 7: property grid
+
+		class Settings
+		{
+			public string Title = "T";
+			public bool Visible = true;
+			public DayOfWeek Day = DayOfWeek.Monday;
+			public Color Back = Color.Red;
+			public Font Font = new Font(FontFamily.GenericSansSerif, 9f);
+		}
+
+		class DayWrapper : IPropertyObjectWrapper
+		{
+			public object StandardObject { get; set; }
+			public ArrayList ArrayListObject { get { return new ArrayList(Enum.GetNames(typeof(DayOfWeek))); } }
+		}
+
+		/// <summary>A provider as a caller writes one: categories with properties, values written back on change.</summary>
+		class Provider : IPropertyModelProvider
+		{
+			public readonly Settings Settings = new Settings();
+			public readonly PropertyNode Root;
+			public readonly Dictionary<string, PropertyNode> Nodes = new Dictionary<string, PropertyNode>();
+			public readonly List<string> Changes = new List<string>();
+
+			public Provider()
+			{
+				Root = new PropertyNode(null, null, new PropertyItem { Name = "", Description = "settings" }, "root");
+				PropertyNode look = Category("Look", 2);
+				PropertyNode main = Category("Main", 1);
+				Add(main, "Title", PropertyType.STRING, Settings.Title, 3);
+				Add(main, "Visible", PropertyType.BOOL, Settings.Visible, 1);
+				Add(main, "Day", PropertyType.ENUM, null, 2).PropertyItem.ObjectWrapper = new DayWrapper { StandardObject = (int)Settings.Day };
+				Add(look, "Back", PropertyType.COLOR, Settings.Back, 1);
+				Add(look, "Font", PropertyType.FONT, new ColorFont(Color.Black, Settings.Font), 2);
+				Add(look, "Id", PropertyType.STRING, "fixed", 3).PropertyItem.Access = PropertyAccess.READ_ACCESS;
+			}
+
+			PropertyNode Category(string name, int flag)
+			{
+				PropertyNode node = new PropertyNode(null, Root, new PropertyItem { Name = name, Category = name, Type = PropertyType.CATEGORY, DataObject = "" }, name, flag);
+				Root.AppendChild(node);
+				return node;
+			}
+
+			PropertyNode Add(PropertyNode category, string name, PropertyType type, object value, int flag)
+			{
+				PropertyNode node = new PropertyNode(null, category, new PropertyItem { Name = name, Category = category.PropertyItem.Name, Type = type, DataObject = value }, name, flag);
+				category.AppendChild(node);
+				Nodes[name] = node;
+				return node;
+			}
+
+			public event PropertyModelEventHandler ChangedProperties;
+			public IPropertyComparer PropertyComparer { get { return null; } }
+			public IPropertyFilter PropertyFilter { get { return null; } }
+			public IPropertyNode[] PropertyRootNodes { get { return new IPropertyNode[] { Root }; } }
+
+			public void OnGridChanged(object sender, PropertyModelEventArgs e)
+			{
+				IPropertyNode node = e.PropertyNodes[0];
+				object value = e.Values[0];
+				Changes.Add(node.PropertyItem.Name);
+				switch (node.PropertyItem.Name)
+				{
+					case "Title": Settings.Title = (string)value; break;
+					case "Visible": Settings.Visible = (bool)value; break;
+					case "Day": Settings.Day = (DayOfWeek)(int)value; break;
+					case "Back": Settings.Back = (Color)value; break;
+					case "Font": Settings.Font = ((ColorFont)value).Font; break;
+				}
+			}
+
+			public void ChangeTitle(string title)
+			{
+				Settings.Title = title;
+				ChangedProperties(this, new PropertyModelEventArgs(new IPropertyNode[] { Nodes["Title"] }, new ArrayList { title }));
+			}
+		}
+
+		static TreeTableView Grid(Provider provider, out PropertyModel model, out Form form)
+		{
+			model = new PropertyModel(provider);
+			model.ChangedProperties += provider.OnGridChanged;
+			model.Load();
+			TreeTableView view = new TreeTableView { Model = model };
+			foreach (TreeTableViewNode category in view.Nodes)
+				category.Expand();
+			form = Show(view);
+			return view;
+		}
+
+		static TreeTableViewNode Row(TreeTableView view, PropertyModel model, string path)
+		{
+			return view.GetViewNode((ITreeTableNode)model.GetNodeFromStringId(path));
+		}
+
+		[Fact]
+		public void PropertyGrid_LoadsCategoriesInFlagOrder()
+		{
+			PropertyModel model;
+			Form form;
+			TreeTableView view = Grid(new Provider(), out model, out form);
+			using (form)
+			{
+				Assert.Equal(new[] { "Property", "Value" }, view.Columns.Cast<ColumnHeader>().Select(c => c.Text).ToArray());
+				Assert.Equal(new[] { "Main", "Look" }, Names(view.Nodes));
+				Assert.Equal(new[] { "Visible", "Day", "Title" }, Names(view.Nodes[0].Nodes));
+				Assert.Equal(new[] { "Look", "Main" }, model.GetCategories());
+				// An enum is shown through its wrapper: the index into the names.
+				Assert.Equal("Monday", new FixedChoiceTreeTableViewRenderer(new DayWrapper().ArrayListObject).GetStringRepresentation(Row(view, model, "Main.Day"), 1));
+			}
+		}
+
+		[Fact]
+		public void PropertyGrid_EditsReachTheProvidersObject()
+		{
+			Provider provider = new Provider();
+			PropertyModel model;
+			Form form;
+			TreeTableView view = Grid(provider, out model, out form);
+			using (form)
+			{
+				TreeTableViewNode title = Row(view, model, "Main.Title");
+				Assert.True(view.BeginEdit(title, 1));
+				view.Controls.OfType<TextBox>().Single().Text = "New title";
+				view.EndEdit(false);
+
+				Assert.True(view.BeginEdit(Row(view, model, "Main.Visible"), 1));
+
+				view.BeginEdit(Row(view, model, "Main.Day"), 1);
+				view.Controls.OfType<ComboBox>().Single().SelectedIndex = (int)DayOfWeek.Friday;
+				view.EndEdit(false);
+
+				view.BeginEdit(Row(view, model, "Look.Back"), 1);
+				view.Controls.Cast<Control>().Last().Controls.OfType<ColorPicker>().Single().Color = Color.FromArgb(1, 2, 3);
+				view.EndEdit(false);
+
+				view.BeginEdit(Row(view, model, "Look.Font"), 1);
+				view.Controls.Cast<Control>().Last().Controls.OfType<TextBox>().Single().Text = FontFamily.GenericSerif.Name + ", 11pt";
+				view.EndEdit(false);
+
+				Settings s = provider.Settings;
+				Assert.Equal(new object[] { "New title", false, DayOfWeek.Friday, Color.FromArgb(1, 2, 3), 11f },
+					new object[] { s.Title, s.Visible, s.Day, s.Back, s.Font.SizeInPoints });
+				Assert.Equal("New title", Row(view, model, "Main.Title").CellValues[1]);
+			}
+		}
+
+		[Fact]
+		public void PropertyGrid_ReadOnlyAndCategoryRefuseAnEdit()
+		{
+			PropertyModel model;
+			Form form;
+			TreeTableView view = Grid(new Provider(), out model, out form);
+			using (form)
+			{
+				Assert.False(view.BeginEdit(Row(view, model, "Look.Id"), 1));
+				Assert.False(view.BeginEdit(view.Nodes[0], 1));
+				Assert.False(view.BeginEdit(Row(view, model, "Main.Title"), 0));
+				Assert.Throws<InvalidOperationException>(() => ((ITreeTableNode)model.GetNodeFromStringId("Main.Title")).SetValue(0, "x"));
+			}
+		}
+
+		[Fact]
+		public void PropertyGrid_FilterShowsOneCategory()
+		{
+			PropertyModel model;
+			Form form;
+			TreeTableView view = Grid(new Provider(), out model, out form);
+			using (form)
+			{
+				model.SortByCategory = "Look";
+				model.Load();
+				Assert.Equal(new[] { "Look" }, Names(view.Nodes));
+				model.SortByCategory = "";
+				model.Load();
+				Assert.Equal(2, view.Nodes.Count);
+			}
+
+			DefaultPropertyFilter filter = new DefaultPropertyFilter { SortByCategory = "B" };
+			Func<string, PropertyFilterType> of = category => filter.Filter(new PropertyNode(null, null, new PropertyItem { Name = "p", Category = category }, "p"));
+			Assert.Equal(new[] { PropertyFilterType.SHOW, PropertyFilterType.HIDE, PropertyFilterType.HIDE },
+				new[] { of("A|B"), of("A"), of("") });
+		}
+
+		[Fact]
+		public void PropertyComparer_OrdersByFlagOrByName()
+		{
+			Func<string, int, PropertyNode> make = (name, flag) => new PropertyNode(null, null, new PropertyItem { Name = name }, name, flag);
+			PropertyNode alpha = make("alpha", 2), beta = make("Beta", 1);
+			DefaultPropertyComparer comparer = new DefaultPropertyComparer();
+			Assert.True(comparer.Compare(alpha, beta) > 0);
+			comparer.SortByType = false;
+			Assert.True(comparer.Compare(alpha, beta) < 0);
+			comparer.SortAscending = false;
+			Assert.True(comparer.Compare(alpha, beta) > 0);
+
+			PropertyModel model;
+			Form form;
+			TreeTableView view = Grid(new Provider(), out model, out form);
+			using (form)
+			{
+				model.SortByType = false;
+				model.Load();
+				foreach (TreeTableViewNode category in view.Nodes)
+					category.Expand();
+				Assert.Equal(new[] { "Look", "Main" }, Names(view.Nodes));
+				Assert.Equal(new[] { "Day", "Title", "Visible" }, Names(view.Nodes[1].Nodes));
+			}
+		}
+
+		[Fact]
+		public void PropertyGrid_ProviderChangeRefreshesTheGrid()
+		{
+			Provider provider = new Provider();
+			PropertyModel model;
+			Form form;
+			TreeTableView view = Grid(provider, out model, out form);
+			using (form)
+			{
+				provider.ChangeTitle("From outside");
+				Assert.Equal("From outside", Row(view, model, "Main.Title").CellValues[1]);
+				Assert.Empty(provider.Changes);
+			}
+		}
+
+		[Fact]
+		public void PropertyNode_SetValueRaisesChangeOnlyIfChanged_UnlessForced()
+		{
+			Provider provider = new Provider();
+			PropertyModel model;
+			Form form;
+			Grid(provider, out model, out form).Dispose();
+			form.Dispose();
+			PropertyNode title = (PropertyNode)model.GetNodeFromStringId("Main.Title");
+			title.AdditionalFlag = (int)PropertyNode.RaiseValueChangedOnlyIfValueHasChanged;
+			title.SetValue(1, "T");
+			Assert.Empty(provider.Changes);
+			title.SetValue(1, "UGLYHACK_RaisePropertiesChanged_{6490893A-F058-4F9C-93A6-179A743A27E5}");
+			Assert.Equal(new[] { "Title" }, provider.Changes.ToArray());
+		}
+
+		#endregion
 	}
 }

@@ -512,8 +512,26 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			HookEditControl(control, true);
 			Controls.Add(control);
 			control.BringToFront();
-			control.Focus();
+			FocusEditControl(control);
+			// The key or mouse message that started the edit may take the focus back when it
+			// ends, so the focus is set once more after it.
+			if (IsHandleCreated)
+				BeginInvoke((MethodInvoker)delegate { if (_editControl == control) FocusEditControl(control); });
 			return true;
+		}
+
+		private static void FocusEditControl(Control control)
+		{
+			// A panel takes no focus itself: its text box, else its first control that takes
+			// focus, gets it.
+			if (control.CanSelect && control.Focus())
+				return;
+			foreach (Control child in control.Controls)
+			{
+				if (child is TextBoxBase && child.Focus())
+					return;
+			}
+			control.SelectNextControl(null, true, true, true, false);
 		}
 
 		/// <summary>
