@@ -626,6 +626,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			catch (Exception ex)
 			{
 				PELTELOR.ElreVia.Controls.MessageBoxes.DisplayMessage.Warning(ex.Message);
+				Focus();
 			}
 		}
 
@@ -638,6 +639,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			catch (Exception ex)
 			{
 				PELTELOR.ElreVia.Controls.MessageBoxes.DisplayMessage.Warning(ex.Message);
+				Focus();
 				return false;
 			}
 		}
@@ -697,6 +699,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			if (!ContainsFocus)
+				Focus();
 			int nColumn;
 			TreeTableViewNode node = GetNodeAt(e.X, e.Y, out nColumn);
 			if (node != null && e.Button == MouseButtons.Left)
