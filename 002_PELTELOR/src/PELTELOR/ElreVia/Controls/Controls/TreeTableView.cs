@@ -758,8 +758,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			string stText = node != null && nColumn >= 0 ? GetToolTipText(node, nColumn) : null;
 			if (stText != _stToolTip)
 			{
+				// Shown by hand: the rows are in a child window of the list view on some
+				// platforms, so the tool tip would not see the mouse enter the view.
 				_stToolTip = stText;
-				_toolTip.SetToolTip(this, string.IsNullOrEmpty(stText) ? null : stText);
+				if (string.IsNullOrEmpty(stText))
+					_toolTip.Hide(this);
+				else
+					_toolTip.Show(stText, this, e.X, e.Y + 20, TOOLTIP_DURATION);
 			}
 		}
 
@@ -1457,6 +1462,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		private const int INDENT = 16;
 		private const int DEFAULT_COLUMN_WIDTH = 150;
+		private const int TOOLTIP_DURATION = 5000;
 		private const int WM_GETOBJECT = 0x003D;
 		private const int UiaRootObjectId = -25;
 		private static Color s_gridLineColor = Color.FromArgb(224, 224, 224);
