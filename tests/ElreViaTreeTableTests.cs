@@ -146,8 +146,12 @@ namespace Tests
 				Assert.Equal(3, view.Items.Count);
 				b.Expand();
 
+				view.Focus(view.Nodes[1], 0);
 				model.Sort(null, true, new NameComparer());
 				Assert.Equal(new[] { "A", "B", "C" }, Names(view.Nodes));
+				// Selection and focus stay on their model nodes.
+				Assert.True(view.Nodes[1].Nodes[0].Selected);
+				Assert.Same(view.Nodes[2], view.FocusedNode);
 				// The expansion of B and B1 survives the reordering.
 				Assert.True(view.Nodes[1].Expanded);
 				Assert.True(view.Nodes[1].Nodes[0].Expanded);

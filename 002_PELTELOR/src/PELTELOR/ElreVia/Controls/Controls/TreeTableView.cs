@@ -1147,6 +1147,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			EndEdit(true);
 			HashSet<ITreeTableNode> expanded = new HashSet<ITreeTableNode>();
 			CollectExpanded(_nodes, expanded);
+			List<ITreeTableNode> selected = new List<ITreeTableNode>();
+			foreach (TreeTableViewNode node in _selected)
+				selected.Add(GetModelNode(node));
+			ITreeTableNode focused = GetModelNode(_focusedNode);
 			BeginUpdate();
 			try
 			{
@@ -1170,6 +1174,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 						roots.Add(CreateViewNode(sentinel.GetChild(i)));
 					_nodes.AddRange(roots.ToArray());
 					RestoreExpanded(_nodes, expanded);
+					// The selection and the focus stay on the same model nodes where those are shown.
+					foreach (ITreeTableNode modelNode in selected)
+					{
+						TreeTableViewNode node = GetViewNode(modelNode);
+						if (node != null)
+							_selected.Add(node);
+					}
+					if (!bColumns)
+						_focusedNode = GetViewNode(focused);
 				}
 			}
 			finally
