@@ -214,6 +214,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TreeTable_ReorderedColumns_TreeFollowsTheFirstShownColumn()
+		{
+			Model model = new Model(TextBoxTreeTableViewEditor.TextBox);
+			model.FillThreeLevels();
+			TreeTableView view = new TreeTableView { Model = model };
+			using (Show(view))
+			{
+				view.Columns[1].DisplayIndex = 0;
+				Assert.Equal(new[] { 1, 0 }, new[] { view.GetModelColumnIndex(0), view.GetModelColumnIndex(1) });
+				Assert.Same(view.Columns[1], view.Columns2[1]);
+				Assert.Same(view.Columns[1], view.ColumnsSortedByViewIndex[0]);
+				TreeTableViewNode node = view.Nodes[0];
+				Assert.False(view.GetBounds(node, 1, CellBoundsPortion.PlusMinus).IsEmpty);
+				Assert.True(view.GetBounds(node, 0, CellBoundsPortion.PlusMinus).IsEmpty);
+				Rectangle shownFirst = view.GetBounds(node, 1, CellBoundsPortion.Cell);
+				int nColumn;
+				view.GetNodeAt(shownFirst.X + 2, shownFirst.Y + 2, out nColumn);
+				Assert.Equal(1, nColumn);
+				Assert.True(view.GetBounds(node, 0, CellBoundsPortion.Cell).X >= shownFirst.Right);
+			}
+		}
+
+		[Fact]
 		public void TreeTable_FollowsModelInsertRemoveAndChange_CollapsedAndExpanded()
 		{
 			Model model = new Model();
