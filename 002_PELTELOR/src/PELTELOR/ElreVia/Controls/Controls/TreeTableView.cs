@@ -512,8 +512,26 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			HookEditControl(control, true);
 			Controls.Add(control);
 			control.BringToFront();
-			control.Focus();
+			FocusEditControl(control);
+			// The key or mouse message that started the edit may take the focus back when it
+			// ends, so the focus is set once more after it.
+			if (IsHandleCreated)
+				BeginInvoke((MethodInvoker)delegate { if (_editControl == control) FocusEditControl(control); });
 			return true;
+		}
+
+		private static void FocusEditControl(Control control)
+		{
+			// A panel takes no focus itself: its text box, else its first control that takes
+			// focus, gets it.
+			if (control.CanSelect && control.Focus())
+				return;
+			foreach (Control child in control.Controls)
+			{
+				if (child is TextBoxBase && child.Focus())
+					return;
+			}
+			control.SelectNextControl(null, true, true, true, false);
 		}
 
 		/// <summary>
@@ -608,6 +626,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			catch (Exception ex)
 			{
 				PELTELOR.ElreVia.Controls.MessageBoxes.DisplayMessage.Warning(ex.Message);
+				Focus();
 			}
 		}
 
@@ -620,6 +639,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			catch (Exception ex)
 			{
 				PELTELOR.ElreVia.Controls.MessageBoxes.DisplayMessage.Warning(ex.Message);
+				Focus();
 				return false;
 			}
 		}
@@ -679,6 +699,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			if (!ContainsFocus)
+				Focus();
 			int nColumn;
 			TreeTableViewNode node = GetNodeAt(e.X, e.Y, out nColumn);
 			if (node != null && e.Button == MouseButtons.Left)
@@ -736,8 +758,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			string stText = node != null && nColumn >= 0 ? GetToolTipText(node, nColumn) : null;
 			if (stText != _stToolTip)
 			{
+				// Shown by hand: the rows are in a child window of the list view on some
+				// platforms, so the tool tip would not see the mouse enter the view.
 				_stToolTip = stText;
-				_toolTip.SetToolTip(this, string.IsNullOrEmpty(stText) ? null : stText);
+				if (string.IsNullOrEmpty(stText))
+					_toolTip.Hide(this);
+				else
+					_toolTip.Show(stText, this, e.X, e.Y + 20, TOOLTIP_DURATION);
 			}
 		}
 
@@ -1120,6 +1147,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			EndEdit(true);
 			HashSet<ITreeTableNode> expanded = new HashSet<ITreeTableNode>();
 			CollectExpanded(_nodes, expanded);
+			List<ITreeTableNode> selected = new List<ITreeTableNode>();
+			foreach (TreeTableViewNode node in _selected)
+				selected.Add(GetModelNode(node));
+			ITreeTableNode focused = GetModelNode(_focusedNode);
 			BeginUpdate();
 			try
 			{
@@ -1143,6 +1174,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 						roots.Add(CreateViewNode(sentinel.GetChild(i)));
 					_nodes.AddRange(roots.ToArray());
 					RestoreExpanded(_nodes, expanded);
+					// The selection and the focus stay on the same model nodes where those are shown.
+					foreach (ITreeTableNode modelNode in selected)
+					{
+						TreeTableViewNode node = GetViewNode(modelNode);
+						if (node != null)
+							_selected.Add(node);
+					}
+					if (!bColumns)
+						_focusedNode = GetViewNode(focused);
 				}
 			}
 			finally
@@ -1435,6 +1475,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		private const int INDENT = 16;
 		private const int DEFAULT_COLUMN_WIDTH = 150;
+		private const int TOOLTIP_DURATION = 5000;
 		private const int WM_GETOBJECT = 0x003D;
 		private const int UiaRootObjectId = -25;
 		private static Color s_gridLineColor = Color.FromArgb(224, 224, 224);
