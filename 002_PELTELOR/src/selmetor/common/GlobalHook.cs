@@ -42,11 +42,13 @@ namespace selmetor.common
 
 		public bool PreFilterMessage(ref Message m)
 		{
-			Point p = Control.MousePosition;
+			// Every message of the application passes here: the pointer is read for mouse ones only.
+			Point p;
 			switch (m.Msg)
 			{
 				case NativeDef.WM.MOUSEMOVE:
 				case NativeDef.WM.NCMOUSEMOVE:
+					p = Control.MousePosition;
 					if (MouseMove != null)
 						MouseMove(this, new MouseEventArgs(Control.MouseButtons, 0, p.X, p.Y, 0));
 					break;
@@ -56,6 +58,7 @@ namespace selmetor.common
 				case NativeDef.WM.NCLBUTTONUP:
 					MouseButtons button = m.Msg == NativeDef.WM.RBUTTONUP ? MouseButtons.Right
 						: m.Msg == NativeDef.WM.MBUTTONUP ? MouseButtons.Middle : MouseButtons.Left;
+					p = Control.MousePosition;
 					if (MouseUp != null)
 						MouseUp(this, new MouseEventArgs(button, 1, p.X, p.Y, 0));
 					break;
