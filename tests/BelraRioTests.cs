@@ -11,7 +11,6 @@ namespace Tests
         [Fact]
         public void BelraRio_DoubleClickHelper_CountsASecondNearPressInTime()
         {
-            int time = System.Windows.Forms.SystemInformation.DoubleClickTime;
             DoubleClickHelper.DoubleClickUp(new Point(0, 0), -1);          // no pending click
             Assert.False(DoubleClickHelper.DoubleClickDown(new Point(10, 10), 1));
             DoubleClickHelper.DoubleClickUp(new Point(10, 10), 1);
