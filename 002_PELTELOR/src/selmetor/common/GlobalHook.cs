@@ -35,11 +35,6 @@ namespace selmetor.common
 			}
 		}
 
-		public bool IsStarted
-		{
-			get { return mouseStarted; }
-		}
-
 		public bool PreFilterMessage(ref Message m)
 		{
 			// Every message of the application passes here: the pointer is read for mouse ones only.

@@ -7,8 +7,6 @@ namespace selmetor.common
 	{
 		public class WM
 		{
-			public const int SIZE = 0x0005;
-			public const int PAINT = 0x000F;
 			public const int NCCALCSIZE = 0x0083;
 			public const int NCPAINT = 0x0085;
 			public const int NCACTIVATE = 0x0086;
@@ -17,11 +15,9 @@ namespace selmetor.common
 			public const int NCLBUTTONUP = 0x00A2;
 			public const int SYSCOMMAND = 0x0112;
 			public const int MOUSEMOVE = 0x0200;
-			public const int LBUTTONDOWN = 0x0201;
 			public const int LBUTTONUP = 0x0202;
 			public const int RBUTTONUP = 0x0205;
 			public const int MBUTTONUP = 0x0208;
-			public const int NCMOUSELEAVE = 0x02A2;
 		}
 
 		public class SysCommand
