@@ -13,8 +13,7 @@ namespace Velsarel.Bill
 		/// <summary>The address of the first picture placed on info infoId; "" when it has none.</summary>
 		public string GetOnePictureByCateogryid( string infoId )
 		{
-			object url = Db.Scalar( "select case when PictureUrl<>'' then PictureUrl else SmallPictureUrl end from View_TableInfoPicture where InfoId=@info and InfoType=1 order by Id limit 1",
-				"info", Db.Number( infoId ) );
+			object url = Db.Scalar( "select info_picture(@info)", "info", Db.Number( infoId ) );
 			return url == null || url == DBNull.Value ? "" : (string)url;
 		}
 
