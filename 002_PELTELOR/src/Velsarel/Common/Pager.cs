@@ -18,7 +18,7 @@ namespace TongZhuang.Bill
 			get
 			{
 				if ( pageIndex < 1 )
-					pageIndex = Math.Max( 1, Job007.Common.WebContext.GetQueryInt( "Page", 1 ) );
+					pageIndex = WebContexts.Current.Page;
 				return pageIndex;
 			}
 			set { pageIndex = Math.Max( 1, value ); }
