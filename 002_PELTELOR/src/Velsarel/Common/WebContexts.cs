@@ -1,5 +1,4 @@
 using System.Text.RegularExpressions;
-using System.Web;
 
 namespace TongZhuang.Bill
 {
@@ -9,18 +8,10 @@ namespace TongZhuang.Bill
 	/// </summary>
 	public class WebContexts
 	{
+		/// <summary>Reads the current request; it keeps nothing, so a new one serves.</summary>
 		public static WebContexts Current
 		{
-			get
-			{
-				HttpContext context = HttpContext.Current;
-				if ( context == null )
-					return new WebContexts();
-				WebContexts current = context.Items["WebContexts"] as WebContexts;
-				if ( current == null )
-					context.Items["WebContexts"] = current = new WebContexts();
-				return current;
-			}
+			get { return new WebContexts(); }
 		}
 
 		public int Id
