@@ -37,7 +37,6 @@ namespace Tests
             return html;
         }
 
-        /// <summary>The form's fields as a browser would post them: inputs (checked boxes only), text areas, selects.</summary>
         /// <summary>What an error page says, for a failed assertion's message.</summary>
         static string Said(string html)
         {
@@ -46,6 +45,7 @@ namespace Tests
             return text.Substring(Math.Max(0, at - 100), Math.Min(1200, text.Length - Math.Max(0, at - 100)));
         }
 
+        /// <summary>The form's fields as a browser would post them: inputs (checked boxes only), text areas, selects.</summary>
         static Dictionary<string, string> Fields(string html)
         {
             var fields = new Dictionary<string, string>();
