@@ -75,7 +75,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		private bool _bQueuedFireCaretEvent;
 		private bool _bShowZoomButtons = true;
 		private bool _bDuringUpdateScrollBars;
-		private bool _bScrollBarsInitialized;
 		private bool _bAcceptsTab = true;
 		private bool _bAcceptsEnter = true;
 		private bool _bAcceptsEscape = true;
@@ -342,7 +341,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		internal void SetScrollBarsInitialized()
 		{
-			_bScrollBarsInitialized = true;
 			UpdateScrollBars();
 		}
 
