@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			_intellisensePosition = nLineStart + nStart;
 
 			ScrollToCaret(false);
-			Point ptCaret = OffsetToXY(_intellisensePosition) is Point ? (Point)OffsetToXY(_intellisensePosition) : Point.Empty;
+			Point ptCaret = OffsetToXY(_intellisensePosition) is Point pt ? pt : Point.Empty;
 			Point ptBelow = new Point(_textArea.Left + ptCaret.X, _textArea.Top + ptCaret.Y + _textArea.LineHeight);
 			Point ptAbove = new Point(ptBelow.X, _textArea.Top + ptCaret.Y);
 
