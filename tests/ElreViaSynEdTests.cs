@@ -9,7 +9,7 @@ namespace Tests
     public class ElreViaSynEdTests
     {
         /// <summary>Shows an editor with the text on a small form, so it has a handle and visible rows.</summary>
-        static SynEdControl ShowEditor(string text, out Form form)
+        internal static SynEdControl ShowEditor(string text, out Form form)
         {
             form = new Form { Width = 500, Height = 400, StartPosition = FormStartPosition.Manual };
             var editor = new SynEdControl { Dock = DockStyle.Fill };
@@ -244,17 +244,6 @@ namespace Tests
 
     public class ElreViaSynEdPopupTests
     {
-        static SynEdControl ShowEditor(string text, out Form form)
-        {
-            form = new Form { Width = 500, Height = 400, StartPosition = FormStartPosition.Manual };
-            var editor = new SynEdControl { Dock = DockStyle.Fill };
-            form.Controls.Add(editor);
-            editor.Text = text;
-            form.Show();
-            Application.DoEvents();
-            return editor;
-        }
-
         static readonly IntelliSenseItem[] Items =
         {
             new IntelliSenseItem(null, "Print", null, "Print", "Writes a value.", new[] { "Methods" }),
@@ -265,7 +254,7 @@ namespace Tests
         [Fact]
         public void IntelliSense_FiltersAsOneTypesAndInsertsTheChosenItem()
         {
-            var editor = ShowEditor("x.", out Form form);
+            var editor = ElreViaSynEdTests.ShowEditor("x.", out Form form);
             using (form)
             {
                 editor.CaretPosition = 2;
@@ -290,7 +279,7 @@ namespace Tests
         [Fact]
         public void IntelliSense_ClosesWithoutChoiceWhenTheWordEnds()
         {
-            var editor = ShowEditor("ab", out Form form);
+            var editor = ElreViaSynEdTests.ShowEditor("ab", out Form form);
             using (form)
             {
                 editor.CaretPosition = 2;
@@ -310,7 +299,7 @@ namespace Tests
         [Fact]
         public void QuickTip_FollowsTheCaretOnItsLine()
         {
-            var editor = ShowEditor("call(\nnext", out Form form);
+            var editor = ElreViaSynEdTests.ShowEditor("call(\nnext", out Form form);
             using (form)
             {
                 var data = new QuickTipData();
@@ -335,7 +324,7 @@ namespace Tests
             var text = new System.Text.StringBuilder("a b\tc");
             for (int i = 0; i < 59; i++)
                 text.Append("\nline ").Append(i);
-            var editor = ShowEditor(text.ToString(), out Form form);
+            var editor = ElreViaSynEdTests.ShowEditor(text.ToString(), out Form form);
             using (form)
             {
                 SynPrintChunk[] chunks = editor.CreatePrintChunks(0, 1);
