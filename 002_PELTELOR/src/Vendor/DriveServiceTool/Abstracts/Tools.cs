@@ -7,7 +7,7 @@ namespace Vendor.DriveServiceTool.Abstracts
         {
             if (text == null)
                 return null;
-            return text.TrimStart(c).TrimEnd(c);
+            return text.Trim(c);
         }
     }
 }
