@@ -70,7 +70,7 @@ namespace C1.Win.C1FlexGrid
 
         public BorderStyleEnum BorderStyle
         {
-            get { return View.BorderStyle == System.Windows.Forms.BorderStyle.None ? BorderStyleEnum.None : borderStyle; }
+            get { return borderStyle; }
             set
             {
                 borderStyle = value;
