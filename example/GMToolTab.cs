@@ -34,6 +34,12 @@ namespace Example
             var gachaGroups = GameData.Instance.GetGachaGroups();
             var gachaItems = GameData.Instance.GetGachaGroupItems();
             FrmItemSearch itemSearch = null;
+            Action<FrmGachaCashItem> showGacha = frm =>
+            {
+                if (frm.ShowDialog() == DialogResult.OK)
+                    result.Text = string.Format("Gacha '{0}' icon {1}#{2}, {3} items", frm.gachaCashItemGroup.Title,
+                        frm.gachaCashItemGroup.IconPath, frm.gachaCashItemGroup.UVIndex, frm.dtItem.Select().Length);
+            };
 
             var buttons = new (string, Action)[]
             {
@@ -55,9 +61,7 @@ namespace Example
                 {
                     var frm = new FrmGachaCashItem();
                     frm.ClearInfo();
-                    if (frm.ShowDialog() == DialogResult.OK)
-                        result.Text = string.Format("Gacha '{0}' icon {1}#{2}, {3} items", frm.gachaCashItemGroup.Title,
-                            frm.gachaCashItemGroup.IconPath, frm.gachaCashItemGroup.UVIndex, frm.dtItem.Select().Length);
+                    showGacha(frm);
                 }),
                 ("Gacha group: modify", () =>
                 {
@@ -65,9 +69,7 @@ namespace Example
                     var g = gachaGroups.Rows[0];
                     frm.SetInfo(new GachaCashItemGroup((short)g["UVIndex"], (string)g["IconPath"], (string)g["Title"], (string)g["Description"]),
                         gachaItems.Select("GroupIdx = 1"));
-                    if (frm.ShowDialog() == DialogResult.OK)
-                        result.Text = string.Format("Gacha '{0}' icon {1}#{2}, {3} items", frm.gachaCashItemGroup.Title,
-                            frm.gachaCashItemGroup.IconPath, frm.gachaCashItemGroup.UVIndex, frm.dtItem.Select().Length);
+                    showGacha(frm);
                 }),
                 ("Item search", () =>
                 {
