@@ -652,7 +652,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				e.SuppressKeyPress = true;
 				EndEditByUser(true);
 			}
-			else if (e.KeyCode == Keys.Return && !IsMultilineInput(sender as Control, e))
+			else if (e.KeyCode == Keys.Return && !IsMultilineInput(sender as Control, e.KeyData))
 			{
 				e.Handled = true;
 				e.SuppressKeyPress = true;
@@ -660,11 +660,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 		}
 
-		private static bool IsMultilineInput(Control control, KeyEventArgs e)
+		private static bool IsMultilineInput(Control control, Keys keyData)
 		{
 			// A multi-line text box keeps plain Return as a line break; Ctrl+Return accepts.
 			TextBoxBase textBox = control as TextBoxBase;
-			return textBox != null && textBox.Multiline && !e.Control;
+			return textBox != null && textBox.Multiline && (keyData & Keys.Control) == 0;
 		}
 
 		private void OnEditLeave(object sender, EventArgs e)
@@ -684,7 +684,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					EndEditByUser(true);
 					return true;
 				}
-				if (key == Keys.Return && !(_editControl is TextBoxBase && ((TextBoxBase)_editControl).Multiline && (keyData & Keys.Control) == 0))
+				if (key == Keys.Return && !IsMultilineInput(_editControl, keyData))
 				{
 					EndEditByUser(false);
 					return true;
