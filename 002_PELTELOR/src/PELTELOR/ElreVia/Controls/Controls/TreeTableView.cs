@@ -716,12 +716,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					bool bWasSelected = IsSelected(node) && (ModifierKeys & (Keys.Control | Keys.Shift)) == 0;
 					SelectByUser(node, TreeTableViewAction.ByMouse);
 					Focus(node, nColumn, false);
-					if (bWasSelected)
-					{
-						ITreeTableViewEditor editor = _model != null && nColumn >= 0 ? _model.GetColumnEditor(nColumn) : null;
-						if (editor != null && editor.OneClickEdit(node, nColumn))
-							BeginEditByUser(node, nColumn, (char)0);
-					}
+					if (bWasSelected && EditsOnOneClick(node, nColumn))
+						BeginEditByUser(node, nColumn, (char)0);
 				}
 				if (NodeMouseClick != null)
 					NodeMouseClick(this, new TreeTableViewMouseEventArgs(node, e.Location));
@@ -891,10 +887,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					BeginEditByUser(node, _nFocusedColumn, (char)0);
 					return true;
 				case Keys.Space:
-					ITreeTableViewEditor editor = _model != null && _nFocusedColumn >= 0 ? _model.GetColumnEditor(_nFocusedColumn) : null;
-					if (editor != null && editor.OneClickEdit(node, _nFocusedColumn))
-						return BeginEditByUser(node, _nFocusedColumn, (char)0);
-					return false;
+					return EditsOnOneClick(node, _nFocusedColumn) && BeginEditByUser(node, _nFocusedColumn, (char)0);
 				default:
 					return false;
 			}
@@ -907,6 +900,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				Focus(target, _nFocusedColumn);
 			}
 			return true;
+		}
+
+		private bool EditsOnOneClick(TreeTableViewNode node, int nModelColumnIndex)
+		{
+			ITreeTableViewEditor editor = _model != null && nModelColumnIndex >= 0 ? _model.GetColumnEditor(nModelColumnIndex) : null;
+			return editor != null && editor.OneClickEdit(node, nModelColumnIndex);
 		}
 
 		private void SelectByUser(TreeTableViewNode node, TreeTableViewAction action)
