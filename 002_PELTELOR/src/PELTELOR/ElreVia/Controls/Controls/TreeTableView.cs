@@ -860,8 +860,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					target = _nodes.Count > 0 ? _nodes[0] : null;
 					break;
 				case Keys.End:
-					for (target = node; GetNextVisibleNode(target) != null; )
-						target = GetNextVisibleNode(target);
+					for (TreeTableViewNode next = node; next != null; next = GetNextVisibleNode(next))
+						target = next;
 					break;
 				case Keys.Add:
 					node.Expand();
