@@ -652,7 +652,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				e.SuppressKeyPress = true;
 				EndEditByUser(true);
 			}
-			else if (e.KeyCode == Keys.Return && !IsMultilineInput(sender as Control, e))
+			else if (e.KeyCode == Keys.Return && !IsMultilineInput(sender as Control, e.KeyData))
 			{
 				e.Handled = true;
 				e.SuppressKeyPress = true;
@@ -660,11 +660,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 		}
 
-		private static bool IsMultilineInput(Control control, KeyEventArgs e)
+		private static bool IsMultilineInput(Control control, Keys keyData)
 		{
 			// A multi-line text box keeps plain Return as a line break; Ctrl+Return accepts.
 			TextBoxBase textBox = control as TextBoxBase;
-			return textBox != null && textBox.Multiline && !e.Control;
+			return textBox != null && textBox.Multiline && (keyData & Keys.Control) == 0;
 		}
 
 		private void OnEditLeave(object sender, EventArgs e)
@@ -684,7 +684,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					EndEditByUser(true);
 					return true;
 				}
-				if (key == Keys.Return && !(_editControl is TextBoxBase && ((TextBoxBase)_editControl).Multiline && (keyData & Keys.Control) == 0))
+				if (key == Keys.Return && !IsMultilineInput(_editControl, keyData))
 				{
 					EndEditByUser(false);
 					return true;
@@ -716,12 +716,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					bool bWasSelected = IsSelected(node) && (ModifierKeys & (Keys.Control | Keys.Shift)) == 0;
 					SelectByUser(node, TreeTableViewAction.ByMouse);
 					Focus(node, nColumn, false);
-					if (bWasSelected)
-					{
-						ITreeTableViewEditor editor = _model != null && nColumn >= 0 ? _model.GetColumnEditor(nColumn) : null;
-						if (editor != null && editor.OneClickEdit(node, nColumn))
-							BeginEditByUser(node, nColumn, (char)0);
-					}
+					if (bWasSelected && EditsOnOneClick(node, nColumn))
+						BeginEditByUser(node, nColumn, (char)0);
 				}
 				if (NodeMouseClick != null)
 					NodeMouseClick(this, new TreeTableViewMouseEventArgs(node, e.Location));
@@ -864,8 +860,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					target = _nodes.Count > 0 ? _nodes[0] : null;
 					break;
 				case Keys.End:
-					for (target = node; GetNextVisibleNode(target) != null; )
-						target = GetNextVisibleNode(target);
+					for (TreeTableViewNode next = node; next != null; next = GetNextVisibleNode(next))
+						target = next;
 					break;
 				case Keys.Add:
 					node.Expand();
@@ -891,10 +887,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					BeginEditByUser(node, _nFocusedColumn, (char)0);
 					return true;
 				case Keys.Space:
-					ITreeTableViewEditor editor = _model != null && _nFocusedColumn >= 0 ? _model.GetColumnEditor(_nFocusedColumn) : null;
-					if (editor != null && editor.OneClickEdit(node, _nFocusedColumn))
-						return BeginEditByUser(node, _nFocusedColumn, (char)0);
-					return false;
+					return EditsOnOneClick(node, _nFocusedColumn) && BeginEditByUser(node, _nFocusedColumn, (char)0);
 				default:
 					return false;
 			}
@@ -907,6 +900,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				Focus(target, _nFocusedColumn);
 			}
 			return true;
+		}
+
+		private bool EditsOnOneClick(TreeTableViewNode node, int nModelColumnIndex)
+		{
+			ITreeTableViewEditor editor = _model != null && nModelColumnIndex >= 0 ? _model.GetColumnEditor(nModelColumnIndex) : null;
+			return editor != null && editor.OneClickEdit(node, nModelColumnIndex);
 		}
 
 		private void SelectByUser(TreeTableViewNode node, TreeTableViewAction action)
