@@ -257,7 +257,6 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 		///	</summary>
 		private void InitializeComponent () {
 			this.components = new System.ComponentModel.Container();
-            System.Resources.ResourceManager resources = new ResourceManager(typeof(PELTELOR.ElreVia.Controls.Controls.TreeViewEx));
 			this._internalImageList = new ImageList(this.components);
 			//
 			// _internalImageList
