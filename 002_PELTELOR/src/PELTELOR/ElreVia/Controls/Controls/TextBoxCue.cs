@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		protected override void WndProc(ref Message m)
 		{
 			base.WndProc(ref m);
-			if (m.Msg == WM_PAINT && Environment.OSVersion.Platform != PlatformID.Win32NT
+			if (m.Msg == WM_PAINT && !PInvoke.User32.IsWindows
 				&& TextLength == 0 && _cueText.Length > 0 && (_showEvenIfFocused || !Focused))
 			{
 				using (System.Drawing.Graphics g = CreateGraphics())
