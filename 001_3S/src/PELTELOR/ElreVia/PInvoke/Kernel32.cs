@@ -55,7 +55,6 @@ namespace PELTELOR.ElreVia.PInvoke
 	/// <summary>Win32 error codes the library checks.</summary>
 	public static class Kernel32Error
 	{
-		public const int ERROR_SUCCESS = 0;
 		public const int ERROR_FILE_NOT_FOUND = 2;
 		public const int ERROR_PATH_NOT_FOUND = 3;
 		public const int ERROR_ACCESS_DENIED = 5;

@@ -8,7 +8,6 @@ namespace PELTELOR.ElreVia.Utilities
 	{
 		public LList() { }
 		public LList(int capacity) : base(capacity) { }
-		public LList(IEnumerable<T> collection) : base(collection) { }
 	}
 
 	/// <summary>The library's dictionary type.</summary>
@@ -16,22 +15,17 @@ namespace PELTELOR.ElreVia.Utilities
 	{
 		public LDictionary() { }
 		public LDictionary(int capacity) : base(capacity) { }
-		public LDictionary(IEqualityComparer<TKey> comparer) : base(comparer) { }
 	}
 
 	/// <summary>The library's hash set type.</summary>
 	public class LHashSet<T> : HashSet<T>
 	{
 		public LHashSet() { }
-		public LHashSet(IEqualityComparer<T> comparer) : base(comparer) { }
-		public LHashSet(IEnumerable<T> collection) : base(collection) { }
 	}
 
 	/// <summary>A set of unique elements.</summary>
 	public class Set<T> : HashSet<T>
 	{
-		public Set() { }
 		public Set(IEqualityComparer<T> comparer) : base(comparer) { }
-		public Set(IEnumerable<T> collection) : base(collection) { }
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Utilities
@@ -18,11 +17,6 @@ namespace PELTELOR.ElreVia.Utilities
 		{
 			using (IEnumerator<T> e = seq.GetEnumerator())
 				return !e.MoveNext();
-		}
-
-		public static bool IsEmpty(IEnumerable seq)
-		{
-			return !seq.GetEnumerator().MoveNext();
 		}
 
 		public static IEnumerable<TResult> Map<T, TResult>(Converter<T, TResult> f, IEnumerable<T> seq)

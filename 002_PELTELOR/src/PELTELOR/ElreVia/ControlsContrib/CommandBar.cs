@@ -40,11 +40,6 @@ namespace PELTELOR.ElreVia.ControlsContrib.CommandBar
 			_strip = strip;
 		}
 
-		public int Count
-		{
-			get { return _strip.Items.Count; }
-		}
-
 		public void Clear()
 		{
 			_strip.Items.Clear();
@@ -82,11 +77,6 @@ namespace PELTELOR.ElreVia.ControlsContrib.CommandBar
 		public CommandBarItemCollection Items
 		{
 			get { return _items; }
-		}
-
-		public ContextMenuStrip Strip
-		{
-			get { return _strip; }
 		}
 
 		public void Show(Control control, Point point)
