@@ -154,9 +154,9 @@ namespace Example
                 status.Text = "Image selected: " + (item == null ? "none" : item.Text);
             };
             var zoomIn = new Button { Text = "Zoom 160", Location = new Point(750, 24), Width = 90 };
-            zoomIn.Click += (s, e) => { images.ZoomValue = 160; images.FilterText = images.FilterText; status.Text = "Zoom " + images.ZoomValue; };
+            zoomIn.Click += (s, e) => { images.ZoomValue = 160; status.Text = "Zoom " + images.ZoomValue; };
             var zoomOut = new Button { Text = "Zoom 48", Location = new Point(750, 54), Width = 90 };
-            zoomOut.Click += (s, e) => { images.ZoomValue = 48; images.FilterText = images.FilterText; status.Text = "Zoom " + images.ZoomValue; };
+            zoomOut.Click += (s, e) => { images.ZoomValue = 48; status.Text = "Zoom " + images.ZoomValue; };
 
             // TreeViewEx
             var tree = new TreeViewEx { Name = "treeEx", Location = new Point(8, 160), Size = new Size(300, 200), CheckBoxes = true };
