@@ -185,7 +185,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			ITEM_HEIGHT = TextRenderer.MeasureText("MeasureMe", this.Font).Height + 3;
 
 			// make the intellisense window a child of the edit control (off Windows: owned by its form)
-			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+			if (User32.IsWindows)
 				SetWindowLong(this.Handle, GWL_HWNDPARENT, control.Handle);
 			else
 				Owner = control.FindForm();
