@@ -115,6 +115,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Click_OnOverlappingCells_FocusesTheOneDrawnOnTop()
+        {
+            GfxBoxCell box; GfxContainerCell group; GfxTextCell text; GfxFramedTextCell framed;
+            using (GfxEdControl canvas = Canvas(out box, out group, out text, out framed))
+            {
+                // Cells added later are painted over the box and over the container's text cell.
+                var over = new GfxTextCell(new GfxCellAttributes(Style())) { Text = "over", Bounds = new Rectangle(50, 30, 120, 24) };
+                var inner = new GfxBoxCell(new GfxCellAttributes(Style())) { Bounds = new Rectangle(50, 5, 60, 40) };
+                canvas.Cells.Add(over);
+                group.Cells.Add(inner);
+
+                Click(canvas, 60, 40);
+                Assert.Same(over, canvas.FocusedCell);
+                Click(canvas, 205, 30);
+                Assert.Same(inner, canvas.FocusedCell);
+            }
+        }
+
+        [Fact]
         public void Keys_GoToTheFocusedCellFirst_AndFromNothingToTheLeftMostCell()
         {
             GfxCellAttributes style = Style();

@@ -886,11 +886,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// <returns>The child cell occupying the specified point.</returns>
 		public GfxCell GetChildAt(Point point)
 		{
-			// Children are tested in the collection's enumeration order, and the first child whose
-			// bounds contain the point wins, so overlapping children resolve by that order;
-			// Visible and Enabled are not consulted.
-			foreach (GfxCell child in _cells)
+			// Children are tested from the last in the collection, which the control paints on top,
+			// and the first child whose bounds contain the point wins; Visible and Enabled are not
+			// consulted.
+			for (int i = _cells.Count - 1; i >= 0; i--)
 			{
+				GfxCell child = _cells[i];
 				// child.Bounds is in this cell's coordinates, the same system as the point being
 				// tested.
 				Rectangle bounds = child.Bounds;

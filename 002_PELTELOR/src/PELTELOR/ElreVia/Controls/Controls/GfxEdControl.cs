@@ -235,12 +235,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		}
 
 		/// <summary>
-		/// The deepest visible cell at a canvas point; the first cell in the collection wins.
+		/// The deepest visible cell at a canvas point; the last cell in the collection, which Print
+		/// draws on top, wins.
 		/// </summary>
 		private GfxCell CellAt(Point point)
 		{
-			foreach (GfxCell cell in _cells)
+			for (int i = _cells.Count - 1; i >= 0; i--)
 			{
+				GfxCell cell = _cells[i];
 				if (cell.LocalVisible && cell.Bounds.Contains(point))
 				{
 					GfxCell child = cell.GetChildAt(new Point(point.X - cell.Left, point.Y - cell.Top));
