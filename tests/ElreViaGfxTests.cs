@@ -40,6 +40,13 @@ namespace Tests
             Call(canvas, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
         }
 
+        static void Drag(GfxEdControl canvas, int x, int y, int toX, int toY)
+        {
+            Call(canvas, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Call(canvas, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, toX, toY, 0));
+            Call(canvas, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, toX, toY, 0));
+        }
+
         static void Key(Control control, Keys keyData)
         {
             Call(control, "OnKeyDown", new KeyEventArgs(keyData));
@@ -111,6 +118,33 @@ namespace Tests
                 Click(canvas, 300, 100);
                 Assert.Empty(canvas.SelectedCells);
                 Assert.Null(canvas.FocusedCell);
+            }
+        }
+
+        [Fact]
+        public void Drag_MovesAMovableCell_AnEdgeResizesIt_AndAFixedCellStays()
+        {
+            GfxBoxCell box; GfxContainerCell group; GfxTextCell text; GfxFramedTextCell framed;
+            using (GfxEdControl canvas = Canvas(out box, out group, out text, out framed))
+            {
+                var changes = new List<string>();
+                EventHandler moved = (s, e) => changes.Add("location");
+                EventHandler sized = (s, e) => changes.Add("size");
+                box.LocationChanged += moved;
+                box.SizeChanged += sized;
+
+                Drag(canvas, 50, 40, 110, 80);
+                Assert.Equal(new Rectangle(70, 50, 100, 60), box.Bounds);
+                // The bottom edge is grabbed just inside the box.
+                Drag(canvas, 100, 108, 100, 138);
+                Assert.Equal(new Rectangle(70, 50, 100, 90), box.Bounds);
+                Assert.Equal(new[] { "location", "size" }, changes.ToArray());
+
+                // A text cell can't be moved.
+                Drag(canvas, 50, 165, 110, 205);
+                Assert.Equal(new Rectangle(10, 150, 120, 30), framed.Bounds);
+                GC.KeepAlive(moved);
+                GC.KeepAlive(sized);
             }
         }
 

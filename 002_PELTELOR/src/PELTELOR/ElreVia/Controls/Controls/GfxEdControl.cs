@@ -3,8 +3,9 @@
  * selection and the focused cell, paints the cells in three layers and routes mouse and key input
  * to them. Cells work in canvas coordinates; the control shifts them by its scroll position. The
  * middle mouse button pans the canvas, a left drag on empty canvas selects the cells inside the
- * dragged area, and the arrow keys move the focus to the nearest cell in that direction. The UI
- * Automation provider is created only when WM_GETOBJECT asks for it.
+ * dragged area, a left drag on a cell that the user can move moves it and one on an edge of a cell
+ * that the user can resize moves that edge, and the arrow keys move the focus to the nearest cell
+ * in that direction. The UI Automation provider is created only when WM_GETOBJECT asks for it.
  */
 using System;
 using System.Collections.Generic;
@@ -414,6 +415,18 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					ClearSelection(target);
 					SelectCell(target, true);
 				}
+				// A press on a selected cell drags its edges where the user can resize it, else the
+				// whole cell where the user can move it.
+				if (target != null && IsCellSelected(target))
+				{
+					_dragEdges = ResizeEdges(target, ce.Location);
+					if (_dragEdges != AnchorStyles.None || target.UserCanMove)
+					{
+						_draggedCell = target;
+						_dragStart = ce.Location;
+						_dragStartBounds = target.Bounds;
+					}
+				}
 			}
 			if (hit != null)
 				hit.RaiseMouseDown(ce);
@@ -431,6 +444,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				return;
 			}
 			MouseEventArgs ce = ToCanvas(e);
+			if (_draggedCell != null)
+				DragCell(ce.Location);
 			if (_bandStart.HasValue)
 			{
 				Invalidate(RectangleToControl(Rectangle.Inflate(_band, 1, 1)));
@@ -447,8 +462,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_hoverCell = over;
 				if (over != null)
 					over.RaiseMouseEnter(EventArgs.Empty);
+			}
+			if (_draggedCell == null)
+			{
 				Cursor cursor = (over != null) ? over.Attributes[StandardCellAttributes.CURSOR] as Cursor : null;
-				Cursor = cursor ?? Cursors.Default;
+				Cursor = EdgeCursor(ResizeEdges(SelectableCell(over), ce.Location)) ?? cursor ?? Cursors.Default;
 			}
 			// A pressed cell keeps getting the moves until the button is released.
 			GfxCell target = _pressedCell ?? over;
@@ -469,6 +487,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				return;
 			}
 			MouseEventArgs ce = ToCanvas(e);
+			if (e.Button == MouseButtons.Left)
+				_draggedCell = null;
 			if (_bandStart.HasValue && e.Button == MouseButtons.Left)
 			{
 				_bandStart = null;
@@ -507,6 +527,67 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_hoverCell.RaiseMouseLeave(EventArgs.Empty);
 				_hoverCell = null;
 			}
+		}
+
+		/// <summary>
+		/// The edges of a cell that the user can resize that lie under a canvas point.
+		/// </summary>
+		private static AnchorStyles ResizeEdges(GfxCell cell, Point point)
+		{
+			AnchorStyles edges = AnchorStyles.None;
+			Rectangle r = (cell != null && cell.UserCanResize) ? cell.AbsoluteBounds : Rectangle.Empty;
+			if (!r.Contains(point))
+				return edges;
+			if (point.X < r.Left + RESIZE_GRIP)
+				edges |= AnchorStyles.Left;
+			else if (point.X >= r.Right - RESIZE_GRIP)
+				edges |= AnchorStyles.Right;
+			if (point.Y < r.Top + RESIZE_GRIP)
+				edges |= AnchorStyles.Top;
+			else if (point.Y >= r.Bottom - RESIZE_GRIP)
+				edges |= AnchorStyles.Bottom;
+			return edges;
+		}
+
+		private static Cursor EdgeCursor(AnchorStyles edges)
+		{
+			switch (edges)
+			{
+				case AnchorStyles.None: return null;
+				case AnchorStyles.Left:
+				case AnchorStyles.Right: return Cursors.SizeWE;
+				case AnchorStyles.Top:
+				case AnchorStyles.Bottom: return Cursors.SizeNS;
+				case AnchorStyles.Left | AnchorStyles.Top:
+				case AnchorStyles.Right | AnchorStyles.Bottom: return Cursors.SizeNWSE;
+				default: return Cursors.SizeNESW;
+			}
+		}
+
+		/// <summary>
+		/// Moves the dragged cell, or its dragged edges, by the distance the mouse went since the
+		/// press, through the cell's bounds, which repaint it and raise its change events. A
+		/// dragged edge stops MIN_CELL_SIZE short of the opposite edge.
+		/// </summary>
+		private void DragCell(Point point)
+		{
+			int dx = point.X - _dragStart.X, dy = point.Y - _dragStart.Y;
+			Rectangle r = _dragStartBounds;
+			if (_dragEdges == AnchorStyles.None)
+			{
+				_draggedCell.Location = new Point(r.X + dx, r.Y + dy);
+				return;
+			}
+			int nLeft = r.Left, nTop = r.Top, nRight = r.Right, nBottom = r.Bottom;
+			if ((_dragEdges & AnchorStyles.Left) != 0)
+				nLeft = Math.Min(r.Left + dx, r.Right - MIN_CELL_SIZE);
+			if ((_dragEdges & AnchorStyles.Right) != 0)
+				nRight = Math.Max(r.Right + dx, r.Left + MIN_CELL_SIZE);
+			if ((_dragEdges & AnchorStyles.Top) != 0)
+				nTop = Math.Min(r.Top + dy, r.Bottom - MIN_CELL_SIZE);
+			if ((_dragEdges & AnchorStyles.Bottom) != 0)
+				nBottom = Math.Max(r.Bottom + dy, r.Top + MIN_CELL_SIZE);
+			_draggedCell.Bounds = Rectangle.FromLTRB(nLeft, nTop, nRight, nBottom);
 		}
 
 		/// <summary>
@@ -633,6 +714,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		#region Fields
 
 		private const int CANVAS_MARGIN = 20;
+		/// <summary>
+		/// How far inside a resizable cell its edges can be grabbed.
+		/// </summary>
+		private const int RESIZE_GRIP = 4;
+		private const int MIN_CELL_SIZE = 3 * RESIZE_GRIP;
 
 		private readonly GfxCellCollection _cells;
 		private readonly List<GfxCell> _selectedCells = new List<GfxCell>();
@@ -642,6 +728,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		private PanningInfo _panning;
 		private Point? _bandStart;
 		private Rectangle _band;
+		private GfxCell _draggedCell;
+		private AnchorStyles _dragEdges;
+		private Point _dragStart;
+		private Rectangle _dragStartBounds;
 		/// <summary>
 		/// The provider, typed object so that the UI Automation types are not loaded with the control.
 		/// </summary>
