@@ -462,11 +462,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_hoverCell = over;
 				if (over != null)
 					over.RaiseMouseEnter(EventArgs.Empty);
-			}
-			if (_draggedCell == null)
-			{
 				Cursor cursor = (over != null) ? over.Attributes[StandardCellAttributes.CURSOR] as Cursor : null;
-				Cursor = EdgeCursor(ResizeEdges(SelectableCell(over), ce.Location)) ?? cursor ?? Cursors.Default;
+				Cursor = cursor ?? Cursors.Default;
 			}
 			// A pressed cell keeps getting the moves until the button is released.
 			GfxCell target = _pressedCell ?? over;
@@ -547,21 +544,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			else if (point.Y >= r.Bottom - RESIZE_GRIP)
 				edges |= AnchorStyles.Bottom;
 			return edges;
-		}
-
-		private static Cursor EdgeCursor(AnchorStyles edges)
-		{
-			switch (edges)
-			{
-				case AnchorStyles.None: return null;
-				case AnchorStyles.Left:
-				case AnchorStyles.Right: return Cursors.SizeWE;
-				case AnchorStyles.Top:
-				case AnchorStyles.Bottom: return Cursors.SizeNS;
-				case AnchorStyles.Left | AnchorStyles.Top:
-				case AnchorStyles.Right | AnchorStyles.Bottom: return Cursors.SizeNWSE;
-				default: return Cursors.SizeNESW;
-			}
 		}
 
 		/// <summary>
