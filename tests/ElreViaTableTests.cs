@@ -87,26 +87,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TableView_ColumnsAndRowsAddedAndRemoved()
-        {
-            TableCell second = _table.Cells[1, 0];
-            _table.Columns.Insert(1, new TableColumnHeader { Text = "Note" });
-            _table.Cells[1, 1] = new TableCell { Value = "note" };
-            AddRow("third", 1m, 1, false);
-            Assert.Equal(5, List.Columns.Count);
-            Assert.Equal("Note", List.Columns[1].Text);
-            Assert.Equal(3, List.Items.Count);
-            Assert.Equal(1, second.Row);
-
-            _table.Cells.RemoveRow(0);
-            _table.Columns.RemoveAt(1);
-            Assert.Equal(2, List.Items.Count);
-            Assert.Equal(4, List.Columns.Count);
-            Assert.Equal(0, second.Row);
-            Assert.Equal("third", _table.Cells[1, 0].Value);
-        }
-
-        [Fact]
         public void Renderers_DrawTheValueAsText()
         {
             // A formatted number and a chosen item draw like a string cell holding their text.
@@ -136,6 +116,20 @@ namespace Tests
             _table.EndEdit(false);
             Assert.Equal("renamed", _table.Cells[0, 0].Value);
             Assert.Null(EditControl<Control>());
+        }
+
+        [Fact]
+        public void Edit_EndsWhenTheFocusGoesElsewhere()
+        {
+            var other = new TextBox();
+            _form.Controls.Add(other);
+            Assert.True(_table.BeginEdit(0, 0));
+            EditControl<TextBox>().Text = "left";
+            other.Focus();
+            Application.DoEvents();
+            Assert.Equal("left", _table.Cells[0, 0].Value);
+            Assert.Null(EditControl<Control>());
+            Assert.True(other.Focused);
         }
 
         [Fact]
@@ -253,9 +247,13 @@ namespace Tests
             Assert.IsType<TextBox>(EditControl<Control>());
             _table.EndEdit(true);
 
+            // SelectedIndexChanged sees the focus on the newly selected row.
+            TableCell focusSeen = null;
+            _table.SelectedIndexChanged += (s, e) => focusSeen = _table.FocusedCell;
             _table.SelectedRows = new[] { 0, 1 };
             Assert.Equal(new[] { 0, 1 }, _table.SelectedRows);
             Assert.True(_table.IsSelected(0, 3) && _table.IsFocused(0, 0));
+            Assert.Same(_table.Cells[0, 0], focusSeen);
         }
 
         [Fact]
@@ -281,8 +279,11 @@ namespace Tests
             Assert.Same(b, _table.Cells[2, 2]);
             Assert.Null(_table.Cells[1, 2]);
             Assert.Equal(3, List.Items.Count);
+            Assert.Equal(2, b.Row);
 
-            _table.Columns.Insert(0, new TableColumnHeader());
+            _table.Columns.Insert(0, new TableColumnHeader { Text = "Note" });
+            Assert.Equal(5, List.Columns.Count);
+            Assert.Equal("Note", List.Columns[0].Text);
             Assert.Same(a, _table.Cells[0, 2]);
             Assert.Same(b, _table.Cells[2, 3]);
             Assert.Equal(3, b.Column);
@@ -290,6 +291,8 @@ namespace Tests
 
             _table.Columns.RemoveAt(0);
             _table.Cells.RemoveRow(1);
+            Assert.Equal(2, List.Items.Count);
+            Assert.Equal(4, List.Columns.Count);
             Assert.Same(a, _table.Cells[0, 1]);
             Assert.Same(b, _table.Cells[1, 2]);
 

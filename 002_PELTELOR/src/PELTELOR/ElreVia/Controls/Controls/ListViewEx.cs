@@ -4,8 +4,8 @@
  * focus. Every cell is owner-drawn by its effective renderer. Left and Right move the focused
  * column, F2 and Enter edit the focused cell, Space edits a one-click cell; a click focuses the
  * cell under the mouse and edits it when it was focused already (so the second click of a double
- * click edits) or its editor edits on one click. Column widths dragged by the user go back into
- * the TableView's headers.
+ * click edits) or its editor edits on one click. An edit ends when the focus leaves its editor for
+ * another control. Column widths dragged by the user go back into the TableView's headers.
  */
 using System;
 using System.Drawing;
@@ -84,10 +84,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			set
 			{
 				BeginUpdate();
-				foreach (ListViewItem item in Items)
-					item.Selected = Array.IndexOf(value, item.Index) >= 0;
+				// The focus moves first, so SelectedIndexChanged sees the new focused row.
 				if (value.Length > 0)
 					FocusedItem = Items[value[0]];
+				foreach (ListViewItem item in Items)
+					item.Selected = Array.IndexOf(value, item.Index) >= 0;
 				EndUpdate();
 			}
 		}
@@ -178,13 +179,37 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		}
 
 		/// <summary>
-		/// Keeps an editor the view lays over a cell above the list's own parts.
+		/// Keeps an editor the view lays over a cell above the list's own parts, and ends its edit
+		/// when the focus leaves it.
 		/// </summary>
 		protected override void OnControlAdded(ControlEventArgs e)
 		{
 			base.OnControlAdded(e);
 			if (_tableView != null)
+			{
 				e.Control.BringToFront();
+				e.Control.Leave += OnEditorLeave;
+			}
+		}
+
+		protected override void OnControlRemoved(ControlEventArgs e)
+		{
+			e.Control.Leave -= OnEditorLeave;
+			base.OnControlRemoved(e);
+		}
+
+		/// <summary>
+		/// Once the focus has moved (Mono raises Leave before it does), an editor that is still open
+		/// and has lost the focus has its edit accepted.
+		/// </summary>
+		private void OnEditorLeave(object sender, EventArgs e)
+		{
+			Control editor = (Control)sender;
+			BeginInvoke((Action)(() =>
+			{
+				if (editor.Parent == this && !editor.ContainsFocus)
+					_tableView.EndEdit(false);
+			}));
 		}
 
 		protected override void OnDrawColumnHeader(DrawListViewColumnHeaderEventArgs e)

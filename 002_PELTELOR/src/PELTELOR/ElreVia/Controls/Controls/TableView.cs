@@ -587,8 +587,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				}
 
 				// Focus is moved back to the list view before the editor is removed, so it returns
-				// to the table rather than staying on a control that leaves the form.
-				_listViewEx.Focus();
+				// to the table rather than staying on a control that leaves the form. Where the
+				// focus has gone to another control already, it stays there.
+				if (_editControl.ContainsFocus)
+					_listViewEx.Focus();
 				_listViewEx.Controls.Remove(_editControl);
 				_editControl = null;
 				// Editing state is cleared before AfterCellEdit is raised, so handlers see no open
