@@ -53,10 +53,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		#region properties
 
 		/// <summary>The colour of the lines between cells.</summary>
-		public static Color GridLineColor
+		internal static Color GridLineColor
 		{
 			get { return s_gridLineColor; }
-			set { s_gridLineColor = value; }
 		}
 
 		/// <summary>Gets or sets the model the view shows; the view follows its events.</summary>
@@ -755,12 +754,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			if (stText != _stToolTip)
 			{
 				// Shown by hand: the rows are in a child window of the list view on some
-				// platforms, so the tool tip would not see the mouse enter the view.
+				// platforms, so the tool tip would not see the mouse enter the view. It lies over
+				// the column headers, never over a row: a tool tip window that the pointer moves
+				// onto takes the click meant for the row beneath it.
 				_stToolTip = stText;
 				if (string.IsNullOrEmpty(stText))
 					_toolTip.Hide(this);
 				else
-					_toolTip.Show(stText, this, e.X, e.Y + 20, TOOLTIP_DURATION);
+					_toolTip.Show(stText, this, e.X, 0, TOOLTIP_DURATION);
 			}
 		}
 
@@ -773,7 +774,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		}
 
 		/// <summary>The tooltip of a cell: the whole text where the renderer shows less, else the model node's own.</summary>
-		public string GetToolTipText(TreeTableViewNode node, int nModelColumnIndex)
+		private string GetToolTipText(TreeTableViewNode node, int nModelColumnIndex)
 		{
 			ITreeTableViewRenderer2 renderer2 = GetRenderer(nModelColumnIndex) as ITreeTableViewRenderer2;
 			if (renderer2 != null && renderer2.NeedsTooltip(node, nModelColumnIndex))
@@ -1477,7 +1478,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		private const int TOOLTIP_DURATION = 5000;
 		private const int WM_GETOBJECT = 0x003D;
 		private const int UiaRootObjectId = -25;
-		private static Color s_gridLineColor = Color.FromArgb(224, 224, 224);
+		private static readonly Color s_gridLineColor = Color.FromArgb(224, 224, 224);
 		private static readonly Color s_selectionColor = Color.FromArgb(204, 228, 247);
 
 		private ITreeTableModel _model;
