@@ -127,6 +127,17 @@ namespace Example
         }
     }
 
+    /// <summary>A dialog whose note is kept by DialogHelper as an additional setting.</summary>
+    class DemoSizedDialog : Form, IDialogStateExtension
+    {
+        public readonly TextBox Note = new TextBox { Name = "note", Location = new Point(10, 44), Width = 200 };
+        public DemoSizedDialog() { Controls.Add(Note); }
+
+        public Dictionary<string, string> GetAdditionalSettings() { return new Dictionary<string, string> { { "Note", Note.Text } }; }
+
+        public void SetAdditionalSettings(Dictionary<string, string> settings) { Note.Text = settings["Note"]; }
+    }
+
     /// <summary>Lists and views of the small controls.</summary>
     static class ElreVia1ListsSection
     {
@@ -227,7 +238,7 @@ namespace Example
         public static TabPage Create()
         {
             var page = new TabPage("Small controls: boxes") { Name = "ElreViaBoxes" };
-            var status = new Label { Name = "status", Location = new Point(8, 640), Size = new Size(1000, 20), Text = "Ready" };
+            var status = new Label { Name = "status", Location = new Point(8, 640), Size = new Size(1000, 20), Text = "Ready", UseMnemonic = false };
 
             // ExpandableGroupBox
             var group = new ExpandableGroupBox { Name = "groupBox", Text = "Expandable group", Location = new Point(8, 8), Size = new Size(300, 130), Collapsible = true };
@@ -338,7 +349,7 @@ namespace Example
                 if (File.Exists(statesFile))
                     using (var stream = File.OpenRead(statesFile))
                         DialogHelper.LoadStatesFromStream(stream);
-                using (var dialog = new Form { Text = "Resize me, then close", Size = new Size(300, 200), StartPosition = FormStartPosition.CenterParent })
+                using (var dialog = new DemoSizedDialog { Text = "Resize me, then close", Size = new Size(300, 200), StartPosition = FormStartPosition.CenterParent })
                 {
                     var grow = new Button { Text = "Grow", Location = new Point(10, 10) };
                     grow.Click += (s2, e2) => dialog.Size = new Size(dialog.Width + 40, dialog.Height + 20);
@@ -347,7 +358,7 @@ namespace Example
                     DialogHelper.RestoreState(dialog, s_dialogGuid);
                     dialog.ShowDialog(page.FindForm());
                     DialogHelper.StoreState(dialog, s_dialogGuid);
-                    status.Text = "Dialog size stored: " + dialog.Size.Width + "x" + dialog.Size.Height;
+                    status.Text = "Dialog size stored: " + dialog.Size.Width + "x" + dialog.Size.Height + ", note: " + dialog.Note.Text;
                 }
                 using (var stream = File.Create(statesFile))
                     DialogHelper.SaveStatesToStream(stream);

@@ -463,19 +463,30 @@ namespace Tests
             Assert.Equal("Copy", clicked);
         }
 
+        class SettingsForm : Form, IDialogStateExtension
+        {
+            public Dictionary<string, string> Settings = new Dictionary<string, string>();
+            public Dictionary<string, string> GetAdditionalSettings() { return Settings; }
+            public void SetAdditionalSettings(Dictionary<string, string> settings) { Settings = settings; }
+        }
+
         [Fact]
         public void DialogHelper_StateSurvivesXmlRoundTrip()
         {
             var guid = Guid.NewGuid();
-            using (var form = new Form { Size = new Size(333, 222), Location = new Point(5, 6) })
+            using (var form = new SettingsForm { Size = new Size(333, 222), Location = new Point(5, 6) })
+            {
+                form.Settings["Sort"] = "Name & Size <10 MB";
                 DialogHelper.StoreState(form, guid);
+            }
             var xml = new MemoryStream();
             DialogHelper.SaveStatesToStream(xml);
             DialogHelper.LoadStatesFromStream(new MemoryStream(xml.ToArray()));
-            using (var form = new Form())
+            using (var form = new SettingsForm())
             {
                 DialogHelper.RestoreState(form, guid);
                 Assert.Equal(new Size(333, 222), form.Size);
+                Assert.Equal("Name & Size <10 MB", form.Settings["Sort"]);
             }
             DialogHelper.LoadStatesFromStream(new MemoryStream(new byte[] { 60, 33 }));
             using (var form = new Form { Size = new Size(100, 100) })

@@ -174,7 +174,7 @@ namespace PELTELOR.ElreVia.Controls.Common
 										var settingsElement = settingsNode as XmlElement;
 										if (settingsElement != null)
 										{
-											state.OptAdditionalSettings[settingsElement.Name] = settingsElement.InnerXml;
+											state.OptAdditionalSettings[settingsElement.Name] = settingsElement.InnerText;
 										}
 									}
 								}
