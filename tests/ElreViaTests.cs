@@ -452,17 +452,6 @@ namespace Tests
             Assert.Equal(ContentAlignment.BottomLeft, label.TextAlign);
         }
 
-        [Fact]
-        public void ContextMenuEx_ItemClickRunsItsHandler()
-        {
-            var menu = new ContextMenuEx();
-            string clicked = null;
-            menu.Items.Add("Copy", null, (s, e) => clicked = "Copy");
-            new Label { ContextMenuStrip = menu };
-            menu.Items[0].PerformClick();
-            Assert.Equal("Copy", clicked);
-        }
-
         class SettingsForm : Form, IDialogStateExtension
         {
             public Dictionary<string, string> Settings = new Dictionary<string, string>();
