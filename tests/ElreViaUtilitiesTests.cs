@@ -104,6 +104,18 @@ namespace Tests
             Assert.Equal(0, trie.Count);
         }
 
+        [Fact]
+        public void LongPathDirectory_CreateDirectoryOfABareNameOrARootGetsAsFarAsKernel32()
+        {
+            // kernel32 is absent under Mono, where these tests run: the call must fail there, not
+            // on the parent folder that the path names.
+            foreach (string path in new[] { "fresh", Path.GetPathRoot(Path.GetTempPath()) })
+            {
+                Exception e = Record.Exception(() => LongPathDirectory.CreateDirectory(path));
+                Assert.True(e is DllNotFoundException || e is EntryPointNotFoundException, path + ": " + e);
+            }
+        }
+
         static readonly string Build = Path.GetDirectoryName(new Uri(typeof(ElreViaUtilitiesTests).Assembly.CodeBase).LocalPath);
         static readonly string Configuration = Directory.GetParent(Build).Name;
 

@@ -15,7 +15,8 @@ namespace PELTELOR.ElreVia.Utilities
 	public static class LongPath
 	{
 		/// <summary>
-		/// The folder part of a path, with or without the \\?\ prefix; null for a root or a bare name.
+		/// The folder part of a path, with or without the \\?\ prefix: the current folder for a bare
+		/// name, the root itself for a root, so LongPathDirectory.CreateDirectory always has a parent.
 		/// </summary>
 		public static string GetDirectoryName(string path)
 		{
@@ -24,10 +25,10 @@ namespace PELTELOR.ElreVia.Utilities
 			string stPath = LongPathUtils.RemoveLongPathPrefix(path);
 			int nSeparator = stPath.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
 			if (nSeparator < 0)
-				return null;
+				return Path.GetDirectoryName(Path.GetFullPath(stPath));
 			string stRoot = Path.GetPathRoot(stPath);
 			if (stPath.Length <= stRoot.Length)
-				return null;
+				return stRoot;
 			return nSeparator < stRoot.Length ? stRoot : stPath.Substring(0, nSeparator);
 		}
 	}
