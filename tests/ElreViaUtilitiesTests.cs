@@ -152,7 +152,7 @@ namespace Tests
             File.Copy(HelperOutput("PlugIn", "InstallerPlugIn.dll"), plugIn);
             string report = Path.Combine(folder, "report.xml");
 
-            Assert.Equal(0, RunHost(plugIn, "-out:" + report, "-err:" + Path.Combine(folder, "error.txt")));
+            Assert.Equal(0, RunHost(plugIn, report, Path.Combine(folder, "error.txt")));
 
             var xml = new XmlDocument();
             xml.Load(report);
@@ -190,7 +190,7 @@ namespace Tests
             string bad = Path.Combine(folder, "Bad.dll");
             File.WriteAllText(bad, "no assembly");
             string error = Path.Combine(folder, "error.txt");
-            Assert.Equal(2, RunHost(bad, "-out:" + Path.Combine(folder, "report.xml"), "-err:" + error));
+            Assert.Equal(2, RunHost(bad, Path.Combine(folder, "report.xml"), error));
             Assert.StartsWith("BIFE|", File.ReadAllText(error));
             Assert.False(File.Exists(Path.Combine(folder, "report.xml")));
             Directory.Delete(folder, true);

@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Utilities;
 namespace InstallerHost
 {
     /// <summary>
-    /// A tiny installer host for the tests: InstallerHost.exe plug-in.dll -out:report.xml -err:error.txt
+    /// A tiny installer host for the tests: InstallerHost.exe plug-in.dll report.xml error.txt
     /// writes the plug-in's report through the AppDomainManager its config names; exit code 0 when
     /// written, 2 when the error file was written instead.
     /// </summary>
@@ -16,8 +16,8 @@ namespace InstallerHost
             var manager = AppDomain.CurrentDomain.DomainManager as InstallerAppDomainManager;
             if (manager == null)
                 manager = CreateManagerDomain();
-            var commandLine = new CommandLine();
-            return manager.DumpPlugInInfo(commandLine.Subjects[0], null, commandLine["out"], commandLine["err"], null) ? 0 : 2;
+            string[] files = new CommandLine().Subjects;
+            return manager.DumpPlugInInfo(files[0], null, files[1], files[2], null) ? 0 : 2;
         }
 
         /// <summary>
