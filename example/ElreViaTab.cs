@@ -307,10 +307,17 @@ namespace Example
             restore.Click += (s, e) => { splitEx.RestorePanels(); status.Text = "Split: restored, distance " + splitEx.SplitterDistance; };
 
             // SplitContainerDpiAware
-            var splitDpi = new SplitContainerDpiAware { Name = "splitDpi", Location = new Point(330, 250), Size = new Size(360, 80), BorderStyle = BorderStyle.FixedSingle, FixedPanel = FixedPanel.Panel1, SplitterDistance = 100 };
+            // Scaled once, in place: at 1.5 times its size it still ends above the ProgressControl and left of the buttons.
+            var splitDpi = new SplitContainerDpiAware { Name = "splitDpi", Location = new Point(330, 250), Size = new Size(240, 56), BorderStyle = BorderStyle.FixedSingle, FixedPanel = FixedPanel.Panel1, SplitterDistance = 100 };
             splitDpi.Panel1.Controls.Add(new Label { Text = "Fixed 100", Location = new Point(4, 4), AutoSize = true });
             var scale = new Button { Text = "Scale x1.5", Location = new Point(700, 250), Width = 90 };
-            scale.Click += (s, e) => { splitDpi.Scale(new SizeF(1.5f, 1.5f)); status.Text = "DPI split: distance " + splitDpi.SplitterDistance; };
+            scale.Click += (s, e) =>
+            {
+                splitDpi.Scale(new SizeF(1.5f, 1.5f));
+                splitDpi.Location = new Point(330, 250);
+                scale.Enabled = false;
+                status.Text = "DPI split: distance " + splitDpi.SplitterDistance;
+            };
 
             // ProgressControl
             var progress = new ProgressControl { Name = "progress", Location = new Point(330, 340), Visible = false, Abortable = true };
