@@ -104,6 +104,18 @@ namespace Tests
             Assert.Equal(0, trie.Count);
         }
 
+        [Fact]
+        public void LongPathDirectory_CreateDirectoryOfABareNameOrARootGetsAsFarAsKernel32()
+        {
+            // kernel32 is absent under Mono, where these tests run: the call must fail there, not
+            // on the parent folder that the path names.
+            foreach (string path in new[] { "fresh", Path.GetPathRoot(Path.GetTempPath()) })
+            {
+                Exception e = Record.Exception(() => LongPathDirectory.CreateDirectory(path));
+                Assert.True(e is DllNotFoundException || e is EntryPointNotFoundException, path + ": " + e);
+            }
+        }
+
         static readonly string Build = Path.GetDirectoryName(new Uri(typeof(ElreViaUtilitiesTests).Assembly.CodeBase).LocalPath);
         static readonly string Configuration = Directory.GetParent(Build).Name;
 
@@ -140,7 +152,7 @@ namespace Tests
             File.Copy(HelperOutput("PlugIn", "InstallerPlugIn.dll"), plugIn);
             string report = Path.Combine(folder, "report.xml");
 
-            Assert.Equal(0, RunHost(plugIn, "-out:" + report, "-err:" + Path.Combine(folder, "error.txt")));
+            Assert.Equal(0, RunHost(plugIn, report, Path.Combine(folder, "error.txt")));
 
             var xml = new XmlDocument();
             xml.Load(report);
@@ -178,7 +190,7 @@ namespace Tests
             string bad = Path.Combine(folder, "Bad.dll");
             File.WriteAllText(bad, "no assembly");
             string error = Path.Combine(folder, "error.txt");
-            Assert.Equal(2, RunHost(bad, "-out:" + Path.Combine(folder, "report.xml"), "-err:" + error));
+            Assert.Equal(2, RunHost(bad, Path.Combine(folder, "report.xml"), error));
             Assert.StartsWith("BIFE|", File.ReadAllText(error));
             Assert.False(File.Exists(Path.Combine(folder, "report.xml")));
             Directory.Delete(folder, true);
