@@ -41,8 +41,6 @@ namespace Example
             editor.CoveredLines = new System.Collections.Generic.HashSet<int> { 5 };
 
             var bar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 64, Name = "bar" };
-            var lineBox = new NumericUpDown { Minimum = 1, Maximum = 100000, Value = 8, Width = 60 };
-            var findBox = new TextBox { Text = "count", Width = 80 };
             Func<string, EventHandler, Button> add = (text, click) =>
             {
                 var button = new Button { Text = text, AutoSize = true };
@@ -50,14 +48,8 @@ namespace Example
                 bar.Controls.Add(button);
                 return button;
             };
-            bar.Controls.Add(lineBox);
-            add("Go to line", (s, e) => { editor.GotoLine((int)lineBox.Value - 1); editor.Focus(); });
-            bar.Controls.Add(findBox);
-            add("Find next", (s, e) => { editor.FindNext(findBox.Text, false); editor.Focus(); });
             add("Bracket", (s, e) => { editor.GotoMatchingBracket(); editor.Focus(); });
             add("Fold", (s, e) => { editor.CollapseFold(); editor.Focus(); });
-            add("Fold all", (s, e) => { editor.ExpandFolds(1); editor.Focus(); });
-            add("Unfold all", (s, e) => { editor.ExpandAllFolds(); editor.Focus(); });
             add("{{{ }}} folds", (s, e) =>
             {
                 editor.Properties.Folding = editor.Properties.Folding == Folding.Explicit ? Folding.Indent : Folding.Explicit;

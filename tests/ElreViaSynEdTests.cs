@@ -80,16 +80,11 @@ namespace Tests
         }
 
         [Fact]
-        public void Editor_GoesToLineFindsAndMatchesBrackets()
+        public void Editor_MatchesBrackets()
         {
             var editor = ShowEditor("if (a)\n{\n  call(b);\n}", out Form form);
             using (form)
             {
-                editor.GotoLine(2);
-                Assert.Equal(2, editor.CaretLine);
-                Assert.True(editor.FindNext("CALL", false));
-                Assert.Equal("call", editor.SelectedText);
-                Assert.False(editor.FindNext("missing", false));
                 editor.CaretPosition = 8; // after "{" on line 1
                 editor.GotoMatchingBracket();
                 Assert.Equal(editor.Text.Length - 1, editor.CaretPosition);
@@ -126,10 +121,6 @@ namespace Tests
                 Assert.Equal(3, editor.CaretLine);
                 // a collapsed block counts as one row: "tail" is the second screen line
                 Assert.Equal(1, editor.FindScreenLineByOffset(editor.CaretPosition));
-                editor.ExpandAllFolds();
-                Assert.Equal(3, editor.FindScreenLineByOffset(editor.CaretPosition));
-                editor.ExpandFolds(1);
-                Assert.Equal(1, editor.FindScreenLineByOffset(editor.Buffer.GetLineStartOffset(3)));
             }
         }
 

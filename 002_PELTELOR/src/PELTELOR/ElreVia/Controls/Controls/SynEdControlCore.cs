@@ -680,25 +680,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#region Folds
 
-		/// <summary>Shows every folded line again.</summary>
-		public void ExpandAllFolds()
-		{
-			_fvm.ExpandAllFolds();
-		}
-
-		/// <summary>Shows only the lines below fold level <paramref name="nFoldLevel"/> (1 folds all).</summary>
-		public void ExpandFolds(int nFoldLevel)
-		{
-			_fvm.ExpandFolds(nFoldLevel);
-			if (!_fvm.IsLineVisible(_nCaretLine))
-			{
-				int nLine = _nCaretLine;
-				while (nLine > 0 && !_fvm.IsLineVisible(nLine))
-					nLine--;
-				SetCaretPosition(_buffer.GetLineStartOffset(nLine), true);
-			}
-		}
-
 		/// <summary>Toggles the fold that starts at <paramref name="nLine"/>.</summary>
 		public void ToggleFold(int nLine, bool bFully)
 		{
@@ -777,33 +758,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		public void ScrollToCaret(bool bDoElectricScroll)
 		{
 			ScrollTo(_nCaretLine, _nCaret - _buffer.GetLineStartOffset(_nCaretLine), bDoElectricScroll);
-		}
-
-		/// <summary>Moves the caret to the start of a physical line and scrolls it into view.</summary>
-		public void GotoLine(int nLine)
-		{
-			nLine = Math.Max(0, Math.Min(nLine, _buffer.LineCount - 1));
-			CaretPosition = _buffer.GetLineStartOffset(nLine);
-		}
-
-		/// <summary>
-		/// Selects the next occurrence of <paramref name="stText"/> after the caret, starting again at
-		/// the top when none follows; returns false when the text does not occur.
-		/// </summary>
-		public bool FindNext(string stText, bool bMatchCase)
-		{
-			if (string.IsNullOrEmpty(stText))
-				return false;
-			StringComparison comparison = bMatchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
-			string stAll = Text;
-			int nFound = stAll.IndexOf(stText, Math.Min(_nCaret, stAll.Length), comparison);
-			if (nFound < 0)
-				nFound = stAll.IndexOf(stText, 0, comparison);
-			if (nFound < 0)
-				return false;
-			SetCaretPosition(nFound + stText.Length, true);
-			SetSelection(new RangeSelection(nFound, nFound + stText.Length));
-			return true;
 		}
 
 		/// <summary>Sets range and position of the vertical scroll bar from the visible lines.</summary>

@@ -5,7 +5,6 @@
  */
 using System;
 using System.Drawing;
-using System.Drawing.Printing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Utilities;
 
@@ -312,31 +311,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		#endregion
 
 		#region Printing
-
-		/// <summary>
-		/// Returns a document that prints lines <paramref name="nFromLine"/> to
-		/// <paramref name="nToLine"/> in their syntax colours with line numbers, page by page.
-		/// </summary>
-		public PrintDocument CreatePrintDocument(int nFromLine, int nToLine)
-		{
-			nFromLine = Math.Max(0, nFromLine);
-			nToLine = Math.Min(nToLine, _buffer.LineCount - 1);
-			PrintDocument document = new PrintDocument();
-			document.DocumentName = Name;
-			SynPrint synPrint = null;
-			document.BeginPrint += (s, e) => synPrint = new SynPrint(CreatePrintChunks(nFromLine, nToLine), _properties, nFromLine, nToLine);
-			document.PrintPage += (s, e) =>
-			{
-				int nConsumedHeight;
-				e.HasMorePages = synPrint.PrintPage(e.Graphics, e.MarginBounds, out nConsumedHeight);
-			};
-			return document;
-		}
-
-		public PrintDocument CreatePrintDocument()
-		{
-			return CreatePrintDocument(0, _buffer.LineCount - 1);
-		}
 
 		/// <summary>
 		/// The tokens of the lines as print chunks; every line after the first starts with a line
