@@ -125,6 +125,20 @@ namespace Tests
         }
 
         [Fact]
+        public void Editor_ReopenedFoldKeepsItsCollapsedInnerFoldClosed()
+        {
+            var editor = ShowEditor("a\nb\n  c\n  d\n    e\n    f\n      g\n      h\ni", out Form form);
+            using (form)
+            {
+                editor.ToggleFold(3, false);
+                editor.ToggleFold(1, false);
+                editor.ToggleFold(1, false);
+                // a, b, c, d shown, e to h stay folded under d, so i is the fifth row
+                Assert.Equal(4, editor.FindScreenLineByOffset(editor.Buffer.GetLineStartOffset(8)));
+            }
+        }
+
+        [Fact]
         public void Editor_ExplicitFoldsFollowBraceMarkers()
         {
             var editor = ShowEditor("a {{{\nb\n}}}\nc", out Form form);

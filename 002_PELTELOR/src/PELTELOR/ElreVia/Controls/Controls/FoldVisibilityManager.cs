@@ -496,7 +496,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 						}
 						int	nFoldStart = _buffer.GetFoldStart(i);
 						// wurde diese Zeile explizit ausgeklappt?
-						bool	bExplicitlyCollapsed = _offsetMgr.IsExplicitlyCollapsed(nFoldStart);
+						bool	bExplicitlyCollapsed = _offsetMgr.IsExplicitlyCollapsed(nFoldStart) || !_offsetMgr.IsLineVisible(nFoldStart);
 						// versteckte Zeilen einblending falls nicht explizit ausgeklappt wurde
 						if (!_offsetMgr.IsLineVisible(i) && (bFully || !bExplicitlyCollapsed))
 						{
