@@ -282,6 +282,22 @@ namespace Tests
         }
 
         [Fact]
+        public void IntelliSense_TipDescribesTheSelectedItemAfterFiltering()
+        {
+            var editor = ElreViaSynEdTests.ShowEditor("", out Form form);
+            using (form)
+            {
+                editor.ShowIntelliSense(Items);
+                var tip = Array.Find(editor.IntelliSenseView.OwnedForms, f => f is IntelliSenseToolTip);
+                var description = typeof(IntelliSenseToolTip).GetField("_stDescription",
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                foreach (char c in "PrintL")
+                    editor.UserInput(c);
+                Assert.StartsWith("Writes a line.", (string)description.GetValue(tip));
+            }
+        }
+
+        [Fact]
         public void IntelliSense_ClosesWithoutChoiceWhenTheWordEnds()
         {
             var editor = ElreViaSynEdTests.ShowEditor("ab", out Form form);

@@ -818,18 +818,18 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					_scrollBar.Value = Math.Max(0, _nSelectedItem);
 				}
 				Invalidate();
+			}
 
-				// The tooltip always shows the description of the current row, or nothing when
-				// there is no valid row.
-				if (_nSelectedItem >= 0 && _nSelectedItem < _itemProvider.ItemCount)
-				{
-					string generatedPlainText = GetPlainText(_itemProvider.GetItemAtIndex(_nSelectedItem).Description);
-					_toolTip.SetToolTip(generatedPlainText);
-				}
-				else
-				{
-					_toolTip.SetToolTip(string.Empty);
-				}
+			// The tooltip always shows the description of the current row, or nothing when there
+			// is no valid row; a filter may have put another item under an unchanged index.
+			if (_nSelectedItem >= 0 && _nSelectedItem < _itemProvider.ItemCount)
+			{
+				string generatedPlainText = GetPlainText(_itemProvider.GetItemAtIndex(_nSelectedItem).Description);
+				_toolTip.SetToolTip(generatedPlainText);
+			}
+			else
+			{
+				_toolTip.SetToolTip(string.Empty);
 			}
 		}
 
