@@ -340,6 +340,23 @@ namespace Tests
         }
 
         [Fact]
+        public void QuickTip_FollowsScrollingAndClosesWhenItsLineLeavesTheView()
+        {
+            var editor = ElreViaSynEdTests.ShowEditor("a\ncall(\nb", out Form form);
+            using (form)
+            {
+                var data = new QuickTipData();
+                data.AddHeaderLine(new QuickTipHeaderLine("void call()", System.Drawing.FontStyle.Bold));
+                editor.ShowQuickTip(data, 7);
+                int y = form.OwnedForms[0].Top;
+                editor.FirstLine = 1;
+                Assert.Equal(y - editor.TextArea.LineHeight, form.OwnedForms[0].Top);
+                editor.FirstLine = 2;
+                Assert.False(editor.QuickTipVisible);
+            }
+        }
+
+        [Fact]
         public void SynPrint_PrintsTokensWithLineBreaksPageByPage()
         {
             var text = new System.Text.StringBuilder("a b\tc");

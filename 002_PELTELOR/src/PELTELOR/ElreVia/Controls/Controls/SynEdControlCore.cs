@@ -227,6 +227,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_chunkCache.SetFirstLine(_nFirstLine, _nFirstPhysicalLine, false);
 				RecalculateLastPhysicalLine();
 				UpdateScrollBars();
+				UpdateQuickTip(false);
 				_textArea.Repaint();
 				_margin.Repaint();
 				FireScrollEvent(true);
@@ -282,6 +283,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				{
 					_nHorizontalOffset = value;
 					UpdateScrollBars();
+					UpdateQuickTip(false);
 					_textArea.Repaint();
 					FireScrollEvent(false);
 				}

@@ -159,7 +159,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		/// <summary>
 		/// Keeps the tip under its offset; a caret that moved before the offset or to another line
-		/// closes it, and an offset scrolled out of view hides it.
+		/// closes it, and so does an offset scrolled out of view.
 		/// </summary>
 		internal void UpdateQuickTip(bool bCaretMoved)
 		{
@@ -174,7 +174,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			object pos = _bIsHandleExisting ? OffsetToXY(_nQuickTipOffset) : null;
 			if (!(pos is Point))
 			{
-				_quickTip.Visible = false;
+				CloseQuickTip();
 				return;
 			}
 			Point pt = (Point)pos;
