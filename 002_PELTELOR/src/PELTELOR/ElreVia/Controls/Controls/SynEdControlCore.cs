@@ -874,11 +874,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		internal void HandleMouseWheel(MouseEventArgs e)
 		{
-			if ((ModifierKeys & Keys.Control) != 0)
-				OnMouseWheel(e);
-			else
-				FirstLine = Math.Min(_nFirstLine - e.Delta / 120 * SystemInformation.MouseWheelScrollLines,
-					Math.Max(0, _fvm.VirtualLineCount - _nVisibleLineCount));
+			FirstLine = Math.Min(_nFirstLine - e.Delta / 120 * SystemInformation.MouseWheelScrollLines,
+				Math.Max(0, _fvm.VirtualLineCount - _nVisibleLineCount));
 		}
 
 		protected override void WndProc(ref Message m)

@@ -291,6 +291,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		protected override void OnMouseWheel(MouseEventArgs e)
 		{
+			// Ctrl+wheel goes on to the owner, which zooms (Mono hands every turn on to the parent)
+			if ((ModifierKeys & Keys.Control) != 0)
+				return;
 			if (_owner != null)
 				_owner.HandleMouseWheel(e);
 			// handled here, so the owner does not get the same turn again
