@@ -462,14 +462,20 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			DataObject data = new DataObject(DataFormats.UnicodeText, stText);
 			_owner.RaiseBeginDragDrop(new BeginDragDropEventArgs(data));
 			_bDragging = true;
+			DragDropEffects effect = DragDropEffects.None;
 			try
 			{
-				DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move);
+				effect = DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move);
 			}
 			finally
 			{
-				_bDragging = false;
-				_owner.DndCaret = -1;
+				// Mono may deliver a drop on this area after DoDragDrop returns: while the drop caret
+				// still stands here, that drop is yet to come and OnDragDrop ends the drag.
+				if (effect == DragDropEffects.None || _owner.DndCaret < 0)
+				{
+					_bDragging = false;
+					_owner.DndCaret = -1;
+				}
 			}
 		}
 
@@ -502,6 +508,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			base.OnDragDrop(e);
 			_scrollOnDragTimer.Stop();
 			int nOffset = _owner.DndCaret;
+			bool bMove = _bDragging && e.Effect == DragDropEffects.Move;
+			_bDragging = false;
 			_owner.DndCaret = -1;
 			if (nOffset < 0)
 				return;
@@ -513,7 +521,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			try
 			{
 				buffer.BeginCompoundAction();
-				if (_bDragging && e.Effect == DragDropEffects.Move)
+				if (bMove)
 				{
 					Selection sel = _owner.GetSelectionAtOffset(_owner.CaretPosition) ?? (_owner.SelectionCount > 0 ? _owner.Selection[0] : null);
 					if (sel != null)
