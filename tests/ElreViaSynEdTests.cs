@@ -92,6 +92,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Editor_HorizontalScrollBarFollowsEndAndHomeOfALongLine()
+        {
+            var editor = ShowEditor(new string('x', 250) + "\nshort", out Form form);
+            using (form)
+            {
+                HScrollBar bar = null;
+                foreach (Control control in editor.Controls)
+                    bar = control as HScrollBar ?? bar;
+                editor.GotoEndOfLine(false);
+                Assert.True(editor.HorizontalOffset < 0);
+                Assert.Equal(-editor.HorizontalOffset, bar.Value);
+                // the thumb's last position brings the line's end into view
+                Assert.True(bar.Maximum - bar.LargeChange + 1 >= 250 * editor.CharWidth - editor.TextArea.Width);
+                editor.GotoStartOfLine(false);
+                Assert.Equal(0, bar.Value);
+            }
+        }
+
+        [Fact]
         public void Editor_IndentsConvertsTabsAndCase()
         {
             var editor = ShowEditor("a\n\tb", out Form form);

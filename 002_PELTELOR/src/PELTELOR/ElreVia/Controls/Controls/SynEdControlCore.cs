@@ -762,11 +762,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			ScrollTo(_nCaretLine, _nCaret - _buffer.GetLineStartOffset(_nCaretLine), bDoElectricScroll);
 		}
 
-		/// <summary>Sets range and position of the vertical scroll bar from the visible lines.</summary>
+		/// <summary>
+		/// Sets range and position of the vertical scroll bar from the visible lines, and of the
+		/// horizontal one from the widest painted row and the horizontal offset.
+		/// </summary>
 		public void UpdateScrollBars()
 		{
 			if (!_bIsHandleExisting || _bDuringUpdateScrollBars)
 				return;
+			UpdateMaxHorizontalScrollWidth();
 			_bDuringUpdateScrollBars = true;
 			try
 			{
@@ -777,12 +781,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_vertScrollBar.LargeChange = nLarge;
 				_vertScrollBar.SmallChange = 1;
 				_vertScrollBar.Value = Math.Max(0, Math.Min(_nFirstLine, nMax));
+				_horzScrollBar.Value = Math.Max(0, Math.Min(-_nHorizontalOffset, _horzScrollBar.Maximum));
 			}
 			finally
 			{
 				_bDuringUpdateScrollBars = false;
 			}
-			UpdateMaxHorizontalScrollWidth();
 		}
 
 		internal void SetHorzScrollBarValues(int nValue, int nLargeChange, int nMinimum, int nMaximum)

@@ -168,9 +168,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_extensionMgr.PaintValidLine(g, i, li.PhysicalLine, nStart, nStart + li.Length, y);
 				// Chunks fill only where their style's background differs from the text area's, so
 				// the line backgrounds the extensions painted stay visible.
-				Chunk.PaintChunkList(buffer.GetLineText(li.PhysicalLine), li.Chunks, g, _owner.HorizontalOffset, y,
+				li.Width = Chunk.PaintChunkList(buffer.GetLineText(li.PhysicalLine), li.Chunks, g, _owner.HorizontalOffset, y,
 					_nLineHeight, backColor);
 			}
+			// the horizontal scroll bar spans the widest row painted
+			_owner.UpdateMaxHorizontalScrollWidth();
 			PaintCaret(g, _owner.CaretPosition, _owner.CaretVisible, false);
 			if (_owner.DndCaret >= 0)
 				PaintCaret(g, _owner.DndCaret, true, true);
