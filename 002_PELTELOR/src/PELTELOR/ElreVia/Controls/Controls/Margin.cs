@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 	/// </summary>
 	public class Margin : UserControl
 	{
-		SynEdControl						_owner;
+		internal SynEdControl				_owner;
 
 		bool								_bDisposed					= false;
 		bool								_bHandleDestroyed			= false;
@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		private ToolTip						_toolTip;
 		private System.ComponentModel.IContainer components;
 
-		private ExtensionManager			_extensionMgr				= new ExtensionManager();
+		internal ExtensionManager			_extensionMgr				= new ExtensionManager();
 
 
 		#region Constructors

@@ -1,7 +1,7 @@
 /*
  * The text pane of SynEdControl: paints the visible rows through the chunk cache and the text area
- * extensions, draws the caret, selects with the mouse (Alt for a rectangle), drags and drops text,
- * and hands keys and window messages to its owner.
+ * extensions, draws the caret, selects with the mouse (Alt for a rectangle) and drags and drops text.
+ * Its extensions, keys, window messages and size changes go through Margin, the editor's other pane.
  */
 using System;
 using System.Drawing;
@@ -9,12 +9,9 @@ using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-	public class TextArea : UserControl, ITabExpander
+	public class TextArea : Margin, ITabExpander
 	{
-		private SynEdControl _owner;
-		private readonly ExtensionManager _extensionMgr = new ExtensionManager();
 		private int _nLineHeight = 13;
-		private bool _bHandleDestroyed;
 
 		// mouse selection and drag state
 		private int _nAnchor = -1;
@@ -31,9 +28,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			TabStop = true;
 			AllowDrop = true;
 			Cursor = Cursors.IBeam;
-			SetStyle(ControlStyles.AllPaintingInWmPaint, true);
-			SetStyle(ControlStyles.DoubleBuffer, true);
-			SetStyle(ControlStyles.UserPaint, true);
 			SetStyle(ControlStyles.Selectable, true);
 			_scrollOnDragTimer = new Timer();
 			_scrollOnDragTimer.Interval = 50;
@@ -42,12 +36,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#region Properties
 
-		public SynEdControl Owner
+		public new SynEdControl Owner
 		{
 			get { return _owner; }
 			internal set
 			{
-				_owner = value;
+				base.Owner = value;
 				UpdateLineHeight();
 			}
 		}
@@ -56,48 +50,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		public int LineHeight
 		{
 			get { return _nLineHeight; }
-		}
-
-		#endregion
-
-		#region Extension
-
-		public void Repaint()
-		{
-			Invalidate();
-		}
-
-		public void Repaint(int x, int y, int nWidth, int nHeight)
-		{
-			// Mono does not clip the area to the control, so rows above the top are cut off here.
-			Invalidate(Rectangle.Intersect(new Rectangle(x, y, nWidth, nHeight), ClientRectangle));
-		}
-
-		public void AddExtension(TextAreaExtension extension)
-		{
-			AddExtension(0, extension);
-		}
-
-		public void AddExtension(int nLayer, TextAreaExtension extension)
-		{
-			_extensionMgr.AddExtension(nLayer, extension);
-			Repaint();
-		}
-
-		public void RemoveExtension(TextAreaExtension extension)
-		{
-			_extensionMgr.RemoveExtension(extension);
-			Repaint();
-		}
-
-		public TextAreaExtension[] Extensions
-		{
-			get { return _extensionMgr.Extensions; }
-		}
-
-		public string GetToolTipText(MouseEventArgs e)
-		{
-			return _extensionMgr.GetToolTipText(e.X, e.Y);
 		}
 
 		#endregion
@@ -113,15 +65,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#endregion
 
-		internal void PropertiesChanged()
+		internal new void PropertiesChanged()
 		{
 			UpdateLineHeight();
-			if (!IsHandleCreated || _bHandleDestroyed)
-				return;
-			foreach (TextAreaExtension extension in Extensions)
-				extension.PropertiesChanged();
-			BackColor = _owner.Properties.SyntaxStyles[Token.NULL].BackgroundColor;
-			Repaint();
+			base.PropertiesChanged();
+			if (IsHandleCreated)
+				BackColor = _owner.Properties.SyntaxStyles[Token.NULL].BackgroundColor;
 		}
 
 		private void UpdateLineHeight()
@@ -135,9 +84,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#region Painting
 
+		/// <summary>Paints the rows; Margin's own painting is not this pane's.</summary>
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			base.OnPaint(e);
 			if (_owner == null)
 				return;
 			Graphics g = e.Graphics;
@@ -210,9 +159,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#region Input Handling
 
+		/// <summary>The open completion list and the context menu keys come first, then Margin's handling.</summary>
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
-			base.OnKeyDown(e);
 			if (_owner != null && !IsDisposed)
 			{
 				if (_owner.ForwardKeyToIntelliSense(e.KeyData))
@@ -227,48 +176,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					e.Handled = true;
 					return;
 				}
-				_owner.HandleKeyDown(e);
-				_owner.UpdateIntelliSense();
 			}
-		}
-
-		protected override void OnKeyPress(KeyPressEventArgs e)
-		{
-			base.OnKeyPress(e);
+			base.OnKeyDown(e);
 			if (_owner != null && !IsDisposed)
-			{
-				_owner.HandleKeyPress(e);
-			}
-		}
-
-		protected override void WndProc(ref Message m)
-		{
-			base.WndProc(ref m);
-			if (_owner != null)
-				_owner.HandleWndProc(ref m);
-		}
-
-		protected override bool IsInputChar(char c)
-		{
-			return true;
-		}
-
-		protected override bool IsInputKey(Keys key)
-		{
-			switch (key)
-			{
-				case Keys.Tab | Keys.Shift:
-				case Keys.Tab:
-					return _owner == null || _owner.AcceptsTab;
-				case Keys.Enter | Keys.Shift:
-				case Keys.Enter:
-					return _owner == null || _owner.AcceptsEnter;
-				case Keys.Escape:
-				case Keys.Escape | Keys.Shift:
-					return _owner == null || _owner.AcceptsEscape;
-				default:
-					return true;
-			}
+				_owner.UpdateIntelliSense();
 		}
 
 		protected override void OnGotFocus(EventArgs e)
@@ -547,24 +458,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		}
 
 		#endregion
-
-		protected override void OnSizeChanged(EventArgs e)
-		{
-			base.OnSizeChanged(e);
-			if (_owner != null && _owner.IsHandleCreated && !_owner.DuringUpdateScrollBars)
-			{
-				_owner.RecalculateVisibleLines();
-				_owner.RecalculateLastPhysicalLine();
-				_owner.PropertiesChanged();
-				_owner.SetScrollBarsInitialized();
-			}
-		}
-
-		protected override void OnHandleDestroyed(EventArgs e)
-		{
-			_bHandleDestroyed = true;
-			base.OnHandleDestroyed(e);
-		}
 
 		protected override void Dispose(bool disposing)
 		{
