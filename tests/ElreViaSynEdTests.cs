@@ -80,19 +80,33 @@ namespace Tests
         }
 
         [Fact]
-        public void Editor_GoesToLineFindsAndMatchesBrackets()
+        public void Editor_MatchesBrackets()
         {
             var editor = ShowEditor("if (a)\n{\n  call(b);\n}", out Form form);
             using (form)
             {
-                editor.GotoLine(2);
-                Assert.Equal(2, editor.CaretLine);
-                Assert.True(editor.FindNext("CALL", false));
-                Assert.Equal("call", editor.SelectedText);
-                Assert.False(editor.FindNext("missing", false));
                 editor.CaretPosition = 8; // after "{" on line 1
                 editor.GotoMatchingBracket();
                 Assert.Equal(editor.Text.Length - 1, editor.CaretPosition);
+            }
+        }
+
+        [Fact]
+        public void Editor_HorizontalScrollBarFollowsEndAndHomeOfALongLine()
+        {
+            var editor = ShowEditor(new string('x', 250) + "\nshort", out Form form);
+            using (form)
+            {
+                HScrollBar bar = null;
+                foreach (Control control in editor.Controls)
+                    bar = control as HScrollBar ?? bar;
+                editor.GotoEndOfLine(false);
+                Assert.True(editor.HorizontalOffset < 0);
+                Assert.Equal(-editor.HorizontalOffset, bar.Value);
+                // the thumb's last position brings the line's end into view
+                Assert.True(bar.Maximum - bar.LargeChange + 1 >= 250 * editor.CharWidth - editor.TextArea.Width);
+                editor.GotoStartOfLine(false);
+                Assert.Equal(0, bar.Value);
             }
         }
 
@@ -126,10 +140,20 @@ namespace Tests
                 Assert.Equal(3, editor.CaretLine);
                 // a collapsed block counts as one row: "tail" is the second screen line
                 Assert.Equal(1, editor.FindScreenLineByOffset(editor.CaretPosition));
-                editor.ExpandAllFolds();
-                Assert.Equal(3, editor.FindScreenLineByOffset(editor.CaretPosition));
-                editor.ExpandFolds(1);
-                Assert.Equal(1, editor.FindScreenLineByOffset(editor.Buffer.GetLineStartOffset(3)));
+            }
+        }
+
+        [Fact]
+        public void Editor_ReopenedFoldKeepsItsCollapsedInnerFoldClosed()
+        {
+            var editor = ShowEditor("a\nb\n  c\n  d\n    e\n    f\n      g\n      h\ni", out Form form);
+            using (form)
+            {
+                editor.ToggleFold(3, false);
+                editor.ToggleFold(1, false);
+                editor.ToggleFold(1, false);
+                // a, b, c, d shown, e to h stay folded under d, so i is the fifth row
+                Assert.Equal(4, editor.FindScreenLineByOffset(editor.Buffer.GetLineStartOffset(8)));
             }
         }
 
@@ -277,6 +301,22 @@ namespace Tests
         }
 
         [Fact]
+        public void IntelliSense_TipDescribesTheSelectedItemAfterFiltering()
+        {
+            var editor = ElreViaSynEdTests.ShowEditor("", out Form form);
+            using (form)
+            {
+                editor.ShowIntelliSense(Items);
+                var tip = Array.Find(editor.IntelliSenseView.OwnedForms, f => f is IntelliSenseToolTip);
+                var description = typeof(IntelliSenseToolTip).GetField("_stDescription",
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                foreach (char c in "PrintL")
+                    editor.UserInput(c);
+                Assert.StartsWith("Writes a line.", (string)description.GetValue(tip));
+            }
+        }
+
+        [Fact]
         public void IntelliSense_ClosesWithoutChoiceWhenTheWordEnds()
         {
             var editor = ElreViaSynEdTests.ShowEditor("ab", out Form form);
@@ -314,6 +354,23 @@ namespace Tests
                 editor.UserInput('1');
                 Assert.True(editor.QuickTipVisible);
                 editor.GotoNextLine(false);
+                Assert.False(editor.QuickTipVisible);
+            }
+        }
+
+        [Fact]
+        public void QuickTip_FollowsScrollingAndClosesWhenItsLineLeavesTheView()
+        {
+            var editor = ElreViaSynEdTests.ShowEditor("a\ncall(\nb", out Form form);
+            using (form)
+            {
+                var data = new QuickTipData();
+                data.AddHeaderLine(new QuickTipHeaderLine("void call()", System.Drawing.FontStyle.Bold));
+                editor.ShowQuickTip(data, 7);
+                int y = form.OwnedForms[0].Top;
+                editor.FirstLine = 1;
+                Assert.Equal(y - editor.TextArea.LineHeight, form.OwnedForms[0].Top);
+                editor.FirstLine = 2;
                 Assert.False(editor.QuickTipVisible);
             }
         }

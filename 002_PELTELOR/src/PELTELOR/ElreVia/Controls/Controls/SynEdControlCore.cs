@@ -227,6 +227,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_chunkCache.SetFirstLine(_nFirstLine, _nFirstPhysicalLine, false);
 				RecalculateLastPhysicalLine();
 				UpdateScrollBars();
+				UpdateQuickTip(false);
 				_textArea.Repaint();
 				_margin.Repaint();
 				FireScrollEvent(true);
@@ -282,6 +283,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				{
 					_nHorizontalOffset = value;
 					UpdateScrollBars();
+					UpdateQuickTip(false);
 					_textArea.Repaint();
 					FireScrollEvent(false);
 				}
@@ -680,25 +682,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#region Folds
 
-		/// <summary>Shows every folded line again.</summary>
-		public void ExpandAllFolds()
-		{
-			_fvm.ExpandAllFolds();
-		}
-
-		/// <summary>Shows only the lines below fold level <paramref name="nFoldLevel"/> (1 folds all).</summary>
-		public void ExpandFolds(int nFoldLevel)
-		{
-			_fvm.ExpandFolds(nFoldLevel);
-			if (!_fvm.IsLineVisible(_nCaretLine))
-			{
-				int nLine = _nCaretLine;
-				while (nLine > 0 && !_fvm.IsLineVisible(nLine))
-					nLine--;
-				SetCaretPosition(_buffer.GetLineStartOffset(nLine), true);
-			}
-		}
-
 		/// <summary>Toggles the fold that starts at <paramref name="nLine"/>.</summary>
 		public void ToggleFold(int nLine, bool bFully)
 		{
@@ -779,38 +762,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			ScrollTo(_nCaretLine, _nCaret - _buffer.GetLineStartOffset(_nCaretLine), bDoElectricScroll);
 		}
 
-		/// <summary>Moves the caret to the start of a physical line and scrolls it into view.</summary>
-		public void GotoLine(int nLine)
-		{
-			nLine = Math.Max(0, Math.Min(nLine, _buffer.LineCount - 1));
-			CaretPosition = _buffer.GetLineStartOffset(nLine);
-		}
-
 		/// <summary>
-		/// Selects the next occurrence of <paramref name="stText"/> after the caret, starting again at
-		/// the top when none follows; returns false when the text does not occur.
+		/// Sets range and position of the vertical scroll bar from the visible lines, and of the
+		/// horizontal one from the widest painted row and the horizontal offset.
 		/// </summary>
-		public bool FindNext(string stText, bool bMatchCase)
-		{
-			if (string.IsNullOrEmpty(stText))
-				return false;
-			StringComparison comparison = bMatchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
-			string stAll = Text;
-			int nFound = stAll.IndexOf(stText, Math.Min(_nCaret, stAll.Length), comparison);
-			if (nFound < 0)
-				nFound = stAll.IndexOf(stText, 0, comparison);
-			if (nFound < 0)
-				return false;
-			SetCaretPosition(nFound + stText.Length, true);
-			SetSelection(new RangeSelection(nFound, nFound + stText.Length));
-			return true;
-		}
-
-		/// <summary>Sets range and position of the vertical scroll bar from the visible lines.</summary>
 		public void UpdateScrollBars()
 		{
 			if (!_bIsHandleExisting || _bDuringUpdateScrollBars)
 				return;
+			UpdateMaxHorizontalScrollWidth();
 			_bDuringUpdateScrollBars = true;
 			try
 			{
@@ -821,12 +781,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_vertScrollBar.LargeChange = nLarge;
 				_vertScrollBar.SmallChange = 1;
 				_vertScrollBar.Value = Math.Max(0, Math.Min(_nFirstLine, nMax));
+				_horzScrollBar.Value = Math.Max(0, Math.Min(-_nHorizontalOffset, _horzScrollBar.Maximum));
 			}
 			finally
 			{
 				_bDuringUpdateScrollBars = false;
 			}
-			UpdateMaxHorizontalScrollWidth();
 		}
 
 		internal void SetHorzScrollBarValues(int nValue, int nLargeChange, int nMinimum, int nMaximum)
@@ -918,11 +878,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		internal void HandleMouseWheel(MouseEventArgs e)
 		{
-			if ((ModifierKeys & Keys.Control) != 0)
-				OnMouseWheel(e);
-			else
-				FirstLine = Math.Min(_nFirstLine - e.Delta / 120 * SystemInformation.MouseWheelScrollLines,
-					Math.Max(0, _fvm.VirtualLineCount - _nVisibleLineCount));
+			FirstLine = Math.Min(_nFirstLine - e.Delta / 120 * SystemInformation.MouseWheelScrollLines,
+				Math.Max(0, _fvm.VirtualLineCount - _nVisibleLineCount));
 		}
 
 		protected override void WndProc(ref Message m)

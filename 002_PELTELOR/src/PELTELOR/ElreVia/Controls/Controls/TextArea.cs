@@ -1,7 +1,7 @@
 /*
  * The text pane of SynEdControl: paints the visible rows through the chunk cache and the text area
- * extensions, draws the caret, selects with the mouse (Alt for a rectangle), drags and drops text,
- * and hands keys and window messages to its owner.
+ * extensions, draws the caret, selects with the mouse (Alt for a rectangle) and drags and drops text.
+ * Its extensions, keys, window messages and size changes go through Margin, the editor's other pane.
  */
 using System;
 using System.Drawing;
@@ -9,12 +9,9 @@ using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-	public class TextArea : UserControl, ITabExpander
+	public class TextArea : Margin, ITabExpander
 	{
-		private SynEdControl _owner;
-		private readonly ExtensionManager _extensionMgr = new ExtensionManager();
 		private int _nLineHeight = 13;
-		private bool _bHandleDestroyed;
 
 		// mouse selection and drag state
 		private int _nAnchor = -1;
@@ -31,9 +28,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			TabStop = true;
 			AllowDrop = true;
 			Cursor = Cursors.IBeam;
-			SetStyle(ControlStyles.AllPaintingInWmPaint, true);
-			SetStyle(ControlStyles.DoubleBuffer, true);
-			SetStyle(ControlStyles.UserPaint, true);
 			SetStyle(ControlStyles.Selectable, true);
 			_scrollOnDragTimer = new Timer();
 			_scrollOnDragTimer.Interval = 50;
@@ -42,12 +36,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#region Properties
 
-		public SynEdControl Owner
+		public new SynEdControl Owner
 		{
 			get { return _owner; }
 			internal set
 			{
-				_owner = value;
+				base.Owner = value;
 				UpdateLineHeight();
 			}
 		}
@@ -56,48 +50,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		public int LineHeight
 		{
 			get { return _nLineHeight; }
-		}
-
-		#endregion
-
-		#region Extension
-
-		public void Repaint()
-		{
-			Invalidate();
-		}
-
-		public void Repaint(int x, int y, int nWidth, int nHeight)
-		{
-			// Mono does not clip the area to the control, so rows above the top are cut off here.
-			Invalidate(Rectangle.Intersect(new Rectangle(x, y, nWidth, nHeight), ClientRectangle));
-		}
-
-		public void AddExtension(TextAreaExtension extension)
-		{
-			AddExtension(0, extension);
-		}
-
-		public void AddExtension(int nLayer, TextAreaExtension extension)
-		{
-			_extensionMgr.AddExtension(nLayer, extension);
-			Repaint();
-		}
-
-		public void RemoveExtension(TextAreaExtension extension)
-		{
-			_extensionMgr.RemoveExtension(extension);
-			Repaint();
-		}
-
-		public TextAreaExtension[] Extensions
-		{
-			get { return _extensionMgr.Extensions; }
-		}
-
-		public string GetToolTipText(MouseEventArgs e)
-		{
-			return _extensionMgr.GetToolTipText(e.X, e.Y);
 		}
 
 		#endregion
@@ -113,15 +65,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#endregion
 
-		internal void PropertiesChanged()
+		internal new void PropertiesChanged()
 		{
 			UpdateLineHeight();
-			if (!IsHandleCreated || _bHandleDestroyed)
-				return;
-			foreach (TextAreaExtension extension in Extensions)
-				extension.PropertiesChanged();
-			BackColor = _owner.Properties.SyntaxStyles[Token.NULL].BackgroundColor;
-			Repaint();
+			base.PropertiesChanged();
+			if (IsHandleCreated)
+				BackColor = _owner.Properties.SyntaxStyles[Token.NULL].BackgroundColor;
 		}
 
 		private void UpdateLineHeight()
@@ -135,9 +84,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#region Painting
 
+		/// <summary>Paints the rows; Margin's own painting is not this pane's.</summary>
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			base.OnPaint(e);
 			if (_owner == null)
 				return;
 			Graphics g = e.Graphics;
@@ -168,9 +117,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_extensionMgr.PaintValidLine(g, i, li.PhysicalLine, nStart, nStart + li.Length, y);
 				// Chunks fill only where their style's background differs from the text area's, so
 				// the line backgrounds the extensions painted stay visible.
-				Chunk.PaintChunkList(buffer.GetLineText(li.PhysicalLine), li.Chunks, g, _owner.HorizontalOffset, y,
+				li.Width = Chunk.PaintChunkList(buffer.GetLineText(li.PhysicalLine), li.Chunks, g, _owner.HorizontalOffset, y,
 					_nLineHeight, backColor);
 			}
+			// the horizontal scroll bar spans the widest row painted
+			_owner.UpdateMaxHorizontalScrollWidth();
 			PaintCaret(g, _owner.CaretPosition, _owner.CaretVisible, false);
 			if (_owner.DndCaret >= 0)
 				PaintCaret(g, _owner.DndCaret, true, true);
@@ -208,9 +159,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		#region Input Handling
 
+		/// <summary>The open completion list and the context menu keys come first, then Margin's handling.</summary>
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
-			base.OnKeyDown(e);
 			if (_owner != null && !IsDisposed)
 			{
 				if (_owner.ForwardKeyToIntelliSense(e.KeyData))
@@ -225,48 +176,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					e.Handled = true;
 					return;
 				}
-				_owner.HandleKeyDown(e);
-				_owner.UpdateIntelliSense();
 			}
-		}
-
-		protected override void OnKeyPress(KeyPressEventArgs e)
-		{
-			base.OnKeyPress(e);
+			base.OnKeyDown(e);
 			if (_owner != null && !IsDisposed)
-			{
-				_owner.HandleKeyPress(e);
-			}
-		}
-
-		protected override void WndProc(ref Message m)
-		{
-			base.WndProc(ref m);
-			if (_owner != null)
-				_owner.HandleWndProc(ref m);
-		}
-
-		protected override bool IsInputChar(char c)
-		{
-			return true;
-		}
-
-		protected override bool IsInputKey(Keys key)
-		{
-			switch (key)
-			{
-				case Keys.Tab | Keys.Shift:
-				case Keys.Tab:
-					return _owner == null || _owner.AcceptsTab;
-				case Keys.Enter | Keys.Shift:
-				case Keys.Enter:
-					return _owner == null || _owner.AcceptsEnter;
-				case Keys.Escape:
-				case Keys.Escape | Keys.Shift:
-					return _owner == null || _owner.AcceptsEscape;
-				default:
-					return true;
-			}
+				_owner.UpdateIntelliSense();
 		}
 
 		protected override void OnGotFocus(EventArgs e)
@@ -291,6 +204,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		protected override void OnMouseWheel(MouseEventArgs e)
 		{
+			// Ctrl+wheel goes on to the owner, which zooms (Mono hands every turn on to the parent)
+			if ((ModifierKeys & Keys.Control) != 0)
+				return;
 			if (_owner != null)
 				_owner.HandleMouseWheel(e);
 			// handled here, so the owner does not get the same turn again
@@ -459,14 +375,20 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			DataObject data = new DataObject(DataFormats.UnicodeText, stText);
 			_owner.RaiseBeginDragDrop(new BeginDragDropEventArgs(data));
 			_bDragging = true;
+			DragDropEffects effect = DragDropEffects.None;
 			try
 			{
-				DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move);
+				effect = DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move);
 			}
 			finally
 			{
-				_bDragging = false;
-				_owner.DndCaret = -1;
+				// Mono may deliver a drop on this area after DoDragDrop returns: while the drop caret
+				// still stands here, that drop is yet to come and OnDragDrop ends the drag.
+				if (effect == DragDropEffects.None || _owner.DndCaret < 0)
+				{
+					_bDragging = false;
+					_owner.DndCaret = -1;
+				}
 			}
 		}
 
@@ -499,6 +421,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			base.OnDragDrop(e);
 			_scrollOnDragTimer.Stop();
 			int nOffset = _owner.DndCaret;
+			bool bMove = _bDragging && e.Effect == DragDropEffects.Move;
+			_bDragging = false;
 			_owner.DndCaret = -1;
 			if (nOffset < 0)
 				return;
@@ -510,7 +434,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			try
 			{
 				buffer.BeginCompoundAction();
-				if (_bDragging && e.Effect == DragDropEffects.Move)
+				if (bMove)
 				{
 					Selection sel = _owner.GetSelectionAtOffset(_owner.CaretPosition) ?? (_owner.SelectionCount > 0 ? _owner.Selection[0] : null);
 					if (sel != null)
@@ -534,24 +458,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		}
 
 		#endregion
-
-		protected override void OnSizeChanged(EventArgs e)
-		{
-			base.OnSizeChanged(e);
-			if (_owner != null && _owner.IsHandleCreated && !_owner.DuringUpdateScrollBars)
-			{
-				_owner.RecalculateVisibleLines();
-				_owner.RecalculateLastPhysicalLine();
-				_owner.PropertiesChanged();
-				_owner.SetScrollBarsInitialized();
-			}
-		}
-
-		protected override void OnHandleDestroyed(EventArgs e)
-		{
-			_bHandleDestroyed = true;
-			base.OnHandleDestroyed(e);
-		}
 
 		protected override void Dispose(bool disposing)
 		{
