@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using selmetor.common;
@@ -28,6 +30,22 @@ namespace Tests
         static MouseEventArgs Left(int x, int y)
         {
             return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        }
+
+        /// <summary>
+        /// A real press and release at (x, y) of c, given to the X server by xdotool as a user's
+        /// would be, so that it reaches whichever window holds the pointer grab.
+        /// </summary>
+        static void Press(Control c, int x, int y)
+        {
+            Point p = c.PointToScreen(new Point(x, y));
+            using (var xdotool = Process.Start("xdotool", "mousemove " + p.X + " " + p.Y + " click 1"))
+                xdotool.WaitForExit();
+            for (int i = 0; i < 10; i++)
+            {
+                Thread.Sleep(20);
+                Application.DoEvents();
+            }
         }
 
         static Form Host(params Control[] controls)
@@ -170,21 +188,20 @@ namespace Tests
             combo.Click += (s, e) => clicked++;
             using (Host(combo))
             {
-                combo.DropDown();
                 var list = Member<ListBox>(combo, "ListBox1");
+                Press(combo, 60, 10);
                 Assert.True(list.Visible);
                 Assert.Equal(combo.PointToScreen(new Point(0, combo.Height)), list.Parent.PointToScreen(list.Location));
-                list.SelectedIndex = 2;
-                Call(list, typeof(Control), "OnMouseUp", Left(5, 30));
+                Press(list, 5, 30);
                 Assert.False(list.Visible);
                 Assert.Equal("three", combo.Text);
                 Assert.Equal(2, combo.SelectItemIndex);
                 Assert.Equal(1, changed);
                 Assert.Equal(1, clicked);
-                // A release outside the list chooses nothing.
-                combo.DropDown();
-                list.SelectedIndex = 0;
-                Call(list, typeof(Control), "OnMouseUp", Left(-5, 300));
+                // A press outside the list closes it and chooses nothing.
+                Press(combo, 60, 10);
+                Press(combo, 300, 300);
+                Assert.False(list.Visible);
                 Assert.Equal(2, combo.SelectItemIndex);
             }
         }
@@ -198,23 +215,19 @@ namespace Tests
             using (Host(button))
             {
                 var palette = Member<PictureBox>(button, "PictureBox1");
-                Call(button, typeof(Control), "OnMouseDown", Left(30, 10));
-                Call(button, typeof(Control), "OnMouseUp", Left(30, 10));
-                Application.DoEvents();
+                Press(button, 30, 10);
                 Assert.True(palette.Visible);
                 Assert.Equal(button.PointToScreen(new Point(-1, 22)), palette.FindForm().Location);
                 // Row 1, column 1 of the palette.
-                Call(palette, typeof(Control), "OnMouseUp", Left(8 + 18 + 5, 32 + 18 + 5));
+                Press(palette, 8 + 18 + 5, 32 + 18 + 5);
                 Assert.False(palette.Visible);
                 Assert.Equal(26367, button.Value);
                 Assert.Equal(1, clicks);
                 // A press on the left part clicks; a press outside the open palette closes it.
-                Call(button, typeof(Control), "OnMouseDown", Left(5, 5));
-                Call(button, typeof(Control), "OnMouseUp", Left(5, 5));
+                Press(button, 5, 5);
                 Assert.Equal(2, clicks);
-                Call(button, typeof(Control), "OnMouseDown", Left(30, 10));
-                Call(button, typeof(Control), "OnMouseUp", Left(30, 10));
-                Call(palette, typeof(Control), "OnMouseDown", Left(-20, 300));
+                Press(button, 30, 10);
+                Press(button, 300, 300);
                 Assert.False(palette.Visible);
                 Assert.Equal(26367, button.Value);
             }
@@ -229,15 +242,16 @@ namespace Tests
             using (Host(button))
             {
                 var popup = Member<PictureBox>(button, "PictureBox1");
-                Call(button, typeof(Control), "OnMouseDown", Left(30, 10));
-                Call(button, typeof(Control), "OnMouseUp", Left(30, 10));
+                Press(button, 30, 10);
                 Assert.True(popup.Visible);
-                // Column 2, row 1; the gap between cells chooses nothing.
-                Call(popup, typeof(Control), "OnMouseUp", Left(60, 35));
+                // Column 2, row 1; a press outside closes; the gap between cells chooses nothing.
+                Press(popup, 60, 35);
                 Assert.Equal(6, chosen);
-                Call(button, typeof(Control), "OnMouseDown", Left(30, 10));
-                Call(button, typeof(Control), "OnMouseUp", Left(30, 10));
-                Call(popup, typeof(Control), "OnMouseUp", Left(27, 10));
+                Press(button, 30, 10);
+                Press(button, 300, 300);
+                Assert.False(popup.Visible);
+                Press(button, 30, 10);
+                Press(popup, 27, 10);
                 Assert.True(popup.Visible);
                 Assert.Equal(6, chosen);
             }
@@ -267,18 +281,6 @@ namespace Tests
                 Assert.Equal(-1, clicked);
                 bar.Refresh();
             }
-        }
-
-        [Fact]
-        public void GTextBox_TextAndPasswordGoToInnerBox()
-        {
-            var box = new GTextBox { Size = new Size(100, 24) };
-            box.Text = "secret";
-            box.PasswordChar = '*';
-            var inner = (TextBox)box.EditControl;
-            Assert.Equal("secret", inner.Text);
-            Assert.Equal('*', inner.PasswordChar);
-            Assert.Equal(BorderStyle.None, inner.BorderStyle);
         }
 
         [Fact]

@@ -160,10 +160,15 @@ namespace selmetor.common
 			Control c = Ctl(hwnd);
 			int old = GetCapture();
 			// As with X11 pointer grabs, a window that is not shown cannot take the capture.
+			// Mono drops the pointer grab as a mouse handler of another control returns, yet Capture
+			// still reads true and setting it again does nothing: clear it first, and grab again
+			// once the handler that called has returned.
 			if (c != null && c.Visible)
 			{
-				c.Capture = true;
 				captured = c;
+				MethodInvoker grab = delegate { if (captured == c && c.Visible) { c.Capture = false; c.Capture = true; } };
+				grab();
+				c.BeginInvoke(grab);
 			}
 			return old;
 		}
@@ -255,7 +260,7 @@ namespace selmetor.common
 				child.Location = Point.Empty;
 				child.LocationChanged += delegate { Follow(); };
 				child.SizeChanged += delegate { Follow(); };
-				child.VisibleChanged += delegate { Follow(); if (child.Visible) child.Capture = true; };
+				child.VisibleChanged += delegate { Follow(); if (child.Visible) SetCapture(child.Handle.ToInt32()); };
 				Show();
 				Follow();
 			}
