@@ -275,11 +275,6 @@ namespace selmetor.controls
 			get { return selectedIndex < 0 || selectedIndex >= items.Count ? null : items[selectedIndex]; }
 		}
 
-		public bool DroppedDown
-		{
-			get { return dropDown.Visible; }
-		}
-
 		protected override Rectangle EditBounds
 		{
 			get

@@ -24,9 +24,6 @@ namespace Vendor.DriveServiceTool.Abstracts
 
         private readonly List<Message> messages = new List<Message>();
 
-        /// <summary> Raised after a message was added. </summary>
-        public event EventHandler MessageAdded;
-
         public int Count
         {
             get { lock (messages) return messages.Count; }
@@ -57,8 +54,6 @@ namespace Vendor.DriveServiceTool.Abstracts
             Message m = new Message { Kind = kind, Time = DateTime.Now, Text = text, Source = source, Context = context };
             lock (messages)
                 messages.Add(m);
-            if (MessageAdded != null)
-                MessageAdded(this, EventArgs.Empty);
         }
     }
 }
