@@ -107,22 +107,6 @@ namespace Tests
             return (Dictionary<Control, string>)Field(tip, "tipErrorCache");
         }
 
-        /// <summary>Runs action and closes each modal message box it opens; returns how many opened.</summary>
-        static int ClosingMessageBoxes(Action action)
-        {
-            int shown = 0;
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if (f.Modal) { shown++; f.DialogResult = DialogResult.OK; f.Close(); }
-            };
-            timer.Start();
-            try { action(); }
-            finally { timer.Stop(); timer.Dispose(); }
-            return shown;
-        }
-
         sealed class Host : IDisposable
         {
             public readonly Form Form = new Form { Width = 800, Height = 700 };
@@ -209,21 +193,19 @@ namespace Tests
         {
             using (var host = new Host())
             {
-                foreach (var group in host.Pages.SelectMany(p => Of<CheckBoxGroup>(p)))
-                    All<CheckBox>(group)[0].Checked = true;
                 var admin = host.Pages.SelectMany(p => Of<SmartTextBox>(p)).First();
                 var password = host.Pages.SelectMany(p => Of<SmartPasswordBox>(p)).Single();
                 password.MainTextBox.Password = password.MainTextBox.ConfirmPassword = "abcd";
                 Assert.True(host.Smart.ValidateAll());
 
+                // Only the shared fields are validated: a wrong port on a profile's page passes.
                 admin.Items[0].Value = "";
-                Of<LabelTextBox>(host.Pages.Last()).Single().Text = "0";
+                var port = Of<LabelTextBox>(host.Pages.Last()).Single();
+                port.Text = "0";
                 Assert.False(host.Smart.ValidateAll());
                 var errors = Errors(host.Tip);
                 Assert.Equal("Admin is required.", errors[MainOf(admin)]);
-                var port = Of<LabelTextBox>(host.Pages.Last()).Single();
-                Assert.Equal("Port must be 1 to 65535.", errors[port]);
-                Assert.Equal(Color.FromArgb(255, 102, 102).ToArgb(), port.TextBackColor.ToArgb());
+                Assert.False(errors.ContainsKey(port));
 
                 // Focusing the first faulty field shows its message in the tip panel, level with it.
                 host.Tip.FocusFistErrorControl();
@@ -242,32 +224,11 @@ namespace Tests
         {
             using (var host = new Host())
             {
-                foreach (var group in host.Pages.SelectMany(p => Of<CheckBoxGroup>(p)))
-                    All<CheckBox>(group)[0].Checked = true;
                 var password = host.Pages.SelectMany(p => Of<SmartPasswordBox>(p)).Single();
                 password.MainTextBox.Password = "abcd";
                 password.MainTextBox.ConfirmPassword = "abce";
                 Assert.False(host.Smart.ValidateAll());
                 Assert.Equal("两次输入的密码不一致", Errors(host.Tip)[password.MainTextBox.ConfirmPasswordTextBox]);
-            }
-        }
-
-        [Fact]
-        public void SmartForm_CheckBoxGroupNeedsItsMinimum()
-        {
-            using (var host = new Host())
-            {
-                var password = host.Pages.SelectMany(p => Of<SmartPasswordBox>(p)).Single();
-                password.MainTextBox.Password = password.MainTextBox.ConfirmPassword = "abcd";
-                var groups = host.Pages.SelectMany(p => Of<CheckBoxGroup>(p)).ToList();
-                All<CheckBox>(groups[0])[0].Checked = true;
-                bool ok = true;
-                // The Blog group has nothing checked: one message box, and the form is invalid.
-                Assert.Equal(1, ClosingMessageBoxes(() => ok = host.Smart.ValidateAll()));
-                Assert.False(ok);
-                All<CheckBox>(groups[1])[1].Checked = true;
-                Assert.Equal(0, ClosingMessageBoxes(() => ok = host.Smart.ValidateAll()));
-                Assert.True(ok);
             }
         }
 

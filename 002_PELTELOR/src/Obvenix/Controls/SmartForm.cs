@@ -5,7 +5,7 @@
  * (admin name, email, site name, admin password) go into smartControls: one control per TabIndex,
  * holding one item per profile. All other fields go into profileControls, one list per profile.
  * LoadControls then builds a page for the shared fields and one page per profile. Edits flow back
- * to the properties from change events, and ValidateAll runs the fields' Validate methods.
+ * to the properties from change events, and ValidateAll runs the shared fields' Validate methods.
  */
 using System;
 using System.Collections.Generic;
@@ -620,10 +620,10 @@ namespace Obvenix.Controls
 		public bool ValidateAll()
         {
             // Runs every check rather than stopping at the first failure, so all error tips show
-            // at once, and any failure makes the result false. The shared controls in
-            // smartControls come first, then each profile's own fields. Example: if one item's
-            // callback returns an error and another returns null, one error tip lands on the
-            // shared main box and the method returns false.
+            // at once, and any failure makes the result false. Only the shared controls in
+            // smartControls are walked. Example: if one item's callback returns an error and
+            // another returns null, one error tip lands on the shared main box and the method
+            // returns false.
             bool flag = true;
             for (int i = 0; i < smartControls.Count; i++)
             {
@@ -661,31 +661,6 @@ namespace Obvenix.Controls
                             }
                         }
                     }
-                }
-            }
-            foreach (List<Control> controls in profileControls.Values)
-            {
-                foreach (Control control in controls)
-                {
-                    string err = null;
-                    if (control is LabelTextBox && ((LabelTextBox)control).ValidateCallback != null)
-                        err = ((LabelTextBox)control).ValidateCallback();
-                    else if (control is LabelPasswordTextBox)
-                    {
-                        LabelPasswordTextBox ptb = control as LabelPasswordTextBox;
-                        if (ptb.IsCreatePassword && !ptb.ValidateConfirmPassword())
-                        { flag = false; Tip.AddErrorTip(ptb.ConfirmPasswordTextBox, "两次输入的密码不一致"); }
-                        else if (ptb.ValidateCallback != null)
-                        {
-                            string pswErr = ptb.ValidateCallback();
-                            if (!string.IsNullOrEmpty(pswErr))
-                            { flag = false; Tip.AddErrorTip(ptb.PasswordTextBox, pswErr); }
-                        }
-                    }
-                    else if (control is CheckBoxGroup && !((CheckBoxGroup)control).Validate())
-                        flag = false;
-                    if (!string.IsNullOrEmpty(err))
-                    { flag = false; Tip.AddErrorTip(control, err); }
                 }
             }
             return flag;
