@@ -480,13 +480,13 @@ namespace Tests
             Assert.Equal(Color.FromArgb(211, 219, 229).ToArgb(), bmp.GetPixel(50, 0).ToArgb());
             Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(50, 80).ToArgb());
 
-            // Placed below its parent's top edge, the title still runs from the light top color to the bottom one.
+            // Placed below its parent's top edge, the title still runs from red at its top to the bottom color.
             var title = new TitlePanel { Location = new Point(0, 60), Size = new Size(100, 30) };
             bmp = PaintBackground(title);
             var top = bmp.GetPixel(50, 0);
             var bottom = bmp.GetPixel(50, 27);
-            Assert.True(top.R >= 245 && top.G >= 245 && top.B >= 245, top.ToString());
-            Assert.True(bottom.R >= 236 && bottom.R <= 245 && bottom.G == bottom.R, bottom.ToString());
+            Assert.True(top.R >= 245 && top.G <= 10 && top.B <= 10, top.ToString());
+            Assert.True(bottom.R >= 236 && bottom.G >= 200 && bottom.G == bottom.B, bottom.ToString());
         }
 
         [Fact]

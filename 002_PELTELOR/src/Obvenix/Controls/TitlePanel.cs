@@ -12,7 +12,7 @@ namespace Obvenix.Controls
     {
         protected override void OnPaintBackground(PaintEventArgs e)
 		{
-            using (LinearGradientBrush linearGradientBrush = new LinearGradientBrush(Point.Empty, new Point(0, Height), TitlePanelColor.BackgroundTop, TitlePanelColor.BackgroundBottom))
+            using (LinearGradientBrush linearGradientBrush = new LinearGradientBrush(Point.Empty, new Point(0, Height), Color.Red, TitlePanelColor.BackgroundBottom))
             {
                 // Only the clip region is filled, but the gradient is defined over the full
                 // height, so partial repaints still blend into the rest.
