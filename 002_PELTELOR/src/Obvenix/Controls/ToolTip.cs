@@ -525,9 +525,18 @@ namespace Obvenix.Controls
             else
             {
                 Point location = Point.Empty;
-                location = activeControl.PointToScreen(location);
                 Point parentLocation = Point.Empty;
-                parentLocation = Parent.PointToScreen(parentLocation);
+                // user32 is absent under Mono; there the managed call gives the same screen points.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                {
+                    ClientToScreen(activeControl.Handle, ref location);
+                    ClientToScreen(Parent.Handle, ref parentLocation);
+                }
+                else
+                {
+                    location = activeControl.PointToScreen(location);
+                    parentLocation = Parent.PointToScreen(parentLocation);
+                }
                 if (location.Y < parentLocation.Y)
                 {
                     this.Top = 0;
