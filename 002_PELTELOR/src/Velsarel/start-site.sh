@@ -24,13 +24,6 @@ if [ "${1:-}" = stop ]; then bash "$here/db/start-db.sh" stop; exit 0; fi
 bash "$here/db/start-db.sh"
 [ -f "$here/web/bin/Velsarel.dll" ] || { echo "build first: dotnet build $here/Velsarel.csproj" >&2; exit 1; }
 mkdir -p "$run"
-# The decoration pictures the controls name are made here as plain placeholders (no binaries in the repository).
-img="$here/web/Style/images"
-if command -v convert >/dev/null && [ ! -f "$img/pubaner.jpg" ]; then
-  mkdir -p "$img/home"
-  convert -size 980x60 gradient:'#2a6a1f-#e8f3e2' "$img/pubaner.jpg"
-  for i in $(seq 1 10); do convert -size 16x16 xc:'#e08a1e' "$img/home/rank_$i.png"; done
-fi
 cat > "$run/nginx.conf" <<CONF
 worker_processes 1;
 pid $run/nginx.pid;
