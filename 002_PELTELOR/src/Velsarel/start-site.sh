@@ -8,7 +8,7 @@ port="${VELSAREL_PORT:-58080}"
 fcgi="${VELSAREL_FCGI_PORT:-59000}"
 run="${VELSAREL_RUN:-/tmp/velsarel-site}"
 need=""
-for p in nginx-light mono-fastcgi-server4 postgresql; do dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"; done
+for p in nginx-light mono-fastcgi-server4 postgresql curl; do dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"; done
 if [ -n "$need" ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
@@ -53,7 +53,7 @@ MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$here/web" /socket=tc
 echo $! > "$run/fastcgi.pid"
 nginx -c "$run/nginx.conf" -p "$run" -e "$run/nginx-error.log"
 for i in $(seq 1 60); do
-  if curl -s -o /dev/null -m 60 "http://127.0.0.1:$port/About.aspx"; then
+  if curl -sf -o /dev/null -m 60 "http://127.0.0.1:$port/"; then
     echo "Velsarel site on http://127.0.0.1:$port/"; exit 0
   fi
   sleep 1
