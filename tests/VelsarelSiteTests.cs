@@ -177,6 +177,7 @@ namespace Tests
         {
             Assert.Contains("<a href='../index.shtml'>首页</a> > 供求信息 > 供应 > 蔬菜 > 白菜</div>", Get("/List.aspx?parentid=0.1.2.13&categoryid=15"));
             Assert.Contains("首页</a> > 供求信息</div>", Get("/List.aspx?parentid=1&categoryid=1"));
+            Assert.Contains("id=\"list-News\"", Get("/index.shtml"));
         }
 
         [Fact]

@@ -37,6 +37,8 @@ http {
   server {
     listen 127.0.0.1:$port;
     root $here/web;
+    # the breadcrumb's home link (../index.shtml) is the home page
+    location = /index.shtml { rewrite ^ /Index.aspx last; }
     location / {
       index Index.aspx;
       include /etc/nginx/fastcgi_params;
