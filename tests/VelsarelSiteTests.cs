@@ -319,6 +319,14 @@ namespace Tests
             Assert.DoesNotContain(fruit, deleted);
         }
 
+        [Fact]
+        public void AdminNewsList_CategoryPickerListsNewsCategories()
+        {
+            SignIn();
+            string dialog = Regex.Match(Get("/manage/AdminGqInfoList.aspx?ParentId=4"), "openDialog\\('(/Dialogs/SelectInfoCategory[^']*)'\\)").Groups[1].Value;
+            Assert.Contains("ChooseInfoCategory(284, \"0.4.284\", \"本地新闻\")", Get(dialog));
+        }
+
         static int Total(string html)
         {
             return int.Parse(Regex.Match(html, "共 (\\d+) 条").Groups[1].Value);
