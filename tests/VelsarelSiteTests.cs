@@ -386,6 +386,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AdminSiteSetting_SavedSkinIsTheOneThePagesLoad()
+        {
+            SignIn();
+            string skin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../002_PELTELOR/src/Velsarel/web/Skins/saved"));
+            Directory.CreateDirectory(skin);
+            File.WriteAllText(Path.Combine(skin, "About.ascx"), "<%@ Control Language=\"C#\" %><div class=\"static\" id=\"saved-about\"></div>");
+            try
+            {
+                Post("/manage/AdminSiteSetting.aspx", "SaveButton", new Dictionary<string, string> { { "SkinPath", "saved" } });
+                Assert.Contains("id=\"saved-about\"", Get("/About.aspx"));
+            }
+            finally
+            {
+                Post("/manage/AdminSiteSetting.aspx", "SaveButton", new Dictionary<string, string> { { "SkinPath", "default" } });
+                Directory.Delete(skin, true);
+            }
+        }
+
+        [Fact]
         public void CategoryDialogs_ListAndChoose()
         {
             string categories = Get("/Dialogs/SelectCategory.aspx");

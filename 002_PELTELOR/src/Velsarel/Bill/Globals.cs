@@ -1,17 +1,16 @@
 using System;
-using System.Configuration;
 using System.Web;
 
 namespace Velsarel.Bill
 {
 	public class Globals
 	{
-		/// <summary>The skin the controls load from Skins/&lt;Skin&gt;/ (appSetting "Skin", else "default").</summary>
+		/// <summary>The skin the controls load from Skins/&lt;Skin&gt;/ (the site settings' SkinPath, else "default").</summary>
 		public static string Skin
 		{
 			get
 			{
-				string skin = ConfigurationManager.AppSettings["Skin"];
+				string skin = Table_SiteSettingBill.GetSiteSetting().SkinPath;
 				return string.IsNullOrEmpty( skin ) ? "default" : skin;
 			}
 		}
