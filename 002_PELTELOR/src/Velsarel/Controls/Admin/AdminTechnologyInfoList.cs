@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
+using Velsarel.Dbclass;
 using Velsarel.Dbclass.Da;
 using Velsarel.Bill;
 using TongZhuang.Bill;

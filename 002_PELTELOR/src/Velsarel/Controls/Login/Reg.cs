@@ -1,3 +1,4 @@
+using Velsarel.Dbclass;
 using Velsarel.Dbclass.Da;
 using System.Web;
 using System.Web.UI;
