@@ -88,11 +88,25 @@ namespace Tests
             foreach (string box in unchecks) fields.Remove(Name(fields, html, box));
             fields[Name(fields, html, button)] = "x";
             string action = Attr(Regex.Match(html, "<form[^>]*>").Value, "action");
-            string target = url.Substring(0, url.LastIndexOf('/') + 1) + action.TrimStart('.', '/').Split('/').Last();
-            HttpResponseMessage response = client.PostAsync(target, new FormUrlEncodedContent(fields)).Result;
+            return Send(url.Substring(0, url.LastIndexOf('/') + 1) + action.TrimStart('.', '/').Split('/').Last(), new FormUrlEncodedContent(fields));
+        }
+
+        /// <summary>Posts content to target; returns the answer.</summary>
+        string Send(string target, HttpContent content)
+        {
+            HttpResponseMessage response = client.PostAsync(target, content).Result;
             string answer = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.IsSuccessStatusCode, target + ": " + Said(answer));
             return answer;
+        }
+
+        /// <summary>Posts the form of html back as a client script would for target's event argument.</summary>
+        string PostBack(string url, string html, string target, string argument)
+        {
+            var fields = Fields(html);
+            fields["__EVENTTARGET"] = target;
+            fields["__EVENTARGUMENT"] = argument;
+            return Send(url, new FormUrlEncodedContent(fields));
         }
 
         void SignIn()
@@ -248,6 +262,19 @@ namespace Tests
                 Assert.Contains("<h1></h1>", html);
                 Assert.DoesNotContain("正文", html);
             }
+        }
+
+        [Fact]
+        public void WebControlsExample_TreeOpensClosesAndRaisesItsClickBesideTheFileList()
+        {
+            string page = Get("/controls/");
+            Assert.Contains("<td>cabbage.txt</td>", page);
+            Assert.DoesNotContain("Apple", page);
+            page = PostBack("/controls/Default.aspx", page, "Tree", "COfruit");
+            Assert.Contains("Apple", page);
+            page = PostBack("/controls/Default.aspx", page, "Tree", "BOpear");
+            Assert.Contains("Clicked: pear", page);
+            Assert.DoesNotContain("Apple", PostBack("/controls/Default.aspx", page, "Tree", "COfruit"));
         }
 
         [Fact]
@@ -441,10 +468,7 @@ namespace Tests
             var none = new ByteArrayContent(new byte[0]);
             none.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data") { Name = "\"" + Name(fields, html, "SmallPictureUrl") + "\"", FileName = "\"\"" };
             content.Add(none);
-            HttpResponseMessage response = client.PostAsync(dialog, content).Result;
-            string answer = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, Said(answer));
-            return answer;
+            return Send(dialog, content);
         }
 
         [Fact]
