@@ -88,11 +88,25 @@ namespace Tests
             foreach (string box in unchecks) fields.Remove(Name(fields, html, box));
             fields[Name(fields, html, button)] = "x";
             string action = Attr(Regex.Match(html, "<form[^>]*>").Value, "action");
-            string target = url.Substring(0, url.LastIndexOf('/') + 1) + action.TrimStart('.', '/').Split('/').Last();
-            HttpResponseMessage response = client.PostAsync(target, new FormUrlEncodedContent(fields)).Result;
+            return Send(url.Substring(0, url.LastIndexOf('/') + 1) + action.TrimStart('.', '/').Split('/').Last(), new FormUrlEncodedContent(fields));
+        }
+
+        /// <summary>Posts content to target; returns the answer.</summary>
+        string Send(string target, HttpContent content)
+        {
+            HttpResponseMessage response = client.PostAsync(target, content).Result;
             string answer = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.IsSuccessStatusCode, target + ": " + Said(answer));
             return answer;
+        }
+
+        /// <summary>Posts the form of html back as a client script would for target's event argument.</summary>
+        string PostBack(string url, string html, string target, string argument)
+        {
+            var fields = Fields(html);
+            fields["__EVENTTARGET"] = target;
+            fields["__EVENTARGUMENT"] = argument;
+            return Send(url, new FormUrlEncodedContent(fields));
         }
 
         void SignIn()
@@ -177,6 +191,7 @@ namespace Tests
         {
             Assert.Contains("<a href='../index.shtml'>首页</a> > 供求信息 > 供应 > 蔬菜 > 白菜</div>", Get("/List.aspx?parentid=0.1.2.13&categoryid=15"));
             Assert.Contains("首页</a> > 供求信息</div>", Get("/List.aspx?parentid=1&categoryid=1"));
+            Assert.Contains("id=\"list-News\"", Get("/index.shtml"));
         }
 
         [Fact]
@@ -250,6 +265,19 @@ namespace Tests
         }
 
         [Fact]
+        public void WebControlsExample_TreeOpensClosesAndRaisesItsClickBesideTheFileList()
+        {
+            string page = Get("/controls/");
+            Assert.Contains("<td>cabbage.txt</td>", page);
+            Assert.DoesNotContain("Apple", page);
+            page = PostBack("/controls/Default.aspx", page, "Tree", "COfruit");
+            Assert.Contains("Apple", page);
+            page = PostBack("/controls/Default.aspx", page, "Tree", "BOpear");
+            Assert.Contains("Clicked: pear", page);
+            Assert.DoesNotContain("Apple", PostBack("/controls/Default.aspx", page, "Tree", "COfruit"));
+        }
+
+        [Fact]
         public void SignIn_StandInSetsTheCookieTheAdminPagesCheck()
         {
             Assert.Contains("location.href='Login.aspx'", Get("/manage/AdminDefault.aspx"));
@@ -318,6 +346,14 @@ namespace Tests
             Assert.DoesNotContain(fruit, deleted);
         }
 
+        [Fact]
+        public void AdminNewsList_CategoryPickerListsNewsCategories()
+        {
+            SignIn();
+            string dialog = Regex.Match(Get("/manage/AdminGqInfoList.aspx?ParentId=4"), "openDialog\\('(/Dialogs/SelectInfoCategory[^']*)'\\)").Groups[1].Value;
+            Assert.Contains("ChooseInfoCategory(284, \"0.4.284\", \"本地新闻\")", Get(dialog));
+        }
+
         static int Total(string html)
         {
             return int.Parse(Regex.Match(html, "共 (\\d+) 条").Groups[1].Value);
@@ -377,6 +413,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AdminSiteSetting_SavedSkinIsTheOneThePagesLoad()
+        {
+            SignIn();
+            string skin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../002_PELTELOR/src/Velsarel/web/Skins/saved"));
+            Directory.CreateDirectory(skin);
+            File.WriteAllText(Path.Combine(skin, "About.ascx"), "<%@ Control Language=\"C#\" %><div class=\"static\" id=\"saved-about\"></div>");
+            try
+            {
+                Post("/manage/AdminSiteSetting.aspx", "SaveButton", new Dictionary<string, string> { { "SkinPath", "saved" } });
+                Assert.Contains("id=\"saved-about\"", Get("/About.aspx"));
+            }
+            finally
+            {
+                Post("/manage/AdminSiteSetting.aspx", "SaveButton", new Dictionary<string, string> { { "SkinPath", "default" } });
+                Directory.Delete(skin, true);
+            }
+        }
+
+        [Fact]
         public void CategoryDialogs_ListAndChoose()
         {
             string categories = Get("/Dialogs/SelectCategory.aspx");
@@ -413,10 +468,7 @@ namespace Tests
             var none = new ByteArrayContent(new byte[0]);
             none.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data") { Name = "\"" + Name(fields, html, "SmallPictureUrl") + "\"", FileName = "\"\"" };
             content.Add(none);
-            HttpResponseMessage response = client.PostAsync(dialog, content).Result;
-            string answer = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, Said(answer));
-            return answer;
+            return Send(dialog, content);
         }
 
         [Fact]
