@@ -340,6 +340,13 @@ namespace Tests
             group.Node.Collapsed = false;
             limits.Node.Collapsed = false;
             Assert.True(view.Rows[ramp.Index - 1].Visible);
+
+            // Show selected and Load list clear the grid while the current row lies below a collapsed group.
+            group.Node.Collapsed = true;
+            Row second = grid.c1FlexGrid1.Rows.Cast<Row>().Last(r => r.UserData == At(project, "1/1/1/2"));
+            view.CurrentCell = view.Rows[second.Index - 1].Cells[0];
+            grid.Clear();
+            Assert.Equal(1, grid.c1FlexGrid1.Rows.Count);
             grid.FindForm().Close();
         }
 

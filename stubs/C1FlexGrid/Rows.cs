@@ -289,6 +289,8 @@ namespace C1.Win.C1FlexGrid
                 throw new ArgumentOutOfRangeException("index", "The header row cannot be removed");
             for (int i = index + count - 1; i >= index; i--)
             {
+                if (grid.View.CurrentCell != null && grid.View.CurrentCell.RowIndex == rows[i].gridRow.Index)
+                    grid.View.CurrentCell = null;
                 grid.View.Rows.Remove(rows[i].gridRow);
                 rows.RemoveAt(i);
             }
