@@ -400,6 +400,9 @@ namespace Tests
             grid.EditLevel = 3;
             Assert.True(Edit(grid, row, "0001h"));
             Assert.Equal("0001h", word.DirectAsString);
+            var inputs = (SubPara)At(project, "1/1/1/2/202/0");
+            Assert.True(Edit(grid, RowOf(grid, inputs), "00000011b"));
+            Assert.Equal("00000011b", inputs.DirectAsString);
             grid.FindForm().Close();
         }
 

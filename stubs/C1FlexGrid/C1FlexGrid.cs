@@ -482,8 +482,9 @@ namespace C1.Win.C1FlexGrid
         /// True when the text fits the mask position by position: '0' a digit, '9' a digit or
         /// nothing, '#' a digit, sign or nothing, 'a' a letter or digit or nothing, 'A' a letter or
         /// digit, '&amp;' any character or nothing, 'L' a letter, '?' a letter or nothing; any other mask
-        /// character stands for itself and may be left out at the end. Text longer than the mask
-        /// does not fit.
+        /// character stands for itself and may be left out at the end. A character that does not fit
+        /// a position that may be empty is tried at the next one. Text longer than the mask does
+        /// not fit.
         /// </summary>
         private static bool FitsMask(string text, string mask)
         {
@@ -508,9 +509,10 @@ namespace C1.Win.C1FlexGrid
                     case '&': ok = true; break;
                     default: ok = char.ToLowerInvariant(c) == char.ToLowerInvariant(mc); break;
                 }
-                if (!ok)
+                if (ok)
+                    t++;
+                else if (mc != '9' && mc != '#' && mc != 'a' && mc != '?')
                     return false;
-                t++;
             }
             return t == text.Length;
         }
