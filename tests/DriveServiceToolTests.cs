@@ -198,8 +198,7 @@ namespace Tests
         public void DmTreeView_FollowsAddRemoveRenameAndOnline()
         {
             Project project = NewProject(1);
-            var view = Show(new DmTreeView { HideParameter = false });
-            view.NewObjectTree(project, 1);
+            var view = Show(new DmTreeView(project, 1));
             var group = (ParaGroup)At(project, "1/1/1/1");
             var para = new Para(900, "NewPara", "Added", 0, 1);
             group.Add(para);

@@ -42,8 +42,8 @@ namespace Vendor.DriveServiceTool.Controls {
             IOnlineStateChangedHandlers = new ArrayList();
             HandlerLists = new ArrayList[] {IComHandlers, IDeviceHandlers, IObjectAddedHandlers, IObjectRemovedHandlers, IOnlineStateChangedHandlers};
         }
-        public DmTreeView(IDmObject root) : base(root) { }
-        public DmTreeView(IDmObject root, uint level) : base(root, level) { }
+        public DmTreeView(IDmObject root) : this() { NewObjectTree(root); }
+        public DmTreeView(IDmObject root, uint level) : this() { NewObjectTree(root, level); }
         
         void DmTreeView_ObjectAdded(IDmObject obj) {
             lock (AddedObjects) {
