@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using RennoFen.GMTool.BaseData;
 using RennoFen.GMTool.CommonUtil;
@@ -15,7 +14,6 @@ namespace Example
     {
         public static TabPage Create()
         {
-            UIConfig.Instance.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GMToolUI.xml"));
             Util.Instance.IsRun = true;
 
             var page = new TabPage("GMTool");

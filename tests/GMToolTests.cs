@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Drawing;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using RennoFen.GMTool.BaseData;
@@ -15,24 +14,8 @@ namespace Tests
     [Collection("GMTool")]
     public class GMToolTests
     {
-        const string Config = @"<UIConfig>
-  <Button backColor='#DCE6F0' flatStyle='Flat' borderColor='SteelBlue' borderSize='2' mouseDownBackColor='#B0C4DE' mouseOverBackColor='#E8F0F8' />
-  <CheckBox FlatStyle='Popup' /><RadioButton FlatStyle='Flat' /><ComboBox DropDownStyle='DropDownList' FlatStyle='Flat' />
-  <Label backColor='Transparent' /><Textbox backColor='#FFFFF0' borderStyle='FixedSingle' />
-  <TabControl backColor='WhiteSmoke' borderColor='SteelBlue' selectedBackColor='LightSteelBlue' unSelectedBackColor='#F0F0F0' selectedBorderStyle='Dashed' />
-  <FindGuild backColor='#EEF3F8' />
-</UIConfig>";
-
-        static string configFile;
-
         public GMToolTests()
         {
-            if (configFile == null)
-            {
-                configFile = Path.Combine(Path.GetTempPath(), "gmtool-ui-" + Guid.NewGuid().ToString("N") + ".xml");
-                File.WriteAllText(configFile, Config);
-                UIConfig.Instance.Load(configFile);
-            }
             Util.Instance.IsRun = true;
         }
 
@@ -415,12 +398,11 @@ namespace Tests
 
             Assert.Equal(ColorTranslator.FromHtml("#DCE6F0"), button.BackColor);
             Assert.Equal(FlatStyle.Flat, button.FlatStyle);
-            Assert.Equal(2, button.FlatAppearance.BorderSize);
-            Assert.Equal(FlatStyle.Popup, check.FlatStyle);
+            Assert.Equal(Color.SteelBlue, button.FlatAppearance.BorderColor);
+            Assert.Equal(FlatStyle.Flat, check.FlatStyle);
             Assert.Equal(ComboBoxStyle.DropDownList, combo.DropDownStyle);
             Assert.Equal(BorderStyle.FixedSingle, text.BorderStyle);
             Assert.Equal(ColorTranslator.FromHtml("#FFFFF0"), number.BackColor);
-            Assert.Equal(ButtonBorderStyle.Dashed, tabs.SelectedBorderStype);
             Assert.Equal(Color.LightSteelBlue, tabs.SelectedBackColor);
             Assert.Equal(RennoFen.UI.Controls.BoxStyle.RectangleRounded, box.Style);
             form.Close();

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Xml;
 
 namespace RennoFen.GMTool.CommonUtil
@@ -8,6 +9,8 @@ namespace RennoFen.GMTool.CommonUtil
     /// mouseOverBackColor; CheckBox and RadioButton: FlatStyle; ComboBox: DropDownStyle, FlatStyle;
     /// Label: backColor; Textbox: backColor, borderStyle; TabControl: backColor, borderColor,
     /// selectedBackColor, unSelectedBackColor, selectedBorderStyle; FindGuild: backColor).
+    /// Unless another file was loaded, GMToolUI.xml beside GMTool.dll is read on first use (from
+    /// the CodeBase folder, which stays the same when the assembly is shadow-copied).
     /// </summary>
     public class UIConfig
     {
@@ -32,7 +35,9 @@ namespace RennoFen.GMTool.CommonUtil
 
         private XmlNode node(string name)
         {
-            return doc.DocumentElement == null ? null : doc.DocumentElement.SelectSingleNode(name);
+            if (doc.DocumentElement == null)
+                Load(Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(UIConfig).Assembly.CodeBase).LocalPath), "GMToolUI.xml"));
+            return doc.DocumentElement.SelectSingleNode(name);
         }
 
         public XmlNode Button { get { return node("Button"); } }
