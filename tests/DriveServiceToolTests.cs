@@ -198,8 +198,7 @@ namespace Tests
         public void DmTreeView_FollowsAddRemoveRenameAndOnline()
         {
             Project project = NewProject(1);
-            var view = Show(new DmTreeView { HideParameter = false });
-            view.NewObjectTree(project, 1);
+            var view = Show(new DmTreeView(project, 1));
             var group = (ParaGroup)At(project, "1/1/1/1");
             var para = new Para(900, "NewPara", "Added", 0, 1);
             group.Add(para);
@@ -340,6 +339,13 @@ namespace Tests
             group.Node.Collapsed = false;
             limits.Node.Collapsed = false;
             Assert.True(view.Rows[ramp.Index - 1].Visible);
+
+            // Show selected and Load list clear the grid while the current row lies below a collapsed group.
+            group.Node.Collapsed = true;
+            Row second = grid.c1FlexGrid1.Rows.Cast<Row>().Last(r => r.UserData == At(project, "1/1/1/2"));
+            view.CurrentCell = view.Rows[second.Index - 1].Cells[0];
+            grid.Clear();
+            Assert.Equal(1, grid.c1FlexGrid1.Rows.Count);
             grid.FindForm().Close();
         }
 
@@ -393,6 +399,9 @@ namespace Tests
             grid.EditLevel = 3;
             Assert.True(Edit(grid, row, "0001h"));
             Assert.Equal("0001h", word.DirectAsString);
+            var inputs = (SubPara)At(project, "1/1/1/2/202/0");
+            Assert.True(Edit(grid, RowOf(grid, inputs), "00000011b"));
+            Assert.Equal("00000011b", inputs.DirectAsString);
             grid.FindForm().Close();
         }
 
