@@ -254,6 +254,7 @@ namespace Tests
                 Press(popup, 27, 10);
                 Assert.True(popup.Visible);
                 Assert.Equal(6, chosen);
+                Press(button, 300, 300); // closed, so that its pointer grab outlives no test
             }
         }
 

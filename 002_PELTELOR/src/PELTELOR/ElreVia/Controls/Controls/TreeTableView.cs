@@ -754,15 +754,21 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			if (stText != _stToolTip)
 			{
 				// Shown by hand: the rows are in a child window of the list view on some
-				// platforms, so the tool tip would not see the mouse enter the view. It lies over
-				// the column headers, never over a row: a tool tip window that the pointer moves
-				// onto takes the click meant for the row beneath it.
+				// platforms, so the tool tip would not see the mouse enter the view. A pointer that
+				// moves onto it leaves the view, and OnMouseLeave hides it before the click.
 				_stToolTip = stText;
 				if (string.IsNullOrEmpty(stText))
 					_toolTip.Hide(this);
 				else
-					_toolTip.Show(stText, this, e.X, 0, TOOLTIP_DURATION);
+					_toolTip.Show(stText, this, e.X, e.Y + 20, TOOLTIP_DURATION);
 			}
+		}
+
+		protected override void OnMouseLeave(EventArgs e)
+		{
+			base.OnMouseLeave(e);
+			_stToolTip = null;
+			_toolTip.Hide(this);
 		}
 
 		protected override void OnItemDrag(ItemDragEventArgs e)
