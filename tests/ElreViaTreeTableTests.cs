@@ -213,19 +213,6 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Moves the pointer through the X server with xdotool, as a user's hand would, then lets the view take it.</summary>
-		static void Pointer(Control c, Point p, string stThen)
-		{
-			p = c.PointToScreen(p);
-			using (var xdotool = System.Diagnostics.Process.Start("xdotool", "mousemove " + p.X + " " + p.Y + stThen))
-				xdotool.WaitForExit();
-			for (int i = 0; i < 15; i++)
-			{
-				System.Threading.Thread.Sleep(20);
-				Application.DoEvents();
-			}
-		}
-
 		[Fact]
 		public void TreeTable_ToolTipTakesNoClickMeantForARowOrAHeader()
 		{
@@ -240,17 +227,17 @@ namespace Tests
 				Rectangle third = view.GetBounds(view.Nodes[2], 0, CellBoundsPortion.Cell);
 				int x = first.X + 40;
 				// The first row's tip is up; a quick move two rows down, where it lies, and a click select that row.
-				Pointer(view, new Point(x, first.Y + 4), "");
+				SelmetorTests.Pointer(view, new Point(x, first.Y + 4), "");
 				Point target = new Point(x, third.Y + third.Height / 2);
-				Pointer(view, target, "");
-				Pointer(view, target, " click 1");
+				SelmetorTests.Pointer(view, target, "");
+				SelmetorTests.Pointer(view, target, " click 1");
 				Assert.True(view.Nodes[2].Selected);
 				// With the third row's tip up, the header straight above takes the click.
-				Pointer(view, new Point(x, first.Y / 2), " click 1");
+				SelmetorTests.Pointer(view, new Point(x, first.Y / 2), " click 1");
 				Assert.Equal(0, nClicked);
 				// Off the view, where later tests' controls don't lie.
 				Rectangle screen = Screen.PrimaryScreen.Bounds;
-				Pointer(view, view.PointToClient(new Point(screen.Right - 1, screen.Bottom - 1)), "");
+				SelmetorTests.Pointer(view, view.PointToClient(new Point(screen.Right - 1, screen.Bottom - 1)), "");
 			}
 		}
 

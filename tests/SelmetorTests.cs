@@ -38,10 +38,16 @@ namespace Tests
         /// </summary>
         static void Press(Control c, int x, int y)
         {
-            Point p = c.PointToScreen(new Point(x, y));
-            using (var xdotool = Process.Start("xdotool", "mousemove " + p.X + " " + p.Y + " click 1"))
+            Pointer(c, new Point(x, y), " click 1");
+        }
+
+        /// <summary>Moves the pointer to p of c through the X server with xdotool, as a user's hand would, does then (an xdotool command, or ""), and lets the controls take it.</summary>
+        internal static void Pointer(Control c, Point p, string then)
+        {
+            p = c.PointToScreen(p);
+            using (var xdotool = Process.Start("xdotool", "mousemove " + p.X + " " + p.Y + then))
                 xdotool.WaitForExit();
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < 15; i++)
             {
                 Thread.Sleep(20);
                 Application.DoEvents();
