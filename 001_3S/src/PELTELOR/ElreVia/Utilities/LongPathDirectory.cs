@@ -131,7 +131,7 @@ namespace PELTELOR.ElreVia.Utilities
 				System.Diagnostics.Debug.WriteLine( e );
 			}
 				
-			System.Diagnostics.Debug.WriteLine( "Could not recover from last exception, giving up on {0}.", stDir );
+			System.Diagnostics.Debug.WriteLine( string.Format("Could not recover from last exception, giving up on {0}.", stDir) );
 
 			return false;
 		}
