@@ -285,6 +285,17 @@ namespace PELTELOR.ElreVia.Utilities
 		} // end FindWordEnd(String, int, String)
 
 		/// <summary>
+		/// Creates whitespace that covers nLength columns starting at virtual column nStartCol.
+		/// </summary>
+		private static String CreateWhitespaceAt(int nStartCol, int nLength, int nTabSize)
+		{
+			if (nTabSize == 0) return CreateWhitespace(nLength, nTabSize);
+			int nToStop = nTabSize - (nStartCol % nTabSize);
+			if (nToStop >= nTabSize || nToStop > nLength) return CreateWhitespace(nLength, nTabSize);
+			return "\t" + CreateWhitespace(nLength - nToStop, nTabSize);
+		}
+
+		/// <summary>
 		/// Returns a text where all whitespaces are converted to tabs
 		/// such that the virtual width of the text remains the same.
 		/// </summary>
@@ -313,9 +324,8 @@ namespace PELTELOR.ElreVia.Utilities
 						if (nBlanks != 0)
 						{
 							// The pending blanks are re-encoded as tabs plus spaces from their
-							// count alone, without their starting column. The width is kept only
-							// when the run starts on a tab stop.
-							sbdText.Append(CreateWhitespace(nBlanks, nTabSize));
+							// starting column, so the width is kept.
+							sbdText.Append(CreateWhitespaceAt(nVirtCol - nBlanks, nBlanks, nTabSize));
 						}
 						nBlanks = 0;
 						nVirtCol = 0;
@@ -332,7 +342,7 @@ namespace PELTELOR.ElreVia.Utilities
 					{
 						if (nBlanks != 0)
 						{
-							sbdText.Append(CreateWhitespace(nBlanks, nTabSize));
+							sbdText.Append(CreateWhitespaceAt(nVirtCol - nBlanks, nBlanks, nTabSize));
 							nBlanks = 0;
 						}
 						sbdText.Append(ch);
@@ -344,7 +354,7 @@ namespace PELTELOR.ElreVia.Utilities
 			// Flushes any blanks left at the end of the text.
 			if (nBlanks != 0)
 			{
-				sbdText.Append(CreateWhitespace(nBlanks, nTabSize));
+				sbdText.Append(CreateWhitespaceAt(nVirtCol - nBlanks, nBlanks, nTabSize));
 			}
 			return sbdText.ToString();
 		} // end SpacesToTabs(String, int)
