@@ -634,6 +634,7 @@ namespace PELTELOR.ElreVia.Utilities
 					m_children = new SortedDictionary<T, Node>(cmp);
 				}
 				m_children.Add(t, nd);
+				nd.m_parentLink = Edge.Create(t, this);
 			}
 
 
