@@ -70,11 +70,19 @@ namespace BelraRio.Controls
                 return null;
             else
             {
-                // Icon.FromHandle does not take ownership of the handle, so disposing the returned
-                // Icon leaves shinfo.hIcon open.
-                return Icon.FromHandle(shinfo.hIcon);
+                // Icon.FromHandle does not take ownership of the handle, so a copy is returned
+                // and shinfo.hIcon is destroyed here.
+                using (Icon shellIcon = Icon.FromHandle(shinfo.hIcon))
+                {
+                    Icon icon = (Icon)shellIcon.Clone();
+                    DestroyIcon(shinfo.hIcon);
+                    return icon;
+                }
             }
         }
+
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
     }
 }
