@@ -45,7 +45,8 @@ namespace BelraRio.Controls
                     // Template.FindName needs the template applied; OnInitialized calls
                     // ApplyTemplate, so setting this before that point gets null back.
                     UIElement grid = Template.FindName("AttachmentGrid", this) as UIElement;
-                    grid.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+                    if (grid != null)
+                        grid.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
                 }
             }
         }
@@ -123,6 +124,8 @@ namespace BelraRio.Controls
             SelectRect = Template.FindName("SelectRect", this) as Rectangle;
             ContentGrid = Template.FindName("ContentGrid", this) as Grid;
             ListScrollViewer = Template.FindName("ListScrollViewer", this) as ScrollViewer;
+            if (!rangeSelect)
+                AttachmentGrid.Visibility = Visibility.Collapsed;
 
             AttachmentGrid.MouseLeftButtonDown += new MouseButtonEventHandler(AttachmentGrid_MouseLeftButtonDown);
             AttachmentGrid.MouseMove += new MouseEventHandler(AttachmentGrid_MouseMove);
@@ -166,9 +169,9 @@ namespace BelraRio.Controls
                 List<object> list = new List<object>();
                 foreach (object item in this.Items)
                 {
-                    // Every item needs a public property named sortBy with a non-null value, or
-                    // this throws. Two equal items would also make Dictionary.Add throw.
-                    string v = item.GetType().GetProperty(sortBy).GetGetMethod().Invoke(item, null).ToString();
+                    // Every item needs a public property named sortBy, or this throws; a null value
+                    // sorts as an empty string. Two equal items would also make Dictionary.Add throw.
+                    string v = Convert.ToString(item.GetType().GetProperty(sortBy).GetGetMethod().Invoke(item, null));
                     values.Add(item, v);
                     list.Add(item);
                 }
