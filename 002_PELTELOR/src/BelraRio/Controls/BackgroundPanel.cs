@@ -63,10 +63,10 @@ namespace BelraRio.Controls
         /// </summary>
         private void Panel_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            // Copies Width and Height, not ActualWidth; when no size is set these are NaN and the
-            // grid sizes to content.
-            backgroundPanel.Width = Width;
-            backgroundPanel.Height = Height;
+            // Copies the rendered size, so the grid covers the panel even when no
+            // explicit Width or Height is set.
+            backgroundPanel.Width = e.NewSize.Width;
+            backgroundPanel.Height = e.NewSize.Height;
         }
         #endregion
     }
