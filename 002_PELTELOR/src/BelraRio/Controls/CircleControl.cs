@@ -24,11 +24,11 @@ namespace BelraRio.Controls
         /// <summary>
         /// Default outer radius 2 with inner radius 0 draws a small filled dot.
         /// </summary>
-        private static DependencyProperty OutRadiusProperty = DependencyProperty.Register("OutRadius", typeof(double), typeof(CircleControl), new PropertyMetadata((double)2));
-        private static DependencyProperty InRadiusProperty = DependencyProperty.Register("InRadius", typeof(double), typeof(CircleControl), new PropertyMetadata((double)0));
-        private static DependencyProperty FillProperty = DependencyProperty.Register("Fill", typeof(Brush), typeof(CircleControl), new PropertyMetadata(Brushes.White));
-        private static DependencyProperty StrokeProperty = DependencyProperty.Register("Stroke", typeof(Brush), typeof(CircleControl), new PropertyMetadata(Brushes.Black));
-        private static DependencyProperty StrokeThicknessProperty = DependencyProperty.Register("StrokeThickness", typeof(double), typeof(CircleControl), new PropertyMetadata((double)1));
+        private static DependencyProperty OutRadiusProperty = DependencyProperty.Register("OutRadius", typeof(double), typeof(CircleControl), new FrameworkPropertyMetadata((double)2, FrameworkPropertyMetadataOptions.AffectsRender));
+        private static DependencyProperty InRadiusProperty = DependencyProperty.Register("InRadius", typeof(double), typeof(CircleControl), new FrameworkPropertyMetadata((double)0, FrameworkPropertyMetadataOptions.AffectsRender));
+        private static DependencyProperty FillProperty = DependencyProperty.Register("Fill", typeof(Brush), typeof(CircleControl), new FrameworkPropertyMetadata(Brushes.White, FrameworkPropertyMetadataOptions.AffectsRender));
+        private static DependencyProperty StrokeProperty = DependencyProperty.Register("Stroke", typeof(Brush), typeof(CircleControl), new FrameworkPropertyMetadata(Brushes.Black, FrameworkPropertyMetadataOptions.AffectsRender));
+        private static DependencyProperty StrokeThicknessProperty = DependencyProperty.Register("StrokeThickness", typeof(double), typeof(CircleControl), new FrameworkPropertyMetadata((double)1, FrameworkPropertyMetadataOptions.AffectsRender));
 
         #endregion
 
