@@ -78,11 +78,13 @@ namespace BelraRio.Controls
 
         private Color GetColorByPoint(Point p)
         {
-            System.Drawing.Bitmap image = new System.Drawing.Bitmap(1, 1);
-            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image);
-            // Copies the one screen pixel at p into pixel (0,0) of the bitmap.
-            g.CopyFromScreen(new System.Drawing.Point((int)p.X, (int)p.Y), new System.Drawing.Point(0, 0), new System.Drawing.Size(1, 1));
-            return image.GetPixel(0, 0).ToColor();
+            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(1, 1))
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image))
+            {
+                // Copies the one screen pixel at p into pixel (0,0) of the bitmap.
+                g.CopyFromScreen(new System.Drawing.Point((int)p.X, (int)p.Y), new System.Drawing.Point(0, 0), new System.Drawing.Size(1, 1));
+                return image.GetPixel(0, 0).ToColor();
+            }
         }
 
         private void Window_MouseDown(object sender, MouseButtonEventArgs e)
