@@ -25,7 +25,7 @@ namespace BelraRio.Controls
         {
             get
             {
-                return ((this.ColorControl.Color == Media::Colors.Transparent ? null : this.ColorControl.Color) as Media::Color?);
+                return ((this.ColorControl.Color == Media::Colors.Transparent ? (Media::Color?)null : this.ColorControl.Color) as Media::Color?);
             }
             // Assigning only toggles isUpdating; the colour control is not changed.
             set
