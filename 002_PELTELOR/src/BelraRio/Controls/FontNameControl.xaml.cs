@@ -68,6 +68,10 @@ namespace BelraRio.Controls
 				{
 					familyNames.Add(currentFamilyName);
 				}
+				else
+				{
+					familyNames.Add(fontFamily.Source);
+				}
 			}
 
 			foreach (string familyName in familyNames)
