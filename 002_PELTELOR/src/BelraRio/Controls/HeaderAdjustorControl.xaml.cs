@@ -68,9 +68,9 @@ namespace BelraRio.Controls
 		public Geometry TranslateGeometry
 		{
 			// The frame starts half a header to the left and a full header above the item. For
-			// HeaderSize 20, BorderSize 4 and a 100x50 item this gives x -10, y -20, width 108,
+			// HeaderSize 20, BorderSize 4 and a 100x50 item this gives x -10, y -20, width 114,
 			// height 74.
-			get{ return new RectangleGeometry(new Rect(-(HeaderSize / 2),-HeaderSize,Width + (BorderSize * 2),Height + HeaderSize + BorderSize)); }
+			get{ return new RectangleGeometry(new Rect(-(HeaderSize / 2),-HeaderSize,Width + (HeaderSize / 2) + BorderSize,Height + HeaderSize + BorderSize)); }
 		}
 
 		public Geometry PropertyGeometry
