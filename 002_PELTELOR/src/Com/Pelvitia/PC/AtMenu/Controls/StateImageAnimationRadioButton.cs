@@ -78,6 +78,18 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
         }
 
         /// <summary>
+        /// ハンドル破棄時の処理
+        /// </summary>
+        /// <param name="e">イベント情報</param>
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            // アニメーションストップ
+            StopAnimation();
+
+            base.OnHandleDestroyed(e);
+        }
+
+        /// <summary>
         /// アイコンイメージを描画
         /// </summary>
         /// <param name="pGraph">描画先オブジェクト</param>
