@@ -754,7 +754,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             // unchecked branch mirrors this using the normal image.
             if (Checked)
             {
-                image = m_selectedImage;
+                image = m_selectedImage ?? m_normalImage;
                 if (!this.Enabled && m_selectedDisabledImage != null)
                 {
                     image = m_selectedDisabledImage;
