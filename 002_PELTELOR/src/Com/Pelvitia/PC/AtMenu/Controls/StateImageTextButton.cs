@@ -79,6 +79,11 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                StopAnimation();
+                m_intevalWaitCancelEvent.Close();
+            }
             base.Dispose(disposing);
         }
 
@@ -199,7 +204,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
         /// The setters only store the value; nothing here lays out the children again, so a new
         /// value takes effect on the next size change.
         /// </summary>
-        [DefaultValue(typeof(float), "10")]
+        [DefaultValue(typeof(float), "0")]
         public float ImageRow1
         {
             get 
@@ -212,7 +217,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             }
         }
 
-        [DefaultValue(typeof(float), "80")]
+        [DefaultValue(typeof(float), "100")]
         public float ImageRow2
         {
             get
@@ -225,7 +230,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             }
         }
 
-        [DefaultValue(typeof(float), "10")]
+        [DefaultValue(typeof(float), "0")]
         public float ImageRow3
         {
             get
@@ -277,7 +282,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             }
         }
 
-        [DefaultValue(typeof(float), "10")]
+        [DefaultValue(typeof(float), "0")]
         public float Column1
         {
             get
@@ -291,7 +296,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             }
         }
 
-        [DefaultValue(typeof(float), "35")]
+        [DefaultValue(typeof(float), "20")]
         public float Column2
         {
             get
@@ -305,7 +310,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             }
         }
 
-        [DefaultValue(typeof(float), "10")]
+        [DefaultValue(typeof(float), "5")]
         public float Column3
         {
             get
@@ -319,7 +324,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             }
         }
 
-        [DefaultValue(typeof(float), "35")]
+        [DefaultValue(typeof(float), "70")]
         public float Column4
         {
             get
@@ -333,7 +338,7 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
             }
         }
 
-        [DefaultValue(typeof(float), "10")]
+        [DefaultValue(typeof(float), "5")]
         public float Column5
         {
             get
@@ -378,6 +383,16 @@ namespace Com.Pelvitia.PC.AtMenu.Controls
         }
 
         #region Animation
+
+        /// <summary>
+        /// The animation thread posts to this handle, so it is stopped before the handle goes away;
+        /// the next mouse enter starts it again.
+        /// </summary>
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            StopAnimation();
+            base.OnHandleDestroyed(e);
+        }
 
         /// <summary>
         /// Saves the resting position before the animation starts, so InvokeAnimation can offset
