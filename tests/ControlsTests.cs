@@ -25,6 +25,8 @@ namespace Tests
             age.textBoxDay.Text = "5";
             Assert.Equal("2岁5天", age.Age());
             Assert.Equal(DateTime.Now.Date.AddDays(-(365 * 2 + 5)), age.Birthday());
+            age.textBoxMonth.Text = "99999999999";   // too large for a month count: counts as none
+            Assert.Equal(DateTime.Now.Date.AddDays(-(365 * 2 + 5)), age.Birthday());
         }
 
         [Fact]

@@ -257,6 +257,7 @@ namespace Controls
 				}
 				if(textBoxMonth.Text.Trim()!="")
 				{
+					span=new TimeSpan(0,0,0,0,0);
 					try
 					{
 						span=new TimeSpan(30*int.Parse(textBoxMonth.Text.Trim()),0,0,0,0);
@@ -267,6 +268,7 @@ namespace Controls
 				}
 				if(textBoxDay.Text.Trim()!="")
 				{
+					span=new TimeSpan(0,0,0,0,0);
 					try
 					{
 						span=new TimeSpan(int.Parse(textBoxDay.Text.Trim()),0,0,0,0);
