@@ -51,7 +51,7 @@ namespace Controls {
 		// translate keys into strings
 		public override void LoadDynamicResources() {
 			// Builds a new collection instead of editing the one being enumerated. Keys with no
-			// string resource are dropped, so indexes after a dropped key shift down by one.
+			// string resource are kept as they are, so indexes do not shift.
 			ComboBoxItemCollection types = new ComboBoxItemCollection();
 
 			foreach (string item in m_typeCollection) {
@@ -59,6 +59,8 @@ namespace Controls {
 				if (resource != null && resource is string) {
 					string str = resource as string;
 					types.Add(str);
+				} else {
+					types.Add(item);
 				}
 			}
 
