@@ -192,8 +192,8 @@ namespace Controls
 
     public override string ToString()
     {
-      // Throws when the packet type is null, which the first constructor allows.
-      return String.Format("{0}:{1}", m_propertyPath, m_dataPacketType.ToString());
+      // A null packet type, which the first constructor allows, formats as an empty string.
+      return String.Format("{0}:{1}", m_propertyPath, m_dataPacketType);
     }
     #endregion //Methods
   }
