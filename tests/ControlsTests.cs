@@ -52,6 +52,14 @@ namespace Tests
             Call(diagnosis, "listViewDiagnosis_KeyUp", null, new KeyEventArgs(Keys.Enter));
             Assert.Equal(9, diagnosis.ID);
             Assert.Equal("高血压", diagnosis.Text);
+            diagnosis.Text = "g";
+            Call(diagnosis, "textBoxDiagnosis_KeyUp", null, new KeyEventArgs(Keys.G));
+            Assert.Equal(2, list.Items.Count);
+            Call(diagnosis, "listViewDiagnosis_KeyUp", null, new KeyEventArgs(Keys.Enter));    // none selected: the choice stays
+            Assert.Equal(9, diagnosis.ID);
+            Assert.Equal("g", diagnosis.Text);
+            Call(diagnosis, "listViewDiagnosis_KeyUp", null, new KeyEventArgs(Keys.NumPad1));
+            Assert.Equal("g1", diagnosis.Text);
             form.Close();
         }
 

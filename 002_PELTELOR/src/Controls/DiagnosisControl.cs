@@ -319,12 +319,13 @@ namespace Controls
 		private void listViewDiagnosis_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			// KeyCode values for A–Z and 0–9 equal their uppercase character codes, so the cast
-			// yields the character, which is lowered before it is appended.
-			if(char.IsLetter((char)e.KeyCode) || char.IsDigit((char)e.KeyCode))
+			// yields the character, which is lowered before it is appended; a number-pad digit
+			// appends its digit.
+			if((e.KeyCode>=System.Windows.Forms.Keys.A && e.KeyCode<=System.Windows.Forms.Keys.Z) || (e.KeyCode>=System.Windows.Forms.Keys.D0 && e.KeyCode<=System.Windows.Forms.Keys.D9) || (e.KeyCode>=System.Windows.Forms.Keys.NumPad0 && e.KeyCode<=System.Windows.Forms.Keys.NumPad9))
 			{
 				// 如果是字母或数字就输入
 				// 不要把输出和输入绑得太死，否则会有循环调用（不良后果）
-				this.textBoxDiagnosis.Text+= char.ToLower((char)e.KeyCode);
+				this.textBoxDiagnosis.Text+= e.KeyCode>=System.Windows.Forms.Keys.NumPad0 ? (char)('0'+(e.KeyCode-System.Windows.Forms.Keys.NumPad0)) : char.ToLower((char)e.KeyCode);
 				this.textBoxDiagnosis.Focus();
 				this.textBoxDiagnosis.SelectionStart=this.textBoxDiagnosis.Text.Trim().Length;
 			}
@@ -339,7 +340,7 @@ namespace Controls
 			else if(e.KeyCode==System.Windows.Forms.Keys.Enter)
 			{
 				// 如果拿出的提示框中有项目
-				if(this.listViewDiagnosis.Items.Count>0)
+				if(this.listViewDiagnosis.SelectedItems.Count>0)
 				{
 					// Here the selected item is used rather than the first.
 					this.textBoxDiagnosis.Text=this.listViewDiagnosis.SelectedItems[0].SubItems[0].Text.Trim();							//项目的文本信息
