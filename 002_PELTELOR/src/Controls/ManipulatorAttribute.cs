@@ -33,7 +33,7 @@ namespace Controls
         protected override void setupDataNodeProperty()
         {
             Type packetType = NodeKey.DataPacketType;
-            if (NodeKey.DataPacketType.DeclaringType.IsSubclassOf(typeof(DataPacket_c)))
+            if (NodeKey.DataPacketType.DeclaringType != null && NodeKey.DataPacketType.DeclaringType.IsSubclassOf(typeof(DataPacket_c)))
             {
                 packetType = NodeKey.DataPacketType.DeclaringType;
             }
@@ -46,7 +46,7 @@ namespace Controls
         public override DataGroupAttribute FindParentNode(RootGroupAttribute root)
         {
             Type packetType = NodeKey.DataPacketType;
-            if (NodeKey.DataPacketType.DeclaringType.IsSubclassOf(typeof(DataPacket_c)))
+            if (NodeKey.DataPacketType.DeclaringType != null && NodeKey.DataPacketType.DeclaringType.IsSubclassOf(typeof(DataPacket_c)))
             {
                 packetType = NodeKey.DataPacketType.DeclaringType;
             }
@@ -70,7 +70,7 @@ namespace Controls
         private void AttachToSelectionAttribute(RootGroupAttribute root)
         {
             Type packetType = NodeKey.DataPacketType;
-            if (NodeKey.DataPacketType.DeclaringType.IsSubclassOf(typeof(DataPacket_c)))
+            if (NodeKey.DataPacketType.DeclaringType != null && NodeKey.DataPacketType.DeclaringType.IsSubclassOf(typeof(DataPacket_c)))
             {
                 packetType = NodeKey.DataPacketType.DeclaringType;
             }
