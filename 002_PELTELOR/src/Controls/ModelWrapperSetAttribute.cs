@@ -20,8 +20,7 @@ namespace Controls
 	public class ModelWrapperSetAttribute : SelectionAttribute
     {
 		/// <summary>
-		/// Null until a manipulator attribute is assigned; every use below checks for null first,
-		/// except the UpdateManipulators branch in PacketParameterChanged.
+		/// Null until a manipulator attribute is assigned; every use below checks for null first.
 		/// </summary>
 		private ManipulatorAttribute m_manipulatorAttribute = null;
 
@@ -545,8 +544,9 @@ namespace Controls
 			}
 			else if (args is UpdateManipulatorsEventArgs_c)
 			{
-				// This throws if no ManipulatorSet has been assigned.
-				ManipulatorSet.MultipleManipulatorBinding.UpdateManipulators();
+				// Nothing to update if no ManipulatorSet has been assigned.
+				if (ManipulatorSet != null)
+					ManipulatorSet.MultipleManipulatorBinding.UpdateManipulators();
 			}
 			// Used by PointOnCurve Selection.
 			else if (args is LoopWrapperChangeEventArgs_c)
