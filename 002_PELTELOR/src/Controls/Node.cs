@@ -46,6 +46,7 @@ namespace Controls
 				
 		// Recorder The Node Is Or Not The Last Node In The List.
 		// Used To Render Lines And Spaces
+		[ThreadStatic]
 		private static bool [] flagArray = new bool[MAX_DEEPNESS];	
 		
 		// Tree Node Variables
@@ -163,6 +164,7 @@ namespace Controls
 		{	
 			// Ancestors render before their descendants, so slots 1 to Deepness-1 already hold
 			// each ancestor's "last" flag when this node reaches this line.
+			if( flagArray == null ) flagArray = new bool[MAX_DEEPNESS];
 			flagArray[ this.Deepness ] = bEndNode;
 			BeginRender(output);
 
@@ -212,7 +214,7 @@ namespace Controls
 			// The highlight is chosen by comparing Ids, so duplicate Ids would highlight more than
 			// one entry.
 			if( Tree.SelectedNodeId == this.Id  )
-				addStyle = "style='background-color:#0000aa;color:ffffff;'";
+				addStyle = "style='background-color:#0000aa;color:#ffffff;'";
 
 			output.WriteLine( "<span " + addStyle +" onclick=javascript:" + 
 					Tree.AttachControl.Page.GetPostBackEventReference( Tree.AttachControl, AFFIX_BODY_COMMAND + this.Id  )  +">"); 
