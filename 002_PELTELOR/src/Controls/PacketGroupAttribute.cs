@@ -320,7 +320,7 @@ namespace Controls
                     {
                         SelectionBinding_c binding = (SelectionBinding_c)attr.Binding;
                         binding.ActiveSelection = true;
-                        return true;
+                        return false;
                     }
                     return false;
                 });
@@ -429,8 +429,12 @@ namespace Controls
                     DataNodeKey_c key = sentBy.NodeKey;
                     path = key.DataPath;
                 }
-                // Invoke throws when nothing has subscribed to DataChanged.
-                DataChanged.Invoke(this, path);
+                // Nothing is raised when nothing has subscribed to DataChanged.
+                DataChangedEventHandler handler = DataChanged;
+                if (handler != null)
+                {
+                    handler.Invoke(this, path);
+                }
             }
             else
             {
