@@ -116,13 +116,13 @@ namespace Controls
                     string propName = splits[i];
                     PropertyInfo prop = getProperty(dataType, propName);
                     DataProp_c dataProp = new DataProp_c(dataType, prop);
-                    // Every segment of a dotted path, including the last, must return a
+                    // Every segment of a dotted path but the last must return a
                     // SubDataPacket_c subclass, or the scan throws.
                     if (prop.GetGetMethod().ReturnType.IsSubclassOf(typeof(SubDataPacket_c)))
                     {
                         dataType = prop.GetGetMethod().ReturnType;
                     }
-                    else
+                    else if (i < splits.Length - 1)
                     {
                         throw new ApplicationException(String.Format("{0} is  not a subclass of {1}", dataType.ToString(),
                                         typeof(SubDataPacket_c).ToString()));
@@ -160,7 +160,7 @@ namespace Controls
             }
         }
         /// <summary>
-        /// Same walk as the packet finder, except that every segment must return a CoreWrapper_w
+        /// Same walk as the packet finder, except that every segment but the last must return a CoreWrapper_w
         /// subclass.
         /// </summary>
         protected override IEnumerable<DataProp_c> scanProperties()
@@ -178,7 +178,7 @@ namespace Controls
                     {
                         dataType = prop.GetGetMethod().ReturnType;
                     }
-                    else
+                    else if (i < splits.Length - 1)
                     {
                         throw new ApplicationException(String.Format("{0} is  not a subclass of {1}", dataType.ToString(),
                                         typeof(CoreWrapper_w).ToString()));
