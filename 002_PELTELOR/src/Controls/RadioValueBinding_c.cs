@@ -43,9 +43,8 @@ public class RadioValueBinding_c : BoolBinding_c {
     	object returnedValue = getMethod.Invoke(dataPacket, null);
         // The property must return an int; the cast throws otherwise.
         int val = (int) returnedValue;
-        // The option is checked when the packet value equals its RadioItemIndex, not its
-        // RadioValue.
-        IsChecked = (RadioItemIndex == val);
+        // The option is checked when the packet value equals its RadioValue, the value it writes.
+        IsChecked = (m_radioValue == val);
     }  // TransferParameterFromPacket
 
    public int RadioValue {
