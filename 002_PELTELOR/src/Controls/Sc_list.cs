@@ -324,6 +324,10 @@ namespace Controls
                 string[] ss = M_FJ.PostedFile.FileName.Split('\\');
 				fileName=ss[ss.Length-1];
                 fileName = fileName.Replace(" ", "");
+                // Names that the server would run as a page or handler are not stored.
+                string ext = Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant();
+                if (Array.IndexOf(new string[] { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".cshtml", ".vbhtml", ".svc", ".cer", ".cdx", ".shtml", ".shtm", ".stm", ".php" }, ext) >= 0)
+                    return false;
                 // A time stamp prefix separates files with the same name, for example
                 // "(24-03-05_14-30-00)a.txt"; two uploads of one name within the same second still
                 // share a path.
