@@ -32,6 +32,12 @@ namespace Controls
         {
             // The set method is called with an int, so the packet property must take the enum's
             // underlying integer value.
+            object enumVal;
+            string text = this.Value as string;
+            if (text != null && this.m_stringToEnum.TryGetValue(text, out enumVal))
+            {
+                this.m_enumValue = Convert.ToInt32(enumVal);
+            }
             setMethod.Invoke(dataPacket, new object[] { m_enumValue });
         }
 
