@@ -130,9 +130,9 @@ namespace Controls
 
 		private void InitNodeState()
 		{			
-			// Ids whose nodes no longer exist are dropped; after RemoveAt the index still
-			// advances, so the next id is skipped in that pass.
-			for(int i=0;i<OpenedItems.Count;i++)
+			// Ids whose nodes no longer exist are dropped; the list is walked from the end,
+			// so RemoveAt does not cause any id to be skipped.
+			for(int i=OpenedItems.Count-1;i>=0;i--)
 			{
 				Node n=tree.FindNode(OpenedItems[i]);
 				if(n!=null)
