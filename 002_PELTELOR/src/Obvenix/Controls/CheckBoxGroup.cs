@@ -102,6 +102,7 @@ namespace Obvenix.Controls
             set
             {
                 this._DataSource = value;
+                this._CheckedValues = null;
                 this.DataBind();
             }
         }
@@ -135,7 +136,17 @@ namespace Obvenix.Controls
         {
             // Also removes the placeholder label, which is added back only when there is nothing
             // to show.
+            List<Control> removed = new List<Control>();
+            foreach (Control control in this.nodeContains.Controls)
+                removed.Add(control);
             this.nodeContains.Controls.Clear();
+            foreach (Control control in removed)
+            {
+                if (control == this.emptyTip) continue;
+                Font font = control.Font;
+                control.Dispose();
+                font.Dispose();
+            }
             // Null or empty input shows only the placeholder and returns without changing Height.
             if (this._DataSource == null||this._DataSource.Count==0)
             {
