@@ -83,12 +83,13 @@ namespace Obvenix.Controls {
             if (DesignMode || !DesignMode)
 			{       
 				// A clip equal to a stored rectangle comes from the IsExpanded or Text setters
-				// invalidating only that area, so the background is left untouched.
+				// invalidating only that area, so only that area is redrawn.
 				if (this.flagRectangle == e.ClipRectangle && this.ShowPlusMinus) {
 					this.PaintFlag(e);	
 					return;
 				}
 				if (this.textRectangle == e.ClipRectangle) {
+					this.PaintDrawBackground(e);
 					this.PaintDrawText(e);	
 					return;
 				}
@@ -118,8 +119,8 @@ namespace Obvenix.Controls {
 
 		private void PaintDrawText(PaintEventArgs e) {
 			using (SolidBrush brush = new SolidBrush(this.ForeColor))
+			using (StringFormat drawFormat = new StringFormat())
 			{
-				StringFormat drawFormat = new StringFormat();
 				drawFormat.LineAlignment = StringAlignment.Center;
 				drawFormat.Trimming = StringTrimming.EllipsisCharacter;
 				drawFormat.FormatFlags = StringFormatFlags.NoWrap;
