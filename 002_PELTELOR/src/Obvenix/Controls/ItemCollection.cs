@@ -68,7 +68,7 @@ namespace Obvenix.Controls
     /// All data lives in the private list. The list kept by CollectionBase is not used by these
     /// IList&lt;T&gt; members.
     /// </summary>
-    public class ItemCollection<T> : CollectionBase, IList<T>
+    public class ItemCollection<T> : CollectionBase, IList<T>, IList
     {
         private List<T> cache;
 
@@ -154,9 +154,22 @@ namespace Obvenix.Controls
 			return new ItemCollectionEnmuerator<T>(cache);
 		}
 
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+
 		public int IndexOf(T item)
 		{
 			return cache.IndexOf(item);
+		}
+
+		public new void RemoveAt(int index)
+		{
+			T item = cache[index];
+			OnItemRemoving(new ItemCollectionRemoveEventArgs<T>() { RemoveIndex = index, RemoveItem = item });
+			cache.RemoveAt(index);
+			OnItemRemoved(new ItemCollectionRemoveEventArgs<T>() { RemoveIndex = -1, RemoveItem = item });
 		}
 
 		/// <summary>
@@ -186,6 +199,18 @@ namespace Obvenix.Controls
 			set
 			{
 				cache[index] = value;
+			}
+		}
+
+		object IList.this[int index]
+		{
+			get
+			{
+				return cache[index];
+			}
+			set
+			{
+				cache[index] = (T)value;
 			}
 		}
 		#endregion
