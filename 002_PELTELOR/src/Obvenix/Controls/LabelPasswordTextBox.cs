@@ -26,6 +26,7 @@ namespace Obvenix.Controls
         /// </summary>
         public InputControlValidateHandler ValidateCallback;
         private bool validateResult;
+        private bool isCreatePassword;
         #endregion
 
         #region 公共属性
@@ -169,14 +170,15 @@ namespace Obvenix.Controls
         {
             get
             {
-                // Create mode is inferred from the height alone, so any height other than 52
-                // (including one set by docking or the designer) reads as not creating.
-                return this.Height == 52;
+                // Create mode is kept in its own field, so docking or scaling the height does not
+                // change it.
+                return isCreatePassword;
             }
             set
             {
                 // 52 shows both 26-pixel rows; 26 leaves only the first row visible, hiding the
                 // confirm box.
+                isCreatePassword = value;
                 this.Height = value ? 52 : 26;
             }
         }
@@ -325,8 +327,8 @@ namespace Obvenix.Controls
                 // Plain string equality: two empty boxes count as matching.
                 return this.confirmPassword.Text == this.origionPassword.Text;
             }
-            // Callers must check IsCreatePassword first; confirmPassword_Leave calls this too, so
-            // leaving the confirm box in non-create mode throws.
+            // Callers must check IsCreatePassword first; confirmPassword_Leave does so before
+            // calling this.
             throw new Exception("非创建密码状态，不可以执行验证确认密码操作。");
         }
 
@@ -506,8 +508,11 @@ namespace Obvenix.Controls
 
         private void confirmPassword_Leave(object sender, EventArgs e)
         {
-            // The result is dropped; the call only enforces create mode by throwing.
-            this.ValidateConfirmPassword();
+            // The result is dropped; the call runs only in create mode.
+            if (this.IsCreatePassword)
+            {
+                this.ValidateConfirmPassword();
+            }
             if (confirmPasswordLeave != null)
             {
                 confirmPasswordLeave(sender, e);
