@@ -31,7 +31,7 @@ namespace Obvenix.Controls
             Graphics g = e.Graphics;
 
 			// Only draw the background of the toolstrip indicated by e.ToolStrip
-			if (e.AffectedBounds != e.ToolStrip.Bounds)
+			if (e.AffectedBounds != new Rectangle(Point.Empty, e.ToolStrip.Size))
 				return;
 
 			// Height and width are one less than the strip size so the last row and column sit
@@ -61,9 +61,14 @@ namespace Obvenix.Controls
 
 			// The three lines are drawn inner to outer, bottom-most last, so the darkest outer
 			// line ends up on the final row.
-			g.DrawLine(new Pen(RenderColors.ToolStripBottomInnerBorder), 0, height - 2, width, height - 2);
-			g.DrawLine(new Pen(RenderColors.ToolStripBottomBorder), 0, height - 1, width, height - 1);
-			g.DrawLine(new Pen(RenderColors.ToolStripBottomOutBorder), 0, height, width, height);
+			using (Pen innerPen = new Pen(RenderColors.ToolStripBottomInnerBorder))
+			using (Pen borderPen = new Pen(RenderColors.ToolStripBottomBorder))
+			using (Pen outPen = new Pen(RenderColors.ToolStripBottomOutBorder))
+			{
+				g.DrawLine(innerPen, 0, height - 2, width, height - 2);
+				g.DrawLine(borderPen, 0, height - 1, width, height - 1);
+				g.DrawLine(outPen, 0, height, width, height);
+			}
 		}
 
 
@@ -109,7 +114,11 @@ namespace Obvenix.Controls
                     }
 
                     // The border is drawn after the fill so the fill cannot cover it.
-                    g.DrawPath(new Pen(RenderColors.ButtonBorder), border);
+                    using (Pen borderPen = new Pen(RenderColors.ButtonBorder))
+                    {
+                        g.DrawPath(borderPen, border);
+                    }
+                    border.Dispose();
                 }
             }
         }
@@ -150,10 +159,14 @@ namespace Obvenix.Controls
 
                     GraphicsPath border = GraphicsTools.CreateRoundRectangle(new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1), 2);
 
-                    g.DrawPath(new Pen(RenderColors.ButtonBorder), border);
-                    // A vertical divider is drawn one pixel left of the arrow area to split the
-                    // two halves.
-                    g.DrawLine(new Pen(RenderColors.ButtonBorder), new Point(DroupeDownBtn.Location.X - 1,  DroupeDownBtn.Location.Y), new Point(DroupeDownBtn.Location.X - 1, DroupeDownBtn.Location.Y + DroupeDownBtn.Height));
+                    using (Pen borderPen = new Pen(RenderColors.ButtonBorder))
+                    {
+                        g.DrawPath(borderPen, border);
+                        // A vertical divider is drawn one pixel left of the arrow area to split the
+                        // two halves.
+                        g.DrawLine(borderPen, new Point(DroupeDownBtn.Location.X - 1,  DroupeDownBtn.Location.Y), new Point(DroupeDownBtn.Location.X - 1, DroupeDownBtn.Location.Y + DroupeDownBtn.Height));
+                    }
+                    border.Dispose();
                 }
 
                 // The arrow is drawn in every state, even when no background is painted. It is a
@@ -181,7 +194,11 @@ namespace Obvenix.Controls
                     {
                         drawPressedButtonBackground(g, new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                     }
-                    g.DrawPath(new Pen(RenderColors.ButtonBorder), GraphicsTools.CreateRoundRectangle(new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1), 2));
+                    using (GraphicsPath border = GraphicsTools.CreateRoundRectangle(new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1), 2))
+                    using (Pen borderPen = new Pen(RenderColors.ButtonBorder))
+                    {
+                        g.DrawPath(borderPen, border);
+                    }
                 }
             }
         }
@@ -194,10 +211,16 @@ namespace Obvenix.Controls
             Rectangle rect = new Rectangle(3, 0, e.Item.Width - 5, e.Item.Height - 1);
             ToolStripDropDownItem i = e.Item as ToolStripDropDownItem;            
             
-            g.FillRectangle(new SolidBrush(Color.FromArgb(241, 241, 241)), rect);
+            using (SolidBrush bgBrush = new SolidBrush(Color.FromArgb(241, 241, 241)))
+            {
+                g.FillRectangle(bgBrush, rect);
+            }
             // The lines at x = 30 and 31 mark off the image margin column. The separator draws its
             // matching lines at x = 28 and 29.
-            g.DrawLine(new Pen(Color.FromArgb(226, 227, 227)), new Point(30,0), new Point(30, e.Item.Height));
+            using (Pen marginPen = new Pen(Color.FromArgb(226, 227, 227)))
+            {
+                g.DrawLine(marginPen, new Point(30,0), new Point(30, e.Item.Height));
+            }
             g.DrawLine(Pens.White, new Point(31, 0), new Point(31, e.Item.Height));
 
             if (e.Item.Selected)
@@ -213,19 +236,30 @@ namespace Obvenix.Controls
                     g.FillRectangle(brush, nwRect);
                 }
 
-                g.DrawRectangle(new Pen(Color.FromArgb(248, 248, 241)), nwRect);
-                GraphicsPath path = GraphicsTools.CreateRoundRectangle(rect, 2);
-                g.DrawPath(new Pen(Color.FromArgb(174, 207, 247)), path);
+                using (Pen innerPen = new Pen(Color.FromArgb(248, 248, 241)))
+                {
+                    g.DrawRectangle(innerPen, nwRect);
+                }
+                using (GraphicsPath path = GraphicsTools.CreateRoundRectangle(rect, 2))
+                using (Pen pathPen = new Pen(Color.FromArgb(174, 207, 247)))
+                {
+                    g.DrawPath(pathPen, path);
+                }
             }
         }
 
         protected override void OnRenderSeparator(ToolStripSeparatorRenderEventArgs e)
         {
             // The separator starts at x = 30 so it does not cross the image margin column.
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(224, 224, 224)), new Point(30, 2), new Point(e.Item.Width, 2));
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(255, 255, 255)), new Point(30, 3), new Point(e.Item.Width, 3));            
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(226, 227, 227)), new Point(28, 0), new Point(28, e.Item.Height));
-            e.Graphics.DrawLine(Pens.White, new Point(29, 0), new Point(29, e.Item.Height));
+            using (Pen darkPen = new Pen(Color.FromArgb(224, 224, 224)))
+            using (Pen lightPen = new Pen(Color.FromArgb(255, 255, 255)))
+            using (Pen marginPen = new Pen(Color.FromArgb(226, 227, 227)))
+            {
+                e.Graphics.DrawLine(darkPen, new Point(30, 2), new Point(e.Item.Width, 2));
+                e.Graphics.DrawLine(lightPen, new Point(30, 3), new Point(e.Item.Width, 3));
+                e.Graphics.DrawLine(marginPen, new Point(28, 0), new Point(28, e.Item.Height));
+                e.Graphics.DrawLine(Pens.White, new Point(29, 0), new Point(29, e.Item.Height));
+            }
         }
 
         protected override void OnRenderToolStripBorder(ToolStripRenderEventArgs e)
@@ -233,7 +267,10 @@ namespace Obvenix.Controls
             // The rectangle is one pixel smaller than the bounds so its right and bottom edges
             // stay inside the strip.
             Rectangle rect = new Rectangle(0, 0, e.AffectedBounds.Width - 1, e.AffectedBounds.Height - 1);
-            e.Graphics.DrawRectangle(new Pen(RenderColors.ButtonBorder), rect);
+            using (Pen borderPen = new Pen(RenderColors.ButtonBorder))
+            {
+                e.Graphics.DrawRectangle(borderPen, rect);
+            }
         }
 
         
@@ -263,8 +300,12 @@ namespace Obvenix.Controls
 
             // These lines use fixed y values 1 and 2, not offsets from ibRect.Y. They match only
             // when ibRect starts at y = 1.
-            g.DrawLine(new Pen(RenderColors.ButtonOPTopInnerBorderLine), ibRect.X, 1, ibRect.Width + ibRect.X, 1);
-            g.DrawLine(new Pen(RenderColors.ButtonOPTopInnerBorderLine2), ibRect.X, 2, ibRect.Width + ibRect.X, 2);
+            using (Pen linePen = new Pen(RenderColors.ButtonOPTopInnerBorderLine))
+            using (Pen linePen2 = new Pen(RenderColors.ButtonOPTopInnerBorderLine2))
+            {
+                g.DrawLine(linePen, ibRect.X, 1, ibRect.Width + ibRect.X, 1);
+                g.DrawLine(linePen2, ibRect.X, 2, ibRect.Width + ibRect.X, 2);
+            }
         }
 
         private void drawSelectedButtonBackground(Graphics g, Rectangle ibRect)
@@ -287,7 +328,10 @@ namespace Obvenix.Controls
                 g.FillRectangle(bkBrush, ibRect);
             }
 
-            g.DrawRectangle(new Pen(RenderColors.ButtonInnerBorderOF), ibRect);
+            using (Pen innerPen = new Pen(RenderColors.ButtonInnerBorderOF))
+            {
+                g.DrawRectangle(innerPen, ibRect);
+            }
         }
 
 
