@@ -134,6 +134,16 @@ namespace Obvenix.Controls
         private void DataBind()
         {
 
+            for (int i = nodeContains.Controls.Count - 1; i >= 0; i--)
+            {
+                Control old = nodeContains.Controls[i];
+                if (old is RadioButton)
+                {
+                    nodeContains.Controls.RemoveAt(i);
+                    old.Dispose();
+                }
+            }
+
             // A null or empty source shows emptyTip and leaves the height unchanged.
             if (_DataSource == null || _DataSource.Count == 0)
             {
