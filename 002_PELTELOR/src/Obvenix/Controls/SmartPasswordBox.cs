@@ -504,14 +504,14 @@ namespace Obvenix.Controls
 
                 // When the main box shows the edit prompt, the items keep their own values instead
                 // of receiving the prompt text.
-                if (this.mainTextBox.Text != editTip)
+                foreach (var item in this.Items)
                 {
-                    foreach (var item in this.Items)
+                    if (this.mainTextBox.Text != editTip)
                     {
                         item.TextBox.Text = this.mainTextBox.Text;
                         item.TextBox.ConfirmPassword = this.mainTextBox.ConfirmPassword;
-                        item.TextBox.TabStop = true;
                     }
+                    item.TextBox.TabStop = true;
                 }
                 // The main box is emptied while expanded; its value now lives only in the items.
                 this.mainTextBox.Text = "";
@@ -537,7 +537,6 @@ namespace Obvenix.Controls
                         if (item.Value != moleval || item.TextBox.ConfirmPassword != moleval_cp)
                         {
                             isSync = false;
-                            break;
                         }
                     }
                 }
@@ -547,6 +546,7 @@ namespace Obvenix.Controls
                     // edits into every item.
                     this.isSyncMainTextBox = true;
                     this.mainTextBox.Enabled = true;
+                    this.mainTextBox.ReadOnly = false;
                     this.mainTextBox.Text = moleval;
                     this.mainTextBox.ConfirmPassword = moleval_cp;
                     this.mainTextBox.UseSystemPasswordChar = true;
@@ -568,7 +568,7 @@ namespace Obvenix.Controls
         private void mainTextBox_DoubleClick(object sender, EventArgs e)
         {
             // Only acts while collapsed and showing the prompt; on OK the main box becomes
-            // editable and empty, and the items keep their current values.
+            // editable and empty, and what is typed next goes to every item.
             if (this.mainTextBox.ReadOnly && this.mainTextBox.Text == this.editTip && !this.arrowButton1.IsSelected)
             {
                 if (DialogResult.OK == MessageBox.Show(this, "编辑输入框会丢失子输入框内容，是否要编辑呢？", "询问", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1))
@@ -576,6 +576,7 @@ namespace Obvenix.Controls
                     this.mainTextBox.ReadOnly = false;
                     this.mainTextBox.Text = string.Empty;
                     this.mainTextBox.UseSystemPasswordChar = true;
+                    this.isSyncMainTextBox = true;
                 }
             }
         }
