@@ -43,7 +43,7 @@ namespace Obvenix.Controls
             {
                 textBox.Label = value;
                 // Setting Label also updates the label of the confirmation field.
-                textBox.ConfirmPasswordLabel = string.Format("确认密码", value);
+                textBox.ConfirmPasswordLabel = string.Format("确认{0}", value);
             }
         }
 
