@@ -297,6 +297,13 @@ namespace Tests
             box.Items[1].Value = "localhost";
             arrow.PerformClick();
             Assert.Equal("localhost", box.Text);
+            Assert.False(MainOf(box).ReadOnly);
+
+            // With no items the panel still opens and closes.
+            box.Items.Clear();
+            arrow.PerformClick();
+            arrow.PerformClick();
+            Assert.Equal("", box.Text);
             form.Close();
         }
 

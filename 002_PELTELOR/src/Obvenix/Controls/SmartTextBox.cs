@@ -253,6 +253,7 @@ namespace Obvenix.Controls
 
             FocusTitleFont = new Font("Microsoft YaHei", 8.5f, FontStyle.Bold);
             FocusTitleForeColor = Color.Black;
+            InitFocusBackColor();
         }
 
         void _Items_ItemClearAfter(object sender, EventArgs e)
@@ -317,6 +318,8 @@ namespace Obvenix.Controls
                 // For example, LabelWidth 100 and Indent 10 give each sub-box a 110-pixel label.
                 _Items[i].TextBox.LabelWidth = LabelWidth + Indent;
                 _Items[i].TextBox.TabIndex = i + 1;
+                _Items[i].TextBox.Enter -= new EventHandler(OnFocused);
+                _Items[i].TextBox.Leave -= new EventHandler(OnLostFocused);
                 _Items[i].TextBox.Enter += new EventHandler(OnFocused);
                 _Items[i].TextBox.Leave += new EventHandler(OnLostFocused);
 
@@ -630,15 +633,15 @@ namespace Obvenix.Controls
                 mainTextBox.Enabled = false;//箭头向上
                 // The placeholder is not copied, so sub-boxes that already differ keep their own
                 // values.
-                if (mainTextBox.Text != editTip)
+                foreach (SmartTextBoxItem subTextBox in _Items)
                 {
-                    foreach (SmartTextBoxItem subTextBox in _Items)
+                    if (mainTextBox.Text != editTip)
                     {
                         subTextBox.TextBox.Text = mainTextBox.Text;
-                        // Sub-boxes are tab stops only while the panel is open. Closing it turns
-                        // the tab stops off again.
-                        subTextBox.TextBox.TabStop = true;
                     }
+                    // Sub-boxes are tab stops only while the panel is open. Closing it turns
+                    // the tab stops off again.
+                    subTextBox.TextBox.TabStop = true;
                 }
                 mainTextBox.Text = "";
                 Height = expendHeight;
@@ -650,16 +653,16 @@ namespace Obvenix.Controls
                 // the main box shows the read-only placeholder.
                 bool consolidated = true;
                 {
-                    string str = _Items[0].Value;
+                    string str = string.Empty;
                     if (_Items.Count != 0)
                     {
+                        str = _Items[0].Value;
                         foreach (SmartTextBoxItem itemTextBox in _Items)
                         {
                             itemTextBox.TextBox.TabStop = false;
                             if (itemTextBox.Value != str)
                             {
                                 consolidated = false;
-                                break;
                             }
                         }
                     }
@@ -667,6 +670,7 @@ namespace Obvenix.Controls
                     {
                         isSyncMainTextBox = true;
                         mainTextBox.Enabled = true;
+                        mainTextBox.ReadOnly = false;
                         mainTextBox.Text = str;
                     }
                     else
