@@ -138,7 +138,9 @@ namespace Obvenix.Controls {
 					}
 				}
 			} else {
-				g.FillRectangle(new SolidBrush(BackColor), SplitterRectangle);
+				using (SolidBrush brush = new SolidBrush(BackColor)) {
+					g.FillRectangle(brush, SplitterRectangle);
+				}
 			}
 		}
 		#endregion
