@@ -197,7 +197,7 @@ namespace Obvenix.Controls
             }
             tipErrorCache.Clear();
             tipStaticErrorCache.Clear();
-            Invalidate();
+            RefreshToolTipRectangles();
         }
 
         /// <summary>
@@ -288,6 +288,8 @@ namespace Obvenix.Controls
 
         public new void Clear()
         {
+            foreach (Control control in new List<Control>(tipTextCache.Keys))
+                ClearTipTextAndEvent(control);
             tipTextCache.Clear();
             tipErrorCache.Clear();
             tipStaticErrorCache.Clear();
@@ -481,14 +483,13 @@ namespace Obvenix.Controls
         }
 
         /// <summary>
-        /// Any registered control that moves becomes the active one, so the panel follows it. This
+        /// When the active control moves, the panel follows it. This
         /// is skipped in the designer, where no handles are laid out for real.
         /// </summary>
         private void OnControlLocationChanged(object sender, EventArgs e)
         {
-            if (!DesignMode)
+            if (!DesignMode && sender == activeControl)
             {
-                activeControl = sender as Control;
                 RefreshLocation();
             }
         }
@@ -673,7 +674,7 @@ namespace Obvenix.Controls
                     {
                         g.FillRectangle(sb, clipRect);
                     }
-                    if (RectangleF.Empty != rectCurrentTip)
+                    if (RectangleF.Empty != rectCurrentTip && tipTextCache.ContainsKey(activeControl))
                     {
                         using (SolidBrush sb = new SolidBrush(ForeColor))
                         {
@@ -699,8 +700,9 @@ namespace Obvenix.Controls
                     }
                 }
 
-                if (-1 != arrowTop)
+                if (-1 != this.arrowTop)
                 {
+                    int arrowTop = this.arrowTop;
                     if (arrowTop >= Height - 20)
                     {
                         arrowTop = Height - 10;
