@@ -15,9 +15,10 @@ namespace PELTELOR.ElreVia.Controls.Common
 		public static bool SetupAppCompat(out bool restartRequired)
 		{
 			restartRequired = false;
+			RegistryKey rkLayers = null;
 			try
 			{
-				var rkLayers = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion\AppCompatFlags\Layers", true);
+				rkLayers = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion\AppCompatFlags\Layers", true);
 
 				var exeImage = Process.GetCurrentProcess().MainModule.FileName;
 				var keyName = rkLayers?.GetValueNames()?.FirstOrDefault(name => String.Equals(name, exeImage, StringComparison.OrdinalIgnoreCase));
@@ -29,6 +30,7 @@ namespace PELTELOR.ElreVia.Controls.Common
 
 				if (alreadyDisabled == false)
 				{
+					rkLayers?.Dispose();
 					rkLayers = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows NT\CurrentVersion\AppCompatFlags\Layers");
 					rkLayers.SetValue(exeImage, "~ DPIUNAWARE");
 					restartRequired = true;
@@ -39,6 +41,10 @@ namespace PELTELOR.ElreVia.Controls.Common
 			{
 				restartRequired = false;
 				return false;
+			}
+			finally
+			{
+				rkLayers?.Dispose();
 			}
 		}
 	}
