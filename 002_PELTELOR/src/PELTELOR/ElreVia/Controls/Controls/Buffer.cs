@@ -663,7 +663,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					if (_bNextLineRequested)
 					{
 						_offsetMgr.InvalidateLineContext(i + 1);
-						_synEdControl.TextArea.Invalidate();
+						if (_synEdControl != null)
+							_synEdControl.TextArea.Invalidate();
 					}
 				}
 			}
@@ -813,7 +814,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 			int nWantedWidth = GetIndentForLine(nLine);
 			if (nWantedWidth == -1 || (!bCanDecreaseIndent && nWantedWidth <= nCurrentWidth)
-				|| (!bCanIncreaseIndent && nWantedWidth >= nCurrentWidth))
+				|| (!bCanIncreaseIndent && nWantedWidth >= nCurrentWidth)
+				|| nWantedWidth == nCurrentWidth)
 				return false;
 			try
 			{
