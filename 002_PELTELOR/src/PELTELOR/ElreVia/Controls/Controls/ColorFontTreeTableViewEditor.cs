@@ -74,7 +74,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         private void OnFontButtonClick(object sender, EventArgs e)
         {
             Button but =sender as Button;
-            FontDialog fontDialog =new FontDialog();
+            using (FontDialog fontDialog =new FontDialog())
+            {
 
             fontDialog.ShowColor =true; 
             fontDialog.ShowEffects =true;
@@ -98,6 +99,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                     cfOld.Color = fontDialog.Color; 
                     modelNode.SetValue(data.ColumnIndex, cfOld);
                 }    
+            }
             }
             return;
         }
