@@ -104,7 +104,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         private void OnFontButtonClick(object sender, System.EventArgs e)
         {
             Button button = sender as Button;
-            FontDialog fontDialog = new FontDialog();
+            using (FontDialog fontDialog = new FontDialog())
+            {
             fontDialog.ShowColor = _bShowColor;
             fontDialog.ShowEffects = true;
             NodeIndexCellData nicd = button.Tag as NodeIndexCellData;
@@ -137,6 +138,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                         }
                     }
                 }
+            }
             }
         }
 
