@@ -59,6 +59,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                         g.DrawString(strText, view.Font, textBrush, rect, format);
                     }
                 }
+                font.Dispose();
             }
         }
     }
