@@ -70,7 +70,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 }
                 else
                 {
-                    return -1;
+                    res = (node0 is IPropertyNode3 ? 1 : 0) - (node1 is IPropertyNode3 ? 1 : 0);
                 }
             }
 
