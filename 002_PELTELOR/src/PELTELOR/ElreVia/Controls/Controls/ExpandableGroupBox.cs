@@ -173,7 +173,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			{
 				using(Graphics g = Graphics.FromHwnd(IntPtr.Zero))
 				{
-					_HeaderTextSize = g.MeasureString(Text, HeaderFont, Width, new StringFormat(StringFormat.GenericTypographic.FormatFlags | StringFormatFlags.MeasureTrailingSpaces));
+					using(StringFormat sf = new StringFormat(StringFormat.GenericTypographic.FormatFlags | StringFormatFlags.MeasureTrailingSpaces))
+						_HeaderTextSize = g.MeasureString(Text, HeaderFont, Width, sf);
 					_pnlHeader.Height = (int)Math.Ceiling(_HeaderTextSize.Height);
 
 					if(Collapsed == true)
@@ -389,6 +390,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			float l = (float)Math.Sqrt(Math.Pow(iHeight,2) + Math.Pow(iHeight / 2,2));
 			matrix1.Translate(Math.Max(xOffset, l), Math.Max(l, yOffset), MatrixOrder.Append);
 			matrix1.TransformPoints(points);
+			matrix1.Dispose();
 
 			if(MouseInFocusRectangle)
 			{
