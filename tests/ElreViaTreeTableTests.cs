@@ -574,7 +574,7 @@ namespace Tests
 			// The button opens the dialog; what the panel's text box holds is written back.
 			Assert.Equal("/tmp/b.txt", EditAndAccept(new FileTreeTableViewEditor("All|*.*", "File"), "/tmp/a.txt", c => c.Controls.OfType<TextBox>().Single().Text = "/tmp/b.txt"));
 			Assert.Equal("/var", EditAndAccept(new FolderTreeTableViewEditor("Folder", true), "/tmp", c => c.Controls.OfType<TextBox>().Single().Text = "/var"));
-			Assert.Equal("Serif, 12pt", EditAndAccept(FontTreeTableViewEditor.FontEditor, new Font(FontFamily.GenericSansSerif, 9f), c => c.Controls.OfType<TextBox>().Single().Text = "Serif, 12pt"));
+			Assert.Equal(12f, ((Font)EditAndAccept(FontTreeTableViewEditor.FontEditor, new Font(FontFamily.GenericSansSerif, 9f), c => c.Controls.OfType<TextBox>().Single().Text = "Serif, 12pt")).SizeInPoints);
 		}
 
 		[Fact]

@@ -85,28 +85,30 @@ namespace PELTELOR.ElreVia.Controls.Controls
         private void OnFontButtonClick(object sender, System.EventArgs e)
         {
             Button button = sender as Button;
-            FontDialog fontDialog = new FontDialog();
-            fontDialog.ShowColor = true;
-            fontDialog.ShowEffects = true;
-            NodeIndexCellData nicd = button.Tag as NodeIndexCellData;
-            if (nicd != null)
+            using (FontDialog fontDialog = new FontDialog())
             {
-                TreeTableView view = nicd.Node.View;
-                if (view == null)
+                fontDialog.ShowColor = true;
+                fontDialog.ShowEffects = true;
+                NodeIndexCellData nicd = button.Tag as NodeIndexCellData;
+                if (nicd != null)
                 {
-                    throw new ArgumentException("The node is not associated with a view.");
-                }
-                ITreeTableNode model
-                    = view.GetModelNode(nicd.Node);
-                if (model == null)
-                {
-                    throw new ArgumentException("The node is not associated to a model node.");
-                }
-                fontDialog.Font = (Font)nicd.Node.CellValues[nicd.ColumnIndex];
-                nicd.Node.EndEdit(nicd.ColumnIndex, true);
-                if (fontDialog.ShowDialog(view) == DialogResult.OK)
-                {
-                    model.SetValue(nicd.ColumnIndex, fontDialog.Font);
+                    TreeTableView view = nicd.Node.View;
+                    if (view == null)
+                    {
+                        throw new ArgumentException("The node is not associated with a view.");
+                    }
+                    ITreeTableNode model
+                        = view.GetModelNode(nicd.Node);
+                    if (model == null)
+                    {
+                        throw new ArgumentException("The node is not associated to a model node.");
+                    }
+                    fontDialog.Font = (Font)nicd.Node.CellValues[nicd.ColumnIndex];
+                    nicd.Node.EndEdit(nicd.ColumnIndex, true);
+                    if (fontDialog.ShowDialog(view) == DialogResult.OK)
+                    {
+                        model.SetValue(nicd.ColumnIndex, fontDialog.Font);
+                    }
                 }
             }
         }
@@ -119,7 +121,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <returns>Return the new value or null if the value has not changed.</returns>
         public Object AcceptEdit(TreeTableViewNode node, Control control)
         {
-            return control.Controls[0].Text;
+            TextBox text = (TextBox)control.Controls[0];
+            NodeIndexCellData nicd = (NodeIndexCellData)control.Controls[1].Tag;
+            if (text.Text == ConvertToString(node.CellValues[nicd.ColumnIndex]))
+            {
+                return null;
+            }
+            Type type = (text.Tag as Type) ?? typeof(Font);
+            return ConvertFromString(text.Text, type);
         }
 
         /// <summary>
