@@ -194,6 +194,13 @@ namespace Tests
                 box.KeyDown -= handler;
                 Key(canvas, Keys.Right);
                 Assert.Same(child, canvas.FocusedCell);
+
+                // Right goes to the cell that overlaps the most, not to a nearer one that barely does.
+                var aligned = new GfxBoxCell(style) { Bounds = new Rectangle(460, 15, 30, 30) };
+                canvas.Cells.Add(new GfxBoxCell(style) { Bounds = new Rectangle(420, 40, 30, 30) });
+                canvas.Cells.Add(aligned);
+                Key(canvas, Keys.Right);
+                Assert.Same(aligned, canvas.FocusedCell);
                 GC.KeepAlive(handler);
             }
         }

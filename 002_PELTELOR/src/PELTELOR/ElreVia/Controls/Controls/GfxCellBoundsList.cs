@@ -237,7 +237,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 ra = rb;
             }
             int ov = ra - la;
-            return ov > 0 ? 0 : ov;
+            return ov;
         }
 
         private class Item
