@@ -130,7 +130,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 			foreach (GfxCell cell in _control.SelectedCells)
 			{
-				IRawElementProviderSimple simple = new GfxCellUiaProvider(cell, this, _control.SelectedCells.IndexOf(cell), new List<int>());
+				IRawElementProviderSimple simple = new GfxCellUiaProvider(cell, this, _control.Cells.IndexOf(cell), new List<int>());
 				result.Add(simple);
 			}
 			return result.ToArray();
