@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             Point ptRightBottom = new Point(int.MinValue, int.MinValue);
             CalculateBounds(_control.Cells, ref ptLeftTop, ref ptRightBottom);
             nHorzPages = ((ptRightBottom.X - ptLeftTop.X) / firstPageRect.Width) + 1;
-            nVertPages = ((ptRightBottom.Y - ptLeftTop.Y - firstPageRect.Height) / subsequentPageRect.Height) + 2;
+            nVertPages = (Math.Max(0, ptRightBottom.Y - ptLeftTop.Y - firstPageRect.Height + subsequentPageRect.Height - 1) / subsequentPageRect.Height) + 1;
         }
 
         public bool PrintPage(Graphics g, Rectangle pageRect, out int consumedHeight)
