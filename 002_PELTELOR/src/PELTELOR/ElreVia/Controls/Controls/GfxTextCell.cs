@@ -87,7 +87,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 if (value != _alignment)
                 {
                     _alignment = value;
-                    _format = null;
+                    if (_format != null)
+                    {
+                        _format.Alignment = value;
+                    }
                     OnAlignmentChanged(EventArgs.Empty);
                 }
             }
@@ -272,6 +275,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
                 Control.Controls.Remove(_inlineTextBox);
                 Control.Focus();
+                _inlineTextBox.Dispose();
                 _inlineTextBox = null;
             }
 
