@@ -151,7 +151,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 {
                     Chunk tmp = new Chunk(_nEndOfWhitespace, _end.Offset + _end.Length);
                     tmp.Next = _end.Next;
-                    _end.Prev = tmp;
+                    tmp.Next.Prev = tmp;
                     _end.Next = null;
                     _x += _nEndOfWhitespace - _nEndX;
 
