@@ -53,6 +53,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					}
 				}
 			}
+			brush.Dispose();
 			base.OnDrawItem(ea);
 		}
 	}
