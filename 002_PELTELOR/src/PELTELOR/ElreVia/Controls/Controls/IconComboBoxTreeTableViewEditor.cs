@@ -137,7 +137,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <returns>Index of the search value in array of items.</returns>
         public virtual int GetIndexToSelect(object value)
         {
-            return Array.IndexOf(_items, value);
+            int index = Array.IndexOf(_items, value);
+            for (int i = 0; index < 0 && value != null && i < _items.Length; i++)
+            {
+                if (_items[i] != null && object.Equals(_items[i].Tag, value)) { index = i; }
+            }
+            return index;
         }
     }
 }
