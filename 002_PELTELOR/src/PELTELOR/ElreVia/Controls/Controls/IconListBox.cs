@@ -43,7 +43,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			// Skips drawing when the list is empty or the index is -1.
 			if (0 < Items.Count && 0 <= e.Index)
 			{
-                e.Graphics.FillRectangle(new SolidBrush(e.BackColor), e.Bounds);
+                using (SolidBrush backBrush = new SolidBrush(e.BackColor))
+                    e.Graphics.FillRectangle(backBrush, e.Bounds);
                 e.DrawFocusRectangle();
 
                 object item = Items[e.Index];
@@ -91,6 +92,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 else
                     brush = SystemBrushes.GrayText;
                 e.Graphics.DrawString(text, this.Font, brush, textRectangle);
+                if (Enabled)
+                    brush.Dispose();
             }
 		}
 
