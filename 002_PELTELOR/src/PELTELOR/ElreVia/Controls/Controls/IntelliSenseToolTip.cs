@@ -83,7 +83,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 
 			pToolTip	= new Point(Owner.Right, Owner.Top);
-			if (pToolTip.X + Width > Screen.PrimaryScreen.Bounds.Width)
+			if (pToolTip.X + Width > Screen.FromControl(Owner).Bounds.Right)
 				pToolTip.X = Owner.Left - Width;
 			Location = pToolTip;
 
