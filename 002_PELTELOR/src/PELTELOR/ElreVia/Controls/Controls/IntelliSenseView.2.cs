@@ -225,6 +225,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			// other members must be initialized even if themeProperties is null
 			s_selectionPen = SystemPens.Highlight;
 
+			DisposeOwnedBrush(s_selectionBrush);
+			DisposeOwnedBrush(s_backgroundBrush);
+			DisposeOwnedBrush(s_highlightBrush);
+
 			if (themeProperties == null || !themeProperties.IsInitialized())
 			{
 				s_selectionBrush = new SolidBrush(ColorHelper.GetVSNetSelectionColor());
@@ -240,6 +244,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				s_foreGroundTextColorDecoration = themeProperties.TextDecorationForeColor;
 				s_backgroundBrush = new SolidBrush(themeProperties.TextBackColor);
 				s_highlightBrush = new SolidBrush(themeProperties.HighlightColor);
+			}
+		}
+
+		/// <summary>
+		/// Disposes a brush created by InitializeTheme; shared system and stock brushes are left alone.
+		/// </summary>
+		private static void DisposeOwnedBrush(Brush brush)
+		{
+			if (brush != null && brush != SystemBrushes.Window && brush != Brushes.Yellow)
+			{
+				brush.Dispose();
 			}
 		}
 
@@ -743,7 +758,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// <summary>
 		/// Turns the stored client point into screen coordinates. If the list would pass the right
 		/// edge of the editor's screen, it is moved left by its own width. If it would pass the
-		/// bottom of the primary screen's working area, it opens upward: above the secondary point
+		/// bottom of the editor's screen's working area, it opens upward: above the secondary point
 		/// when one was given, otherwise Height plus 50 pixels higher.
 		/// </summary>
 		private void SetLocation()
@@ -755,7 +770,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			{
 				viewPosition.X -= Width;
 			}
-			if (viewPosition.Y + Height > Screen.PrimaryScreen.WorkingArea.Height)
+			if (viewPosition.Y + Height > screen.WorkingArea.Bottom)
 			{
 				if (_secondaryLocationDropUp == Point.Empty)
 				{
