@@ -412,6 +412,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				}
 				//remove filter and inform the control to cancel next rendering cycle
 				ResetFilter();
+				_bScopeFilterReturnedNull = false;
 				// Every reset path asks for a full repaint.
 				bRefreshControl = true;
 			}
@@ -513,7 +514,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			if (_currentScopeFilterIndex == 0)
 			{
 				bLeft = false; //reached first entry
-				bRight = true;
+				bRight = _availableScopes.Count > 1;
 			}
 			else if (_currentScopeFilterIndex == _availableScopes.Count - 1)
 			{
