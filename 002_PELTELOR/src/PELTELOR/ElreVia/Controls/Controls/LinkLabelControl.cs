@@ -132,7 +132,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// </summary>
 		private void InitializeComponent(int iCountLabels, int iCountLinkLabels)
 		{
+			Control[] oldControls = this.Controls.Cast<Control>().ToArray();
 			this.Controls.Clear();
+			foreach (Control oldControl in oldControls)
+			{
+				oldControl.Dispose();
+			}
 
 			_allLabels = new OwnerDrawnLabel[iCountLabels];
 			for (int i = 0; i < iCountLabels; i++)
@@ -324,7 +329,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				// The untouched corner pixel gives the background color; any pixel that differs
 				// after drawing counts as text.
 				Color clrBackground = bmp.GetPixel(0, 0);
-				Graphics.FromImage(bmp).DrawString(stText, font, Brushes.Red, 0, 0);
+				using (Graphics bmpGraphics = Graphics.FromImage(bmp))
+				{
+					bmpGraphics.DrawString(stText, font, Brushes.Red, 0, 0);
+				}
 				int minX = bmp.Width;
 				int maxX = 0;
 
