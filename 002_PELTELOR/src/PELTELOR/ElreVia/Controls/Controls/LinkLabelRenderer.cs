@@ -104,7 +104,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			// The underline is skipped when either end lies at or past the cell's right edge.
 			if ((x1 < nodeBoundaries.Right) && (x2 < nodeBoundaries.Right))
 			{
-				g.DrawLine(new Pen(_defaultLinkColor), x1, y1, x2, y2);
+				using (Pen pen = new Pen(_defaultLinkColor))
+				{
+					g.DrawLine(pen, x1, y1, x2, y2);
+				}
 			}
 		}
 
