@@ -21,11 +21,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 			if (nOffset < 0)
 			{
-				throw new ArgumentNullException("nOffset");
+				throw new ArgumentOutOfRangeException("nOffset");
 			}
 			if (nLength < 0)
 			{
-				throw new ArgumentNullException("nLength");
+				throw new ArgumentOutOfRangeException("nLength");
 			}
 
 			_buffer = buffer;
