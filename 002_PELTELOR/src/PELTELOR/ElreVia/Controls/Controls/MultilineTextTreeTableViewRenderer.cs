@@ -3,7 +3,7 @@
  * an ellipsis to the space left beside a right-aligned line-break icon. The text used for
  * measuring, drawing and tooltips all comes from GetStringRepresentation, which converts the cell
  * value. Preferred-width code measures only the first line and then adds room for the icon.
- * Drawing clips the whole text to the cell, cuts it at the first line break, then clips again to
+ * Drawing cuts the whole text at the first line break, then clips that first line to
  * the cell width minus the icon width. The icon bitmap and one shared renderer instance are
  * created once in the static constructor.
  */
@@ -96,11 +96,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
                             CellBoundsPortion.CellLabel);
                         using (Brush br = GetForeColorBrush(node, nColumnIndex))
                         {
-                            // The line break is looked for in this already clipped text, so the
-                            // first line is cut from the clipped value rather than from the full
-                            // one.
-                            string stText = GetTruncatedText(view, node, nColumnIndex,
-                                cellRect.Width);
+                            // The line break is looked for in the full value, so the first line
+                            // is cut before any clipping.
+                            string stText = GetStringRepresentation(node, nColumnIndex);
                             int iIndex = -1;
                             if (!string.IsNullOrEmpty(stText))
                             {
@@ -112,6 +110,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
                             }
                             if (0 > iIndex)
                             {
+                                stText = GetTruncatedText(view, node, nColumnIndex, cellRect.Width,
+                                    stText);
                                 g.DrawString(stText, view.Font, br, cellRect, format);
                             }
                             else
