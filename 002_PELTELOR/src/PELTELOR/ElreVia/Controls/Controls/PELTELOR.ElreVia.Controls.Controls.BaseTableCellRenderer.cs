@@ -69,7 +69,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 }
                 else
                 {
-                    return new Pen(SystemColors.InactiveCaption);
+                    return SystemPens.InactiveCaption;
                 }
             }
 
