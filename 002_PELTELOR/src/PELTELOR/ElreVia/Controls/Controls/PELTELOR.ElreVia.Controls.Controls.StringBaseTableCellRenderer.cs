@@ -85,6 +85,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 						);
 				}
 			}
+			foreBrush.Dispose();
+			backBrush.Dispose();
 		}
 
 		#endregion
