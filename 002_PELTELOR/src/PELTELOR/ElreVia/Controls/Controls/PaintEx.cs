@@ -480,7 +480,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					var text2 = text[i] == '\t' ? "→" : "•";
 					g.DrawString(
 						text2,
-						SystemFonts.DefaultFont,
+						_font,
 						_brush,
 						new RectangleF(begin_x, begin_y, end_x - begin_x, _textArea.LineHeight),
 						_stringFormat);
@@ -512,6 +512,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				if (_font != null)
 				{
 					_font.Dispose(); _font = null;
+				}
+				if (_stringFormat != null)
+				{
+					_stringFormat.Dispose(); _stringFormat = null;
 				}
 			}
 			_disposed = true;
