@@ -519,6 +519,7 @@ namespace Tests
 				new IconLabelTreeTableViewCellData(image, "label"), c => c.Text = "renamed");
 			Assert.Equal("renamed", icon.Label);
 			Assert.Same(image, icon.Image);
+			Assert.Null(((IconLabelTreeTableViewCellData)EditAndAccept(IconTextBoxTreeTableViewEditor.TextBox, new IconLabelTreeTableViewCellData(image, null), c => c.Text = "x")).Label);
 		}
 
 		[Fact]

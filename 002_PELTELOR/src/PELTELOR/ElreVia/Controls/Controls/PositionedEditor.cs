@@ -365,7 +365,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		protected override string ConvertToString(object value)
 		{
 			IconLabelTreeTableViewCellData cellData = value as IconLabelTreeTableViewCellData;
-			if (cellData == null)
+			if (cellData == null || cellData.Label == null)
 			{
 				return string.Empty;
 			}
