@@ -171,8 +171,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         if (value != _backgroundColor)
         {
           _backgroundColor = value;
+          _syntaxStyles[(int)Token.NULL].Dispose();
           _syntaxStyles[(int)Token.NULL] = new SyntaxStyle(this, _foregroundColor, _backgroundColor, System.Drawing.FontStyle.Regular);
+          _syntaxStyles[(int)Token.TAB].Dispose();
           _syntaxStyles[(int)Token.TAB] = new SyntaxStyle(this, _foregroundColor, _backgroundColor, System.Drawing.FontStyle.Regular);
+          _syntaxStyles[(int)Token.WHITESPACE].Dispose();
           _syntaxStyles[(int)Token.WHITESPACE] = new SyntaxStyle(this, _foregroundColor, _backgroundColor, System.Drawing.FontStyle.Regular);
           this.FirePropertyChanged(Property.BackgroundColor);
         }
@@ -675,6 +678,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
     }
     void Dispose(bool bDisposing)
     {
+      if (!bDisposing)
+        return;
       foreach (SyntaxStyle style in _syntaxStyles)
         style.Dispose();
       _foldLineStyle.Dispose();
