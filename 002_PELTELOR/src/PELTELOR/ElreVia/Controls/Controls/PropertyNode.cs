@@ -89,7 +89,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                     if (this.PropertyItem.Name.Length > 0)
                     {
                         int firstAppearance = stPath.IndexOf(this.PropertyItem.Name);
-                        if (firstAppearance >= 0)
+                        if (firstAppearance >= 0 && firstAppearance + this.PropertyItem.Name.Length < stPath.Length)
                         {
                             string restPath = stPath.Substring(firstAppearance + this.PropertyItem.Name.Length + 1);
                             childNode = (_childNodes[i] as PropertyNode).FindChildNodeByPath(restPath);
