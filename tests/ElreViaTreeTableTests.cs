@@ -447,6 +447,7 @@ namespace Tests
 		public void GenericCellEditor_Range32OutOfRangeThrowsAndKeepsValue()
 		{
 			Range32CellTreeTableViewCellData start = new Range32CellTreeTableViewCellData("10", 0, 100, false, null);
+			Assert.True(new Range32CellTreeTableViewCellData("9", 0, 100, false, null).CompareTo(start) < 0);
 			Node node;
 			Form form;
 			TreeTableView view = OneCell(GenericCellTreeTableViewEditor.Prompt, start, out node, out form);

@@ -75,8 +75,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool Validate(string stValue)
         {
-            long lValue = _converter(stValue, _bSigned);
-            return (lValue >= _lMin) && (lValue <= _lMax);
+            try
+            {
+                long lValue = _converter(stValue, _bSigned);
+                return (lValue >= _lMin) && (lValue <= _lMax);
+            }
+            catch
+            {
+                return false;
+            }
         }
 
         public string Trim(string stValue)
@@ -100,6 +107,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public override int CompareTo(object obj)
         {
+            Range32CellTreeTableViewCellData other = obj as Range32CellTreeTableViewCellData;
+            if (other != null)
+            {
+                try
+                {
+                    return _converter(_stValue, _bSigned).CompareTo(other._converter(other._stValue, other._bSigned));
+                }
+                catch { }
+            }
             return ToString().CompareTo(obj.ToString());
         }
 
