@@ -335,7 +335,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					//fix bug 13927
 					return new RectSelection(buffer, this.StartLine, start - 1, this.EndLine, end);
 				}
-				else
+				else if (alternativeSelection >= 0)
 				{
 					return new RectSelection(buffer, this.StartLine, alternativeSelection, this.EndLine, end);
 				}
