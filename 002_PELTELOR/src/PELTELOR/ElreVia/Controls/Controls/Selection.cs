@@ -58,7 +58,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
     public bool Overlaps(Selection s)
     {
-      return _nStart >= s.Start && _nStart <= s.End || _nEnd >= s.Start && _nEnd <= s.End;
+      return _nStart >= s.Start && _nStart <= s.End || _nEnd >= s.Start && _nEnd <= s.End || _nStart <= s.Start && _nEnd >= s.End;
     }
 
     private int _nStart;
