@@ -87,8 +87,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		}
 		#endregion
 		#region fields
-		private static int _iMin;	// min
-		private static int _iMax;	// max
+		private int _iMin;	// min
+		private int _iMax;	// max
 		private static ITreeTableViewEditor s_textBox = new PELTELOR.ElreVia.Controls.Controls.TextBoxTreeTableViewEditor();		
 		#endregion
 	}
