@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if(view == null)
                 throw new ArgumentException("The node is not associated with a view.");
 
-            string stOldText = (string)node.CellValues[nColumnIndex];
+            string stOldText = (string)node.CellValues[nColumnIndex] ?? string.Empty;
             if (stOldText.Length > 2 && _bResultWithApostrophe)
             {
                 stOldText = stOldText.Substring(1, stOldText.Length - 2);
