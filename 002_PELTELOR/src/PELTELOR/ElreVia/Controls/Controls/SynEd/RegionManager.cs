@@ -41,7 +41,7 @@ namespace PELTELOR.ElreVia.Controls.Controls.SynEd
       var lastLine = _buffer.LineCount - 1;
       //first make a rough check to see if validation is necessary
       var text = _buffer.GetText(0, _buffer.GetLineStartOffset(lastLine));
-      if ( string.IsNullOrEmpty(text) || !text.Contains(_stRegionPragma) )
+      if ( string.IsNullOrEmpty(text) || !text.ToLower().Contains(_stRegionPragma) )
         return;
 
       for ( int ii = 0; ii < lastLine; ++ii )
