@@ -190,7 +190,7 @@ namespace PELTELOR.ElreVia.Controls.Controls {
             {
                 var spaces = GetStartSpaces(nPhysicalLine);
                 nStartX = ((Point)_control.OffsetToXY(nPhysicalLine, spaces)).X;
-                nEndX = ((Point)_control.OffsetToXY(nPhysicalLine, nLineEndOffset - nLineStartOffset + spaces)).X;
+                nEndX = ((Point)_control.OffsetToXY(nPhysicalLine, nLineEndOffset - nLineStartOffset)).X;
             }
 
             nStartX = Math.Max(0, nStartX);
