@@ -145,7 +145,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 								if (pointText.Y + nLineHight > textRect.Bottom)
 								{
 									nConsumedHeight = pointText.Y - textRect.Top;
-									_nChunk--;
+									if (theChunk.Text != "\r" && theChunk.Text != "\n" && theChunk.Text != "\r\n")
+									{
+										_nChunk--;
+									}
 									return true;
 								}
 								if (_bPhysicalLineStarted)
