@@ -269,7 +269,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
                         }
                     }
 
-                    sel = new RectSelection(nStart, nStartCol - sWhitespace.Length, nEnd, nEndCol - (sWhitespace.Length * ((nEnd - nStart) + 1)));
+                    int nShift = bCanUnindent ? sWhitespace.Length : 0;
+                    sel = new RectSelection(nStart, nStartCol - nShift, nEnd, nEndCol - (nShift * ((nEnd - nStart) + 1)));
                 }
                 finally
                 {
@@ -857,11 +858,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         private void FinishCaretUpdate(bool bDoElectricScroll, bool bFireCaretEvent)
         {
-            if (_bQueuedScrollTo)
-                return;
-
             _bQueuedScrollToElectric |= bDoElectricScroll;
             _bQueuedFireCaretEvent |= bFireCaretEvent;
+
+            if (_bQueuedScrollTo)
+                return;
 
             QueuedJob qj = new QueuedJob(QueuedJobMethod);
             if (_buffer.TransactionInProgress)
@@ -1029,9 +1030,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
                         break;
                 }
                 int offset;
-                if (bSpaceInserted && virtualPos == maxLineLength && i == _nCaret - 1)
+                if (bSpaceInserted && virtualPos == maxLineLength && i == nPos - 1)
                 {
-                    offset = _nCaret;
+                    offset = nPos;
                     lineBreak = true;
                 }
                 else if (virtualPos < maxLineLength || lastVirtualPos == -1)
