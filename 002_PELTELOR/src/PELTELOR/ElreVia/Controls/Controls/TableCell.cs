@@ -189,7 +189,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// <remarks>The renderer might ignore this setting.</remarks>
 		[Category("Appearance")]
 		[Description("The foreground color of this table cell. The renderer might ignore this setting.")]
-		[DefaultValue("SystemColors.WindowText")]
+		[DefaultValue(typeof(Color), "WindowText")]
 		public Color ForeColor
 		{
 			get { return _foreColor; }
@@ -210,7 +210,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// <remarks>The renderer might ignore this setting.</remarks>
 		[Category("Appearance")]
 		[Description("The background color of this table cell. The renderer might ignore this setting.")]
-		[DefaultValue("SystemColors.Window")]
+		[DefaultValue(typeof(Color), "Window")]
 		public Color BackColor
 		{
 			get { return _backColor; }
@@ -338,7 +338,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			return new TableCell()
 			{
 				Value = this.Value is ICloneable ? ((ICloneable)this.Value).Clone() : this.Value,
-				Tag = this.Tag is ICloneable ? ((ICloneable)this.Tag).Clone() : this.Tag
+				Tag = this.Tag is ICloneable ? ((ICloneable)this.Tag).Clone() : this.Tag,
+				NoEdit = this.NoEdit,
+				Renderer = this.Renderer,
+				Editor = this.Editor,
+				ForeColor = this.ForeColor,
+				BackColor = this.BackColor,
+				Font = this.Font
 			};
 		}
 
