@@ -297,6 +297,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					Width		= Width,
 					Value		= (Value is ICloneable ? (Value as ICloneable).Clone() : Value),
 					Sorter		= Sorter,
+					Sorting		= Sorting,
+					NoEdit		= NoEdit,
 					Renderer	= Renderer,
 					Editor		= Editor
 				};
