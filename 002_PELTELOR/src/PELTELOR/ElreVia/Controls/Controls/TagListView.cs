@@ -266,7 +266,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					if (this._positions[i].Height > 0) 
 					{
 						this.DrawButton(g, _positions[i], _tags[i], i == _iCurrentSelectedTag);
-						g.DrawString(this._tags[i].Text,this._font,this._fontBrush,this._positions[i], GetStringFormat());
+						using (StringFormat oFormat = GetStringFormat())
+						{
+							g.DrawString(this._tags[i].Text,this._font,this._fontBrush,this._positions[i], oFormat);
+						}
 					}
 				}
 			}
@@ -418,6 +421,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			g.SmoothingMode = SmoothingMode.HighQuality;
 			LinearGradientBrush oBrush = new LinearGradientBrush(rect,Color.FromArgb(-6710887),Color.FromArgb(-11711155),LinearGradientMode.Vertical);
+			Pen oPen = new Pen(Color.FromArgb(-9211021));
 			ColorBlend oBlend = new ColorBlend();
 			oBlend.Positions = new float[] 
 						{
@@ -433,16 +437,18 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 			oBrush.InterpolationColors = oBlend;
 			
-			this.DrawRoundRect(g,rect,oBrush,new Pen(Color.FromArgb(-9211021)));
+			this.DrawRoundRect(g,rect,oBrush,oPen);
 			if(item.State == TagListViewItemState.Enabled)
 			{
-				this.DrawRoundRect(g,rect,this._activeBrush,new Pen(Color.FromArgb(-9211021)));
+				this.DrawRoundRect(g,rect,this._activeBrush,oPen);
 			}
 
 			if (bSelected)
 			{
-				this.DrawRoundRect(g, rect, _selectionBrush, new Pen(Color.FromArgb(-9211021)));
+				this.DrawRoundRect(g, rect, _selectionBrush, oPen);
 			}
+			oPen.Dispose();
+			oBrush.Dispose();
 		}
 
 		private void DrawRoundRect(Graphics g, Rectangle rect, Brush brush, Pen pen)
@@ -462,6 +468,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 			g.FillPath(brush,gp);
 			g.DrawPath(pen,gp);
+			gp.Dispose();
 		}
 
 		#region Event handling
@@ -471,6 +478,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			MouseEventArgs mouse = e as MouseEventArgs;
 			if(mouse != null)
 			{
+				int iPreviousSelectedTag = _iCurrentSelectedTag;
 				_iCurrentSelectedTag = -1;
 				for(int i=0; i < this._positions.Count; i++)
 				{
@@ -479,7 +487,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 						_iCurrentSelectedTag = i;
 					}
 				}
-				if(_iCurrentSelectedTag >= 0)
+				if(_iCurrentSelectedTag >= 0 || iPreviousSelectedTag >= 0)
 				{
 					this.Invalidate();
 				}
