@@ -181,6 +181,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                             }
                         }
                         g.DrawImage(noHoverImage, xImage, yImage);
+                        noHoverImage.Dispose();
                         break;
                     case ToolBarButtonState.Hover:
                         Bitmap hoverImage = new Bitmap(image);
@@ -197,6 +198,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                             }
                         }
                         g.DrawImage(hoverImage, xImage + 1, yImage + 1);
+                        hoverImage.Dispose();
                         g.DrawImage(image, xImage - 1, yImage - 1);
                         break;
                     case ToolBarButtonState.Pressed:
