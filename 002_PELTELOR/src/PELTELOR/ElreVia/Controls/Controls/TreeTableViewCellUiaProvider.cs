@@ -143,6 +143,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
 		public void Toggle()
 		{
+			if (IsReadOnly)
+				throw new ApplicationException("Cell is readonly");
+
 			ToggleState state = ToggleState;
 
 			ITreeTableNode modelNode = _node.View.GetModelNode(_node);
