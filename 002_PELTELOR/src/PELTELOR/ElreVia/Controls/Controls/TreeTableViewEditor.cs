@@ -339,7 +339,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			panel.Bounds = bounds;
 
 			Button button = null;
-			if (s_colors == null)
+			if (s_colors == null && _bAllowAdditionalColors)
 			{
 				button = new Button();
 				string dots = "...";
@@ -371,7 +371,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 			colorPicker.Tag = value != null ? value.GetType() : null;
 			panel.Controls.Add(colorPicker);
-			if (s_colors == null)
+			if (s_colors == null && _bAllowAdditionalColors)
 				panel.Controls.Add(button);
 			return panel;
 		}
@@ -491,7 +491,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		#endregion 
 
 		#region fields
-		private static Color[] s_colors;
+		private Color[] s_colors;
 		private static int[]	 s_CustomColors;
 		private readonly object[][] _namedColors;
 		private readonly bool _bAllowEmptyColor = false;				// indicator to show or to hide the empty color
@@ -662,7 +662,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			panel.Controls.Add(colorPicker);
 			panel.Controls.Add(colorAlpha);
 
-			if (Colors == null)
+			if (Colors == null && AllowAdditionalColors)
 				panel.Controls.Add(button);
 			return panel;
 		}
@@ -703,7 +703,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				else
 					return Color.FromArgb(nAlpha, colorPicker.Color);
 
-				return null;
+				return Color.FromArgb(nAlpha, colorPicker.Color);
 			
 			}
 			return null;
@@ -717,7 +717,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// <returns>If editing started with one click.</returns>
 		public override bool OneClickEdit(TreeTableViewNode node, int nColumnIndex)
 		{
-			return false;
+			return UseColorDialogImmediately;
 		}
 		#endregion
 
@@ -883,7 +883,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					FileDialogHelper.RestoreState(dialog, _gdStateGuid);
 				if (dialog.ShowDialog(view) == DialogResult.OK)
 				{
-					FileDialogHelper.StoreState(dialog, _gdStateGuid);
+					if (_gdStateGuid != Guid.Empty)
+						FileDialogHelper.StoreState(dialog, _gdStateGuid);
 					model.SetValue(data.ColumnIndex, dialog.FileName);
 				}
 			}
