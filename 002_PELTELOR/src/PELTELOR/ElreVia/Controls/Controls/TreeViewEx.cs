@@ -248,6 +248,10 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 			if (disposing && components != null) {
 				components.Dispose ();
 			}
+			if (disposing) {
+				_linePen.Dispose ();
+				_stringFormat.Dispose ();
+			}
 			base.Dispose (disposing);
 		}
 
@@ -809,6 +813,7 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 					brush = new SolidBrush(SystemColors.InactiveCaption);
 				}
 				g.FillRectangle (brush, rect);
+				brush.Dispose ();
 			} 
 
 			// Focus rectangles can be drawn no matter what
@@ -917,6 +922,7 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 		///	<param name="node"></param>
 		private void DrawText (Graphics g, TreeNode node) {
 			Font font = node.NodeFont != null ? node.NodeFont: this.Font;
+			Font hotFont = null;
 			Brush brush = null;
 			Rectangle rect = GetRealNodeBounds (g, node);
 
@@ -929,11 +935,14 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 			if (HotTracking) {
 				Point ptClient = PointToClient (Control.MousePosition);
 				if (rect.Contains (ptClient)) {
-					font = new Font (font, font.Style | FontStyle.Underline);
+					font = hotFont = new Font (font, font.Style | FontStyle.Underline);
 					brush = SystemBrushes.HotTrack;
 				}
 			}
 			g.DrawString (node.Text, font, brush, rect, _stringFormat);
+			if (hotFont != null) {
+				hotFont.Dispose ();
+			}
 		}
 
 		#endregion
