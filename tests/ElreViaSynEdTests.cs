@@ -40,6 +40,13 @@ namespace Tests
                 Assert.Equal("abcX\n\ndef", editor.Text);
                 editor.Redo();
                 Assert.Equal("abc\ndef", editor.Text);
+                // typing after an undo drops the redo step, also where it joins the last insert
+                editor.Undo();
+                editor.CaretPosition = 5;
+                editor.UserInput('Y');
+                Assert.False(editor.Buffer.CanRedo);
+                editor.Redo();
+                Assert.Equal("abcX\nY\ndef", editor.Text);
             }
         }
 

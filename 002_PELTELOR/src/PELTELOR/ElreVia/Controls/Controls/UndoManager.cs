@@ -164,7 +164,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			_undoList.Insert(_nUndoPos++, action);
 
-			for (int i = _nUndoCount - 1; i >= _nUndoPos; i--)
+			for (int i = _nUndoCount; i >= _nUndoPos; i--)
 				_undoList.RemoveAt(i);
 
 			if (_nUndoPos > _buffer.Properties.UndoCount)
@@ -184,7 +184,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					int nCount = _compoundAction.UndoList.Count;
 					return (nCount != 0) ? (UndoableAction)_compoundAction.UndoList[nCount - 1] : null;
 				}
-				else if (_nUndoCount == 0 || _nUndoPos == 0)
+				else if (_nUndoCount == 0 || _nUndoPos == 0 || _nUndoPos != _nUndoCount)
 					return null;
 				else
 				{
