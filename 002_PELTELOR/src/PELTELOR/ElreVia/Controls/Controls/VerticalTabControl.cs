@@ -53,8 +53,8 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 
 			SetMinimumSize();
 
-			ErrorProvider errorProvider		= new ErrorProvider();
-			_errorProviderBitmap			= errorProvider.Icon.ToBitmap();
+			using (ErrorProvider errorProvider	= new ErrorProvider())
+				_errorProviderBitmap		= errorProvider.Icon.ToBitmap();
 		}
 
 		public new Size ItemSize {
@@ -334,7 +334,7 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 			StringFormat stringFormat	= new StringFormat();
 			stringFormat.Alignment		= StringAlignment.Near;
 			stringFormat.LineAlignment	= StringAlignment.Center;
-			g.DrawString(tabPage.Text, tabPage.Font, textBrush, textRect, new StringFormat(stringFormat));
+			g.DrawString(tabPage.Text, tabPage.Font, textBrush, textRect, stringFormat);
 
 			textBrush.Dispose();
 			backgroundBrush.Dispose();
@@ -423,6 +423,8 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 		}
 
 		private void UpdateFrameCoordinates() {
+			_triangleStartY = 0;
+			_triangleMaxX = 0;
 			int i = 0;
 			foreach (object	o in TabPages) {
 				Rectangle rect		= GetTabRect(i);
