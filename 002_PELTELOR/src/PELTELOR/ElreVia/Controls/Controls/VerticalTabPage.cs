@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 		public VerticalTabPage() {
 			InitializeComponent();
 	
-			_errorProviderBlinkTimer			= new System.Windows.Forms.Timer();
+			_errorProviderBlinkTimer			= new System.Windows.Forms.Timer(components);
 			_errorProviderBlinkTimer.Interval	= 250;
 			_errorProviderBlinkTimer.Tick		+= new System.EventHandler(this.errorProviderBlinkTimer_Tick);
 			_iBlinkCount						= 0;
@@ -67,6 +67,7 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 
 		private void ErrorResolved(object sender, ErrorEventArgs e) {
 			_errorProviderBlinkTimer.Stop();
+			_iBlinkCount	= 0;
 			_bBlink		= false;
 
 			if (RefreshTabPage != null)
