@@ -188,7 +188,14 @@ namespace Tests
             Assert.Equal(new[] { "Anchor", "Banana" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
             view.ZoomValue = 48;
             Assert.Equal(new Size(48, 48), list.LargeImageList.ImageSize);
-            Assert.Equal(100, pictures.LastZoom);
+            Assert.Equal(48, pictures.LastZoom);
+
+            // A wide picture whose scaled height rounds down to nothing still draws.
+            var wide = (ZoomableImageListViewItem)list.Items[0];
+            wide.Image = new Bitmap(400, 2);
+            using (var bitmap = new Bitmap(60, 100))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                Call(view, "OnDrawItem", list, new DrawListViewItemEventArgs(g, wide, new Rectangle(0, 0, 48, 80), 0, ListViewItemStates.Default));
         }
 
         [Fact]

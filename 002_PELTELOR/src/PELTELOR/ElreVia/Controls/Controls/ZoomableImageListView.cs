@@ -60,6 +60,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_tbZoom.Value = value;
 				_ImageCache.Clear();
 				_lvImages.LargeImageList.ImageSize = new Size(value, value);
+				UpdateProviderItemsForSpecificSizeAndFilter();
 			}
 			get
 			{
@@ -202,6 +203,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 						rImage.Height = (int)(rImage.Height/dHRatio);
 					}
 
+					rImage.Width = Math.Max(1, rImage.Width);
+					rImage.Height = Math.Max(1, rImage.Height);
 					Center(ref rImage, ref rImageFrame);
 
 					// get stored bitmap for item to give back in case the underlying image is larger than image rectangles
@@ -238,13 +241,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					e.Graphics.FillRectangle(borderBrush, rImage);
 
 				e.Graphics.FillRectangle(labelBrush, rLabelFrame);
+				borderBrush.Dispose();
+				labelBrush.Dispose();
 				bSelected = true;
 			}
 			StringFormat format = new StringFormat();
 			format.Trimming = StringTrimming.EllipsisCharacter;
 			format.Alignment = StringAlignment.Center;
 			format.LineAlignment = StringAlignment.Far;
-			e.Graphics.DrawString(e.Item.Text, _lvImages.Font, new SolidBrush(bSelected?Color.White:Color.Black), rLabelFrame, format);
+			using (Brush textBrush = new SolidBrush(bSelected?Color.White:Color.Black))
+				e.Graphics.DrawString(e.Item.Text, _lvImages.Font, textBrush, rLabelFrame, format);
+			format.Dispose();
 		}
 
 		private void Center(ref Rectangle rToAdjust, ref Rectangle rect)
@@ -259,6 +266,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		private void _tbZoom_Scroll(object sender, System.EventArgs e)
 		{
 			int iZoomValue = _tbZoom.Value;
+			foreach (Image cached in _ImageCache.Values)
+				cached.Dispose();
 			_ImageCache.Clear();
 			_lvImages.LargeImageList.ImageSize = new Size(iZoomValue, iZoomValue);
 		}
@@ -266,6 +275,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		private void _tbZoom_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			int iZoomValue = _tbZoom.Value;
+			foreach (Image cached in _ImageCache.Values)
+				cached.Dispose();
 			_ImageCache.Clear();
 			_lvImages.LargeImageList.ImageSize = new Size(iZoomValue, iZoomValue);
 
