@@ -100,6 +100,13 @@ namespace Tests
             Assert.Equal(100, prices[0]["Cash"]);
             Assert.Equal((short)7, prices[0]["ItemUseTime"]);
             Assert.False(form.Visible);
+
+            // Confirming a modify of the unsaved item imports its rows no second time.
+            FrmCashItem edit = CashItemForm(shop);
+            edit.SetItemInfo(new CashItem(added));
+            Get<UButton>(edit, "btnAdd").PerformClick();
+            Assert.Single(added.GetChildRows("CASHITEM_REF"));
+            Assert.Single(added.GetChildRows("CASHITEM_PRICE"));
         }
 
         [Fact]

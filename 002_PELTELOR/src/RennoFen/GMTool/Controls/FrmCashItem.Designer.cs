@@ -167,7 +167,8 @@ namespace RennoFen.GMTool.Controls
 				{
 					if (!(mousePoint.X >= x * 70 && mousePoint.X < (x * 70) + 70 && mousePoint.Y >= y * 70 && mousePoint.Y < (y * 70) + 70))
 					{
-						e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(150, Color.Black)), new Rectangle(x * 70, y * 70, 70, 70));
+						using (SolidBrush brush = new SolidBrush(Color.FromArgb(150, Color.Black)))
+							e.Graphics.FillRectangle(brush, new Rectangle(x * 70, y * 70, 70, 70));
 					}
 				}
 			}
@@ -209,8 +210,8 @@ namespace RennoFen.GMTool.Controls
 		/// <param name="e"></param>
 		private void dgv_RowEnter(object sender, DataGridViewCellEventArgs e)
 		{
-			if (((DataGridView)sender).SelectedRows.Count > 0 && isShow)
-				this.setSelectItem(((DataRowView)((DataGridView)sender).SelectedRows[0].DataBoundItem).Row);
+			if (e.RowIndex >= 0 && isShow)
+				this.setSelectItem(((DataRowView)((DataGridView)sender).Rows[e.RowIndex].DataBoundItem).Row);
 		}
 
 		/// <summary>
@@ -234,6 +235,11 @@ namespace RennoFen.GMTool.Controls
 			if (pnlItemList.Controls.Count <= 0)
 			{
                 this.pnlItemList.Controls.Add(AcItemList.Instance);
+			}
+			foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
+			{
+				dgv.RowEnter -= new DataGridViewCellEventHandler(this.dgv_RowEnter);
+				dgv.RowEnter += new DataGridViewCellEventHandler(this.dgv_RowEnter);
 			}
 		}
 
@@ -348,6 +354,8 @@ namespace RennoFen.GMTool.Controls
 		void FrmCashItem_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			this.isShow = false;
+			foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
+				dgv.RowEnter -= new DataGridViewCellEventHandler(this.dgv_RowEnter);
 		}
 
 		private void btnAddItem_Click(object sender, EventArgs e)
@@ -468,6 +476,9 @@ namespace RennoFen.GMTool.Controls
 				currentItem.Data["Mileage"] = this.nMileage.Value;
 				currentItem.Data["SaleType"] = this.cbSaleType.SelectedValue;
 
+				foreach (DataRow child in currentItem.Data.GetChildRows("CASHITEM_REF"))
+					if (child.RowState == DataRowState.Added)
+						child.Delete();
 				foreach (DataRow dr in dtItems.Rows)
 				{
 					if (dr.RowState == DataRowState.Added)
@@ -483,6 +494,9 @@ namespace RennoFen.GMTool.Controls
 						dr.Delete();
 					}
 				}
+				foreach (DataRow child in currentItem.Data.GetChildRows("CASHITEM_PRICE"))
+					if (child.RowState == DataRowState.Added)
+						child.Delete();
 				foreach (DataRow dr in dtPrices.Rows)
 				{
 					if (dr.RowState == DataRowState.Added)
@@ -556,13 +570,13 @@ namespace RennoFen.GMTool.Controls
 				this.txtItemName.Focus();
 				return false;
 			}
-			if (this.dtItems.Rows.Count <= 0)
+			if (this.dtItems.Select().Length <= 0)
 			{
 				UIUtil.Instance.SetMessage("Please add an Item.", Color.Red);
 				this.btnAddItem.Focus();
 				return false;
 			}
-			if (this.dtPrices.Rows.Count <= 0)
+			if (this.dtPrices.Select().Length <= 0)
 			{
 				UIUtil.Instance.SetMessage("Please add an Price.", Color.Red);
 				this.btnAddPrice.Focus();
