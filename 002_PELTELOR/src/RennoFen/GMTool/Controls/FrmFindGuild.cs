@@ -53,6 +53,8 @@ namespace RennoFen.GMTool.Controls
 
         private void GridView_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+                return;
             // The grid must be bound to a DataTable, so each row's DataBoundItem is a DataRowView.
             selectedRow = ((sender as DataGridView).Rows[e.RowIndex].DataBoundItem as DataRowView).Row;
             // Setting DialogResult marks the selection as confirmed for the caller.
