@@ -61,6 +61,8 @@ namespace RennoFen.GMTool.Controls
         void FrmGachaCashItem_FormClosed(object sender, FormClosedEventArgs e)
         {
             isShow = false;
+            foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
+                dgv.RowEnter -= new DataGridViewCellEventHandler(dgv_RowEnter);
         }
 
         void pbFullImage_MouseClick(object sender, MouseEventArgs e)
@@ -97,7 +99,7 @@ namespace RennoFen.GMTool.Controls
                     if (mousePoint.X < (col * 70) || mousePoint.X >= (col * 70) + 70 ||
                         mousePoint.Y < (row * 70) || mousePoint.Y >= (row * 70) + 70)
                     {
-                        e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(150, Color.Black)), new Rectangle(col * 70, row * 70, 70, 70));
+                        using (SolidBrush brush = new SolidBrush(Color.FromArgb(150, Color.Black))) e.Graphics.FillRectangle(brush, new Rectangle(col * 70, row * 70, 70, 70));
                     }
                 }
             }
@@ -121,6 +123,11 @@ namespace RennoFen.GMTool.Controls
             if (pnlItemList.Controls.Count <= 0)
             {
                 pnlItemList.Controls.Add(AcItemList.Instance);
+            }
+            foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
+            {
+                dgv.RowEnter -= new DataGridViewCellEventHandler(dgv_RowEnter);
+                dgv.RowEnter += new DataGridViewCellEventHandler(dgv_RowEnter);
             }
         }
 
@@ -177,9 +184,9 @@ namespace RennoFen.GMTool.Controls
         {
             // RowEnter also fires while grids bind before the form is shown; isShow blocks those
             // early rows from replacing the selected item.
-            if ((sender as DataGridView).SelectedRows.Count > 0 && isShow)
+            if (e.RowIndex >= 0 && isShow)
             {
-                setSelectItem((((DataGridView)sender).SelectedRows[0].DataBoundItem as DataRowView).Row);
+                setSelectItem((((DataGridView)sender).Rows[e.RowIndex].DataBoundItem as DataRowView).Row);
             }
         }
 
@@ -237,7 +244,7 @@ namespace RennoFen.GMTool.Controls
                 return;
             }
 
-            if (dtItem.Rows.Count <= 0)
+            if (dtItem.Select().Length <= 0)
             {
                 UIUtil.Instance.SetMessage("Please select item.");
                 DialogResult = DialogResult.None;
