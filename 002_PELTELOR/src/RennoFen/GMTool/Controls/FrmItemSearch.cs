@@ -35,9 +35,8 @@ namespace RennoFen.GMTool.Controls
                 this.dt = AcItemList.Instance.Dt;
                 foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
                 {
-                    // A handler is added to the shared grids each time a form is built, and it is
-                    // never removed here. Older forms stay subscribed, and their isShow flag is
-                    // what keeps them from reacting.
+                    // A handler is added to the shared grids each time a form is built. It is
+                    // removed when the form closes and added again when the form is shown.
                     dgv.RowEnter += new DataGridViewCellEventHandler(dgv_RowEnter);
                 }
 
@@ -53,9 +52,9 @@ namespace RennoFen.GMTool.Controls
         {
             // Rows are only loaded while the form is shown, so selection changes caused by setup
             // or by another form do not fill this one.
-            if (((DataGridView)sender).SelectedRows.Count > 0 && isShow)
+            if (e.RowIndex >= 0 && isShow)
             {
-                setItemInfo(((DataRowView)((DataGridView)sender).SelectedRows[0].DataBoundItem).Row);
+                setItemInfo(((DataRowView)((DataGridView)sender).Rows[e.RowIndex].DataBoundItem).Row);
             }
             
         }
@@ -113,6 +112,8 @@ namespace RennoFen.GMTool.Controls
                 // Clearing the selection makes the operator pick an item freshly each time the
                 // form is shown.
                 dgv.ClearSelection();
+                dgv.RowEnter -= new DataGridViewCellEventHandler(dgv_RowEnter);
+                dgv.RowEnter += new DataGridViewCellEventHandler(dgv_RowEnter);
             }
         }
         #endregion
@@ -245,6 +246,10 @@ namespace RennoFen.GMTool.Controls
         private void FrmItemSearch_FormClosed(object sender, FormClosedEventArgs e)
         {
             isShow = false;
+            foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
+            {
+                dgv.RowEnter -= new DataGridViewCellEventHandler(dgv_RowEnter);
+            }
         }
 
         private void btnClose_Click(object sender, EventArgs e)
