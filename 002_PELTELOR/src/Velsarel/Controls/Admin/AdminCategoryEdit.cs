@@ -145,7 +145,9 @@ namespace Velsarel.Controls.Admin
 			}
 			CategoryModel.CategoryName = CategoryName.Text.Trim();
 			CategoryModel.Remark = Remark.Text.Trim();
-			CategoryModel.OrderBy = Convert.ToInt32(OrderBy.Text.Trim());
+			int orderBy;
+			int.TryParse(OrderBy.Text.Trim(), out orderBy);
+			CategoryModel.OrderBy = orderBy;
 			CategoryModel.Publish = Publish.Checked?1:0;
 			CategoryModel.EnableIf = Convert.ToInt16(EnableIf.Checked?1:0);
 			CategoryModel.Channel_Title = Channel_Title.Text.Trim();
