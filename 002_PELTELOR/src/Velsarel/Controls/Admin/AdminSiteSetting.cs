@@ -49,7 +49,6 @@ namespace Velsarel.Controls.Admin
 
       SaveButton=(System.Web.UI.WebControls.Button)skin.FindControl("SaveButton");
       SaveButton.Click+=new EventHandler(SaveButton_Click);
-      SaveButton.Click+=new EventHandler(SaveButton_Click);
 
       InitPage();
 
@@ -75,10 +74,12 @@ namespace Velsarel.Controls.Admin
     private void SaveButton_Click(object sender, EventArgs e)
     {
       table_SiteSettings.SkinPath=SkinPath.Text.Trim();
-      table_SiteSettings.ListRecordAmount=Convert.ToInt32(ListRecordAmount.Text);
+      int listRecordAmount;
+      if (int.TryParse(ListRecordAmount.Text, out listRecordAmount)) table_SiteSettings.ListRecordAmount=listRecordAmount;
       table_SiteSettings.IsUploadAddWatermark=IsUploadAddWatermark.Checked;
       table_SiteSettings.WatermarkPath=WatermarkPath.Text.Trim();
-      table_SiteSettings.ImageFileMaxSize=Convert.ToInt32(ImageFileMaxSize.Text);
+      int imageFileMaxSize;
+      if (int.TryParse(ImageFileMaxSize.Text, out imageFileMaxSize)) table_SiteSettings.ImageFileMaxSize=imageFileMaxSize;
       table_SiteSettings.Index_Title=Index_Title.Text.Trim();
       table_SiteSettings.Index_Keywords=Index_Keywords.Text.Trim();
       table_SiteSettings.Index_Description=Index_Description.Text.Trim();
