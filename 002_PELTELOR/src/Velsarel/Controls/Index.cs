@@ -32,7 +32,7 @@ namespace Velsarel.Controls
 		protected override void InitSkin( Control skin )
 		{
 			this.Repeater_NewsImage = ( Repeater ) skin.FindControl( "Repeater_NewsImage" );
-			this.Repeater_NewsImage.DataSource = this.DetailBill.GetDataTableByIDHaveNumber( "VIEW_InfoProductPicture", "*", "PicInfo=1", "PostDate asc", "15" );
+			this.Repeater_NewsImage.DataSource = this.DetailBill.GetDataTableByIDHaveNumber( "VIEW_InfoProductPicture", "*", "PicInfo=1", "PostDate desc", "15" );
 			this.Repeater_NewsImage.DataBind();
 
             this.RepeaterTg = (Repeater)skin.FindControl("RepeaterTg");
