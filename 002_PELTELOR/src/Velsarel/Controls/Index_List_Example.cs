@@ -47,7 +47,7 @@ namespace Velsarel.Controls
                       html = "<div class=rankList>"
                        + "<ul>"
                        + "<li class=num><img src='/Style/images/home/rank_" + (e.Item.ItemIndex + 1) + ".png'></li>"
-                       + "<li class=comNam><a href='" + SiteUrls.GetSiteUrls().InfoDetail(ParentIDLiteral.Text, ID.Text)  + "'  target='_blank'>{0}</li>"
+                       + "<li class=comNam><a href='" + SiteUrls.GetSiteUrls().InfoDetail(ParentIDLiteral.Text, ID.Text)  + "'  target='_blank'>{0}</a></li>"
                        + "</ul>"
                        + "</div>"; 
                     string InfoId=ID.Text;
