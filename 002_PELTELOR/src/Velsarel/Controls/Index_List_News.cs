@@ -37,6 +37,7 @@ namespace Velsarel.Controls
             RpIndexListNews.DataBind();
 
             DataTable table = NewsInfoBill.GetFirstHavePicinfoByCategroyId(_newsinfocategoryid);
+            if (table.Rows.Count == 0) return;
             TopCategoryID = table.Rows[0]["TopCategoryID"].ToString();
             newsid = table.Rows[0]["infoid"].ToString();
             string CategoryID = table.Rows[0]["ID"].ToString();
