@@ -205,6 +205,7 @@ namespace Tests
             string page2 = Get("/List.aspx?parentid=0.1.2.13&categoryid=15&Page=2");
             Assert.Contains("白菜 第12条", page2);
             Assert.DoesNotContain("白菜 第1条<", page2);
+            Assert.Contains("共 12 条 第 1/2 页", Get("/List.aspx?parentid=0.1.2.13&categoryid=15&Page=x"));
         }
 
         [Fact]

@@ -65,7 +65,9 @@ namespace Velsarel.Controls.List
 
 			if (Job007.Common.WebContext.GetQueryString("Page",true) != "")
 			{
-				Pagers.PageIndex = Convert.ToInt32(Job007.Common.WebContext.GetQueryString("Page",true));
+				int page;
+				if (int.TryParse(Job007.Common.WebContext.GetQueryString("Page",true), out page))
+					Pagers.PageIndex = page;
 			} 
 			string Topcategoryid = Job007.Common.WebContext.GetQueryString("parentid",true);
 			if (Topcategoryid.IndexOf(".") > -1)
