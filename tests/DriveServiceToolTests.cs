@@ -158,6 +158,11 @@ namespace Tests
             Assert.NotNull(view.SearchNodeOf(At(project, "1/1/1/2/200")));
             Assert.Null(view.SearchNodeOf(At(project, "1/1/1/2/201")));
             Assert.Null(view.SearchNodeOf(At(project, "1/1/1/2/202")));
+            var whole = new DmStaticTreeView { HideParameter = false };
+            whole.NewObjectTree(project, 3);
+            whole.DeleteParameterNodes(2);
+            Assert.NotNull(whole.SearchNodeOf(At(project, "1/1/1/2/200")));
+            Assert.Null(whole.SearchNodeOf(At(project, "1/1/1/2/201")));
 
             view.DeleteNodes(typeof(IParaGroup));
             Assert.Null(view.SearchNodeOf(At(project, "1/1/1/1")));

@@ -167,7 +167,7 @@ namespace Vendor.DriveServiceTool.Controls
         }
 
         public DmStaticTreeView(IDmObject root, uint level)
-            : this(root)
+            : this()
         {
             AddObjectTree(root, level);
         }
@@ -366,12 +366,12 @@ namespace Vendor.DriveServiceTool.Controls
                 TreeNode node = StartObject.Nodes[i];
                 try
                 {
-                    // A node whose object is not an IPara is skipped along with its subtree. Only
-                    // parameter nodes that are kept are descended into. A node that is not an
+                    // A node whose object is not an IPara is kept and descended into, as are
+                    // parameter nodes that are kept. A node that is not an
                     // ObjectNode throws here, the exception is swallowed, and the recursion still
                     // runs.
-                    if (((node as ObjectNode).DmObject as IPara) == null) continue;
-                    if (((node as ObjectNode).DmObject as IPara).WriteLevel > WritelevelGreaterThen)
+                    if (((node as ObjectNode).DmObject as IPara) != null
+                        && ((node as ObjectNode).DmObject as IPara).WriteLevel > WritelevelGreaterThen)
                     {
                         node.Remove();
                         i--;
