@@ -61,6 +61,11 @@ namespace Vendor.DriveServiceTool.Controls
             set
             {
                 this.Blink_timer.Enabled = value;
+                if ( ( value == false ) && ( this.state == true ) )
+                {
+                    this.blinker = false;
+                    this.LED_label.ImageIndex = (int) OnColor;
+                }
             }
         }
 
@@ -205,10 +210,10 @@ namespace Vendor.DriveServiceTool.Controls
             }
             set
             {
-                // An empty string only deactivates the tooltip and returns early, leaving the
-                // stored text unchanged, so the getter still returns the previous value.
+                // An empty string clears the stored text, deactivates the tooltip and returns early.
                 if ( value == "" )
                 {
+                    this.toolTipText = value;
                     this.toolTip1.Active = false;
                     return;
                 }
