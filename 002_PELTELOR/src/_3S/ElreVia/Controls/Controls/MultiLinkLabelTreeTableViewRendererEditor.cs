@@ -119,6 +119,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 else
                 {
                     base.DrawCell(node, nColumnIndex, g);
+                    return;
                 }
             }
             base.DrawCell(node, nColumnIndex, g);
