@@ -72,9 +72,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
                         return _restoredSplitterRatio.Value;
                     }
                 }
-                if (Height > 0)
+                if (GetSplitterExtent() > 0)
                 {
-                    return (double)SplitterDistance / (double)Height;
+                    return (double)SplitterDistance / (double)GetSplitterExtent();
                 }
                 return 0.3;
             }
@@ -83,7 +83,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 _restoredSplitterRatio = value;
                 if (!Panel1Minimized && !Panel2Minimized)
                 {
-                    SplitterDistance = (int)(value * Height);
+                    SplitterDistance = (int)(value * GetSplitterExtent());
                 }
             }
         }
@@ -92,24 +92,29 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             if (Panel1Minimized || Panel2Minimized)
             {
-                SplitterDistance = (int)(RestoredSplitterRatio * Height);
+                SplitterDistance = (int)(RestoredSplitterRatio * GetSplitterExtent());
             }
+        }
+
+        private int GetSplitterExtent()
+        {
+            return Orientation == Orientation.Horizontal ? Height : Width;
         }
 
         public void MinimizePanel1()
         {
-            if (Height > 0)
+            if (GetSplitterExtent() > 0)
             {
-                _restoredSplitterRatio = (double)SplitterDistance / (double)Height;
+                _restoredSplitterRatio = (double)SplitterDistance / (double)GetSplitterExtent();
             }
             SplitterDistance = Panel1MinSize;
         }
 
         public void MinimizePanel2()
         {
-            if (Height > 0)
+            if (GetSplitterExtent() > 0)
             {
-                _restoredSplitterRatio = (double)SplitterDistance / (double)Height;
+                _restoredSplitterRatio = (double)SplitterDistance / (double)GetSplitterExtent();
             }
             if (Orientation == Orientation.Horizontal)
             {
@@ -198,6 +203,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         protected override void OnEnter(EventArgs e)
         {
+            base.OnEnter(e);
             if (_inPanel1)
             {
                 Panel1.Select();
