@@ -587,7 +587,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 finally
                 {
                     _buffer.EndCompoundAction();
-                    if (nPrevSelStart >= 0 && nPrevSelEnd >= nPrevSelStart && nPrevSelEnd < value.Length)
+                    if (nPrevSelStart >= 0 && nPrevSelEnd >= nPrevSelStart && nPrevSelEnd <= value.Length)
                     {
                         nPrevSelEnd = Math.Min(nPrevSelEnd, value.Length);
                         SetSelection(new RangeSelection(nPrevSelStart, nPrevSelEnd));
@@ -1170,10 +1170,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// </summary>
         public void SetCaretPosition(int nNewCaret, bool bDoElectricScroll)
         {
-            // The list is cleared before `InvalidateSelectedLines` runs, so that call repaints
-            // only the caret line.
-            _selection.Clear();
+            // Old selected lines are repainted before the list is cleared, so their highlight
+            // is erased.
             InvalidateSelectedLines();
+            _selection.Clear();
             MoveCaretPosition(nNewCaret, bDoElectricScroll);
         }
 
@@ -1540,7 +1540,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                             case ' ':
                                 break;
                             default:
-                                noTabsOrSpaces = false;
+                                noTabsOrSpaces = true;
                                 break;
                         }
                         if (noTabsOrSpaces)
