@@ -336,6 +336,11 @@ namespace Tests
                 Assert.Equal("Plain", SkinConfig.GetText(file, "/skin/name"));
                 File.WriteAllText(file, "<skin><broken>");
                 Assert.Equal("Gold", SkinConfig.GetText(file, "/skin/form/color"));
+                // A damaged file with no backup yet is kept.
+                var lone = Path.Combine(dir, "lone.xml");
+                File.WriteAllText(lone, "<skin><broken>");
+                Assert.ThrowsAny<Exception>(() => SkinConfig.GetText(lone, "/skin/name"));
+                Assert.True(File.Exists(lone));
 
                 var skin = new SkinConfig();
                 int changed = 0;

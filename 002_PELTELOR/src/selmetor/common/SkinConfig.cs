@@ -113,8 +113,19 @@ namespace selmetor.common
 				// directory and document in place.
 				if(Directory.Exists(value)==true)
 				{
+					string oldDir=_skindir;
+					XmlDocument oldXd=_xd;
 					_skindir=value;
-					LoadSkin();
+					try
+					{
+						LoadSkin();
+					}
+					catch
+					{
+						_skindir=oldDir;
+						_xd=oldXd;
+						throw;
+					}
 					//皮肤更改了,发送事件
 					if(SkinChangedEvent!=null)
 						SkinChangedEvent(this,EventArgs.Empty);
@@ -189,9 +200,11 @@ namespace selmetor.common
                     // Requires a dot in the file name. For "setting.xml" this yields
                     // "setting.xmlbck" in the same folder.
                     XmlBackPath = Path.Combine(fiTemp.DirectoryName, fiTemp.Name.Substring(0, fiTemp.Name.LastIndexOf(".")) + ".xmlbck");
+                    if (!File.Exists(XmlBackPath))
+                        throw;
                     File.Delete(XmlPath);
-                    // The damaged file is deleted before the copy, so if the backup is also
-                    // missing the exception escapes and the original file is already gone.
+                    // If the backup is missing, the load error is rethrown and the original
+                    // file is kept.
                     File.Copy(XmlBackPath, XmlPath);
                     doc.Load(XmlPath);
 
@@ -211,7 +224,7 @@ namespace selmetor.common
 			// directory itself.
 			string text=GetText(cfg);
 			//节点是文本节点.
-			return Path.Combine( _skindir,text);
+			return Path.Combine( _skindir,text ?? "");
 		}
 		/// <summary>
 		/// 得到图标
@@ -325,7 +338,7 @@ namespace selmetor.common
 						// Each pass drops the last "/segment" from the path, e.g. "/root/a/b"
 						// becomes "/root/a".
 						keytemp=keytemp.Remove(index,keytemp.Length-index);
-						nodeElemTemp=(XmlElement)GetNode(keytemp,docElem);
+						nodeElemTemp=GetNode(keytemp,docElem) as XmlElement;
 						if(nodeElemTemp!=null)
 							break;
 					}
@@ -408,6 +421,8 @@ namespace selmetor.common
 					}
 					catch(Exception ex)
 					{
+						if(!File.Exists(XmlBackPath))
+							throw;
 						File.Delete(xmlPath);
 						File.Copy(XmlBackPath, xmlPath);
 						doc.Load(xmlPath);
