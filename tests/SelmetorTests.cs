@@ -362,15 +362,15 @@ namespace Tests
         [Fact]
         public void Util_HueHelpersRecolourAndClamp()
         {
-            Assert.Equal(Color.FromArgb(255, 0, 128, 0), Util.GetNewColor(Color.Red, 120));
-            Assert.Equal(Color.FromArgb(255, 128, 0, 0), Util.GetNewColor(Color.Blue, 400));
+            Assert.Equal(Color.FromArgb(255, 0, 255, 0), Util.GetNewColor(Color.Red, 120));
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0), Util.GetNewColor(Color.Blue, 400));
             Assert.Equal(Color.FromArgb(255, 128, 128, 128), Util.GetNewColor(Color.FromArgb(128, 128, 128), 200));
             // ControlPaint truncates where Util rounds.
             Assert.Equal(127, ControlPaint.GetNewColor(Color.Red, 0).R);
-            Assert.Equal(128, Util.GetNewColor(Color.Red, 0).R);
+            Assert.Equal(128, Util.GetNewColor(Color.Red, 30).G);
             var source = Plain(Color.Red);
             var blue = Util.GetImage(source, 240);
-            Assert.Equal(Color.FromArgb(0, 0, 128).ToArgb(), blue.GetPixel(3, 3).ToArgb());
+            Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), blue.GetPixel(3, 3).ToArgb());
             Assert.Equal(Color.Red.ToArgb(), source.GetPixel(3, 3).ToArgb());
             Assert.Equal((IntPtr)0x00020003, Util.MAKELPARAM(3, 2));
         }

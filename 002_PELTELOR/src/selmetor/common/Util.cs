@@ -77,7 +77,8 @@ namespace selmetor.common
 				hue=0;
 			}
 			float rValue=0,gValue=0,bValue=0;
-			ConvertHSBToRGB(hue,c.GetSaturation (),c.GetBrightness (),ref rValue,ref gValue,ref bValue);
+			float max=Math.Max(c.R,Math.Max(c.G,c.B))/255f,min=Math.Min(c.R,Math.Min(c.G,c.B))/255f;
+			ConvertHSBToRGB(hue,max==0?0:(max-min)/max,max,ref rValue,ref gValue,ref bValue);
 			// The conversion yields 0..1 channels, scaled here to 0..255 and rounded, e.g. 0.5
 			// becomes 128.
 			rValue *= 255;
