@@ -381,9 +381,9 @@ namespace selmetor.controls
 
             if (e.Button == MouseButtons.Left)
             {
-                // The non-short-circuit | evaluates all four tests. x equal to Width still counts
-                // as inside.
-                if (e.X < 0 | e.X > PictureBox1.Width | e.Y < 0 | e.Y > PictureBox1.Height)
+                // The non-short-circuit | evaluates all four tests. x equal to Width counts as
+                // outside.
+                if (e.X < 0 | e.X >= PictureBox1.Width | e.Y < 0 | e.Y >= PictureBox1.Height)
                 {
                     selmetor.common.API.ReleaseCapture();
                     PictureBox1.Visible = false;
@@ -544,11 +544,14 @@ namespace selmetor.controls
             {
                 x1 = r.Right + 1 - w;
             }
-            // When there is not enough room below, SetBounds is skipped and the popup keeps its
-            // previous bounds.
+            // When there is not enough room below, the popup opens above the button.
             if (r.Bottom < Screen.PrimaryScreen.Bounds.Height - h)
             {
                 PictureBox1.SetBounds(x1, r.Bottom, w, h);
+            }
+            else
+            {
+                PictureBox1.SetBounds(x1, r.Top - h, w, h);
             }
 
             // 显示PictureBox1
