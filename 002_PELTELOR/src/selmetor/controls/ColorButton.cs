@@ -20,6 +20,10 @@ namespace selmetor.controls {
 		int mFillColor;
 		int mDarkFillColor;
 		/// <summary>
+		/// Bitmap a memory DC from CreateMemoryDC held before its own bitmap was selected.
+		/// </summary>
+		int mOldBitmap;
+		/// <summary>
 		/// Button state read by OnPaint: 0 idle, 1 hovered, 2 left part pressed, 3 arrow part
 		/// pressed.
 		/// </summary>
@@ -270,6 +274,7 @@ namespace selmetor.controls {
 				e.ClipRectangle.Top, 
 				selmetor.common.API.SRCCOPY);
 
+			selmetor.common.API.DeleteObject(selmetor.common.API.SelectObject(hMemDC, mOldBitmap));
 			selmetor.common.API.DeleteDC(hMemDC);
 			e.Graphics.ReleaseHdc(hDC);
 		}
@@ -469,13 +474,15 @@ namespace selmetor.controls {
 			selmetor.common.API.SetRect(ref RECT, 0, 0, PictureBox1.Width, PictureBox1.Height);
 			selmetor.common.API.DrawEdge(hMemDC, ref RECT, 5, selmetor.common.API.BF_RECT);
 			selmetor.common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, hMemDC, e.ClipRectangle.Left, e.ClipRectangle.Top, selmetor.common.API.SRCCOPY);
+			selmetor.common.API.DeleteObject(selmetor.common.API.SelectObject(hMemDC, mOldBitmap));
 			selmetor.common.API.DeleteDC(hMemDC);
 			e.Graphics.ReleaseHdc(hDC);
 		}
 
 		/// <summary>
 		/// Returns a memory DC holding a screen-sized compatible bitmap filled with the control
-		/// color, so any clip rectangle of either control fits. Callers delete it with DeleteDC.
+		/// color, so any clip rectangle of either control fits. Callers select mOldBitmap back,
+		/// delete the returned bitmap and then delete the DC with DeleteDC.
 		/// </summary>
 		private System.IntPtr CreateMemoryDC(System.IntPtr hDC)
 		{
@@ -489,8 +496,7 @@ namespace selmetor.controls {
 			hMemDC = selmetor.common.API.CreateCompatibleDC(hDC);
 			hBitmap = selmetor.common.API.CreateCompatibleBitmap(hDC, width, height);
 			hOldBitmap = selmetor.common.API.SelectObject(hMemDC, hBitmap.ToInt32());
-			selmetor.common.API.DeleteObject(hBitmap.ToInt32());
-			selmetor.common.API.DeleteObject(hOldBitmap);
+			mOldBitmap = hOldBitmap;
 			bool flag = false;
 			selmetor.common.API.DrawRectangle(hMemDC, 0, 0, width, height, ColorTranslator.ToWin32(SystemColors.Control), ColorTranslator.ToWin32(SystemColors.Control), ref flag, 1);
 			return hMemDC;
@@ -519,10 +525,12 @@ namespace selmetor.controls {
 			} else {
 				left = r.Right + 1 - width;
 			}
-			// Bounds are set only when the palette fits below the button on the primary screen;
-			// otherwise it keeps its previous bounds.
+			// The palette is placed below the button when it fits on the primary screen;
+			// otherwise it is placed above the button.
 			if (r.Bottom < System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height - height) {
 				PictureBox1.SetBounds(left, r.Bottom, width, height);
+			} else {
+				PictureBox1.SetBounds(left, r.Top - height, width, height);
 			}
 			PictureBox1.Visible = true;
 			// Capture makes the palette receive the next click even outside it, which
