@@ -366,7 +366,7 @@ namespace Tests
             Assert.Equal(Color.FromArgb(255, 255, 0, 0), Util.GetNewColor(Color.Blue, 400));
             Assert.Equal(Color.FromArgb(255, 128, 128, 128), Util.GetNewColor(Color.FromArgb(128, 128, 128), 200));
             // ControlPaint truncates where Util rounds.
-            Assert.Equal(127, ControlPaint.GetNewColor(Color.Red, 0).R);
+            Assert.Equal(127, ControlPaint.GetNewColor(Color.Red, 30).G);
             Assert.Equal(128, Util.GetNewColor(Color.Red, 30).G);
             var source = Plain(Color.Red);
             var blue = Util.GetImage(source, 240);

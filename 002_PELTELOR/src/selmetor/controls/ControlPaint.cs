@@ -19,6 +19,7 @@ namespace selmetor.controls.util
 		public static void SetImageAlpha(Image img , int alpha)
 		{
 			Bitmap bitmap = new Bitmap(img);
+			bitmap.Dispose();
 		}
 
 		/// <summary>
@@ -46,7 +47,9 @@ namespace selmetor.controls.util
 			// A hue of 400 becomes 360, and ConvertHSBToRGB treats 360 as 0, which is red.
 			if(hue > 360) hue = 360;
 			else if(hue < 0) hue = 0;
-			ConvertHSBToRGB(hue , c.GetSaturation() , c.GetBrightness() , out r , out g , out b);
+			float max = Math.Max(c.R , Math.Max(c.G , c.B)) / 255.0F;
+			float min = Math.Min(c.R , Math.Min(c.G , c.B)) / 255.0F;
+			ConvertHSBToRGB(hue , max == 0 ? 0 : (max - min) / max , max , out r , out g , out b);
 			
 			// The conversion returns channels from 0 to 1, and the cast truncates them. A channel
 			// of 0.5 becomes 127.5 and then 127.
