@@ -444,7 +444,8 @@ namespace selmetor.controls
             SelmetorAPI.SetBkMode(hMemDC, 1);
             // The font height is the negative of 9 scaled by a device-capability value over 72, so
             // it follows the device's scale.
-            SelmetorAPI.SelectObject(hMemDC, SelmetorAPI.CreateFont(checked(0 - SelmetorAPI.MulDiv(9.0f, SelmetorAPI.GetDeviceCaps(hMemDC, 90), 72.0f)), 0, 0, 0, 400, 0, 0, 0, 1, 0, 0, 0, 48, "宋体"));
+            var hFont = SelmetorAPI.CreateFont(checked(0 - SelmetorAPI.MulDiv(9.0f, SelmetorAPI.GetDeviceCaps(hMemDC, 90), 72.0f)), 0, 0, 0, 400, 0, 0, 0, 1, 0, 0, 0, 48, "宋体");
+            SelmetorAPI.SelectObject(hMemDC, hFont);
             // Text rectangle runs from (2, 1) to (w - 1, h - 1), leaving room for the border and
             // keeping clear of the arrow column.
             SelmetorAPI.SetRect(ref r, 2, 1, checked(w - 1), checked(h - 1));
@@ -472,6 +473,7 @@ namespace selmetor.controls
             // The memory context is deleted before the HDC is released, and the HDC must be
             // released before the Graphics object is used again.
             SelmetorAPI.DeleteDC(hMemDC);
+            SelmetorAPI.DeleteObject(hFont);
             e.Graphics.ReleaseHdc(dc);
         }
 
