@@ -28,6 +28,11 @@ namespace selmetor.controls
             base.Close();
 
         }
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            this.Hook.Stop(true, true, true);
+            base.OnFormClosed(e);
+        }
         [DllImport("user32", EntryPoint = "LoadIconA", CharSet = CharSet.Ansi, SetLastError = true, ExactSpelling = true)]
         public static extern int LoadIcon(int hInstance, [MarshalAs(UnmanagedType.VBByRefStr)] ref string lpIconName);
 
@@ -281,10 +286,11 @@ namespace selmetor.controls
                         // The low word of lParam holds the screen X and the high word the screen
                         // Y; subtracting the form location gives window-relative coordinates.
                         // Example: lParam 0x00C80190 at Location (100, 50) gives x = 400 - 100 =
-                        // 300 and y = 200 - 50 = 150. Modulo and division by 65536 only split the
-                        // words correctly while both screen coordinates are zero or positive.
-                        x = m.LParam.ToInt32() % 65536 - Location.X;
-                        y = m.LParam.ToInt32() / 65536 - Location.Y;
+                        // 300 and y = 200 - 50 = 150. Each word is read as a signed 16-bit value so
+                        // screen coordinates left of or above the primary monitor stay negative.
+                        int lp = unchecked((int)m.LParam.ToInt64());
+                        x = unchecked((short)(lp & 0xFFFF)) - Location.X;
+                        y = unchecked((short)(lp >> 16)) - Location.Y;
 
                         CaptionButt newButt = this.GetCaptionButton(new Point(x, y));
                         Rectangle rtExit = new Rectangle(this.Width - this.CaptionButtonSize.Width * 3, this.bordY, this.CaptionButtonSize.Width * 3, this.titleHeigth);
@@ -305,6 +311,7 @@ namespace selmetor.controls
                             this.OnNCMouseMove(g, butt, ButtonState.Noraml);
                             butt = newButt;
                             this.OnNCMouseMove(g, butt, ButtonState.Active);
+                            g.Dispose();
                             API.ReleaseDC(Handle.ToInt32(), rdc);
 
 
@@ -764,9 +771,15 @@ namespace selmetor.controls
             graphics1.DrawImage(bitmap, 0, 0);
 
             graphics1.Dispose();
+            bitmap1.Dispose();
              g.DrawImage(bitmap, r);
+             bitmap.Dispose();
 
-             g.DrawString(this.Text, new Font("宋体", 10, FontStyle.Bold), new SolidBrush(Color.White), (float)(bordX + r.Width + 2), r.Y);
+             using (Font titleFont = new Font("宋体", 10, FontStyle.Bold))
+             using (SolidBrush titleBrush = new SolidBrush(Color.White))
+             {
+                 g.DrawString(this.Text, titleFont, titleBrush, (float)(bordX + r.Width + 2), r.Y);
+             }
 
              // The buttons are placed from right to left, starting 1 pixel inside the right
              // border; each next one moves left by its width plus a 1-pixel gap. These rectangles
