@@ -114,6 +114,10 @@ namespace Tests
                 Assert.Equal(2, tabs.SelectedIndex);
                 Assert.Equal(1, changes);
                 Assert.Equal(new Rectangle(64, 0, 32, 32), tabs.GetTabRect(2));
+                // The selected last page goes; choosing another page still works.
+                tabs.GTabPages.Remove(pages[2]);
+                tabs.SelectedIndex = 0;
+                Assert.True(pages[0].Visible);
             }
         }
 

@@ -206,7 +206,11 @@ namespace selmetor.controls
                 sf.LineAlignment = StringAlignment.Far;
                 sf.Alignment = StringAlignment.Center;
                 //draw text
-                g.DrawString(gtp.Text, Font, new SolidBrush(ForeColor), r, sf);
+                using (SolidBrush brush = new SolidBrush(ForeColor))
+                {
+                    g.DrawString(gtp.Text, Font, brush, r, sf);
+                }
+                sf.Dispose();
             }
 
         }
@@ -219,9 +223,9 @@ namespace selmetor.controls
             {
                 if (_SelectedIndex != value && value > -1 && value < GTabPages.Count)
                 {
-                    // The old page is found by the stored index, so that index must still name a
-                    // page when the selection changes.
-                    GTabPages[_SelectedIndex].Hide();
+                    // The old page is found by the stored index and is hidden only when that
+                    // index still names a page.
+                    if (_SelectedIndex < GTabPages.Count) GTabPages[_SelectedIndex].Hide();
                     GTabPages[value].Show();
                     _SelectedIndex = value;
                     if (SelectedIndexChanged != null) SelectedIndexChanged(this, new EventArgs());
