@@ -74,9 +74,14 @@ namespace selmetor.controls
 						// pass through unchanged.
 						g.DrawImage(source, rtSource , 0 , 0 , this.ClientRectangle.Width, this.ClientRectangle.Height, GraphicsUnit.Pixel,imgAttr);
 						g.Dispose();
+						source.Dispose();
+						imgAttr.Dispose();
 						// The picture box gets a clone of target, so the image it holds does not
 						// share target's bitmap.
+						Image oldImage = pictureBox.Image;
 						pictureBox.Image = (Image) target.Clone();
+						target.Dispose();
+						if (oldImage != null) oldImage.Dispose();
 						break;
 					case 0x0114:
 					case 0x0115:
