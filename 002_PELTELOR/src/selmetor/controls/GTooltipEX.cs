@@ -108,7 +108,7 @@ namespace selmetor.controls
 			SendMessage(ttnw.Handle, Marshal.SystemDefaultCharSize == 2 ? TTM_ADDTOOLW : TTM_ADDTOOLA, 0, CreateT(text));
 			// The point is packed with Y in the high word and X in the low word, e.g. (100, 50)
 			// gives 50 << 16 | 100 = 3276900.
-			API.SendMessage(ttnw.Handle, TTM_TRACKPOSITION, 0, p.Y << 16 | p.X);	
+			API.SendMessage(ttnw.Handle, TTM_TRACKPOSITION, 0, p.Y << 16 | (p.X & 0xFFFF));	
 			SendMessage(ttnw.Handle, TTM_TRACKACTIVATE, 1, CreateT(null));
 		}
 
