@@ -42,6 +42,7 @@ public partial class ToolBar : System.Windows.Forms.PictureBox {
     private bool[] marrSplitter;
     private int mintWidthSum;
     private int mintButtons;
+    private int mhMemBitmap;
 
     /// <summary>
     /// These are the pressed and hovered slot indexes, with -1 meaning none. When painting, the
@@ -184,6 +185,7 @@ public partial class ToolBar : System.Windows.Forms.PictureBox {
         // memory DC is deleted and the HDC is released on every paint.
         common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, mhMemDC, e.ClipRectangle.Left, e.ClipRectangle.Top, 13369376);
         common.API.DeleteDC(mhMemDC);
+        common.API.DeleteObject(mhMemBitmap);
         e.Graphics.ReleaseHdc(hDC);
     }
 
@@ -195,7 +197,7 @@ public partial class ToolBar : System.Windows.Forms.PictureBox {
         var mhMemDC = common.API.CreateCompatibleDC(hDC);
         var mhBitmap = common.API.CreateCompatibleBitmap(hDC, ClientSize.Width, ClientSize.Height);
         var mhPrevBitmap = common.API.SelectObject(mhMemDC, mhBitmap.ToInt32());
-        common.API.DeleteObject(mhBitmap.ToInt32());
+        mhMemBitmap = mhBitmap.ToInt32();
         common.API.DeleteObject(mhPrevBitmap);
         return mhMemDC;
     }
