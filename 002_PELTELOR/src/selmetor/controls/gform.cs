@@ -97,6 +97,7 @@ namespace selmetor.controls
 
 		private bool sizing;
 		private int XXX=8;
+		private Bitmap ownedBackground;
 
 		private Color borderColor = Color.Gold;
 		private GBorderStyle gBorderStyle = GBorderStyle.Null;
@@ -245,9 +246,11 @@ namespace selmetor.controls
 			
 			if(isRound)
 			{
-				g.DrawPath(pen,GetPath(rect));
+				using(GraphicsPath path = GetPath(rect))
+					g.DrawPath(pen,path);
 			}
 			else g.DrawRectangle(pen, rect);
+			pen.Dispose();
 		}
 		#endregion
 
@@ -683,7 +686,10 @@ namespace selmetor.controls
 			Graphics g = Graphics.FromImage(bitmap);
 			DrawBackGround(g);
 			g.Dispose();
+			Bitmap old = ownedBackground;
+			ownedBackground = bitmap;
 			BackgroundImage = bitmap;
+			if(old != null && old != BackgroundImage) old.Dispose();
 		}
 
 		protected virtual void DrawBackGround(Graphics g)
@@ -778,7 +784,8 @@ namespace selmetor.controls
 			
 			// Fill first so transparent pixels in the skin show the back colour and not stale
 			// content.
-			g.FillRectangle(new SolidBrush(this.BackColor), this.ClientRectangle);
+			using(SolidBrush brush = new SolidBrush(this.BackColor))
+				g.FillRectangle(brush, this.ClientRectangle);
 			g.DrawImage(BackgroundImage, this.ClientRectangle);
 		}
 
