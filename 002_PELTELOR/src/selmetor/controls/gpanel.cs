@@ -33,6 +33,7 @@ namespace selmetor.controls
 					rect.Offset(-1,-1);
 				try
 				{
+					ImageAnimator.UpdateFrames(BackgroundImage);
 					g.DrawImage(BackgroundImage, rect, this.ClientRectangle, GraphicsUnit.Pixel);
 				}
 				catch(Exception ex)
@@ -45,19 +46,24 @@ namespace selmetor.controls
 			DrawBorder(e);
 		}
 		/// <summary>
-		/// Runs on ImageAnimator's timer: it moves to the next frame and repaints.
+		/// Runs on ImageAnimator's timer: it requests a repaint, which moves to the next frame.
 		/// </summary>
 		private void OnAnimate(object sender, EventArgs e)
 		{
 			try
 			{
-				System.Drawing.ImageAnimator.UpdateFrames();
 				Invalidate();
 			}
 			catch(Exception ex)
 			{
 				selmetor.utility.Diagnostics.Debug.Write(ex);
 			}
+		}
+		protected override void Dispose(bool disposing)
+		{
+			if(disposing && BackgroundImage != null)
+				ImageAnimator.StopAnimate(BackgroundImage, new EventHandler(OnAnimate));
+			base.Dispose(disposing);
 		}
 		public override Image BackgroundImage
 		{
@@ -94,13 +100,15 @@ namespace selmetor.controls
 				g.TranslateTransform(-Left,-Top);
 				InvokePaintBackground(this.Parent, new PaintEventArgs(g,Bounds));
 				g.Restore(state);
+				state = g.Save();
 				g.TranslateTransform(-Left,-Top);
 				InvokePaint(this.Parent, new PaintEventArgs(g, this.Bounds));
 				g.Restore(state);
 			}
 			else
 			{
-				g.FillRectangle(new SolidBrush(this.BackColor), this.ClientRectangle);
+				using(SolidBrush brush = new SolidBrush(this.BackColor))
+					g.FillRectangle(brush, this.ClientRectangle);
 			}
         }
 	}
@@ -147,15 +155,18 @@ namespace selmetor.controls
 			// Text is drawn centred both ways and trimmed with an ellipsis when it does not fit.
 			if(_text!=string.Empty)
 			{
-				StringFormat sf = new StringFormat();
+				using(StringFormat sf = new StringFormat())
+				using(SolidBrush brush = new SolidBrush(this.ForeColor))
+				{
 				sf.Trimming = StringTrimming.EllipsisCharacter;
 				sf.LineAlignment = StringAlignment.Center;
 				sf.Alignment = StringAlignment.Center;
 				e.Graphics.DrawString(Text,
 					this.Font,
-					new SolidBrush(this.ForeColor),
+					brush,
 					this.ClientRectangle,
 					sf);
+				}
 			}
 		}
 		protected override void OnPaintBackground(PaintEventArgs pevent)
