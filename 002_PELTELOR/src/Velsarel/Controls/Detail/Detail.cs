@@ -52,7 +52,9 @@ namespace Velsarel.Controls.Detail
             int RecordCount = 0;
             if (WebContext.GetQueryString("Page", true) != "")
             {
-                Pagers.PageIndex = Convert.ToInt32(WebContext.GetQueryString("Page", true));
+                int page;
+                if (int.TryParse(WebContext.GetQueryString("Page", true), out page))
+                    Pagers.PageIndex = page;
             }
 
             DataTable dt = new Bill.ListBill().ListReturnTable("Table_InfoDetail", "InfoID=" + GetInfoId(), Pagers.PageIndex, Pagers.PageSize, "PostDate asc", ref RecordCount); //显示所有,无论属性如何
