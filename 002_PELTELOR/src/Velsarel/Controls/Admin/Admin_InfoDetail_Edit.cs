@@ -143,7 +143,9 @@ namespace Velsarel.Controls.Admin
 			DetailModel.InfoID=infoID;
 			DetailModel.Title = Title.Text.Trim();
 			DetailModel.Detail = Detail.Text;
-			DetailModel.OrderBy = Convert.ToInt32(OrderBy.Text.Trim());
+			int orderBy;
+			int.TryParse(OrderBy.Text.Trim(), out orderBy);
+			DetailModel.OrderBy = orderBy;
 			DetailModel.PostDate = Convert.ToDateTime(PostDate.Text.Trim());
 			if(WebContext.GetQueryInt("Id",0)>0)
 			{
