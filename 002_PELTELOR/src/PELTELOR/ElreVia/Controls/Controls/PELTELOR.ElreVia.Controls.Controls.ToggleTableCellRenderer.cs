@@ -37,6 +37,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			Pen focusPen = GetFocusPen(tableView, nRow, nColumn);
 
 			g.FillRectangle(backBrush, cellRect);
+			backBrush.Dispose();
 
 			if (focusPen != null)
 			{
