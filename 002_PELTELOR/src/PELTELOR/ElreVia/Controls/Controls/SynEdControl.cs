@@ -227,7 +227,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         if (_fvm.IsLineVisible(nLine))
         {
           string strLine = _buffer.GetLineText(nLine);
-          bool bEmpty = false;
+          bool bEmpty = true;
           for (int i = 0; i < strLine.Length; i++)
           {
             switch (strLine[i])
@@ -242,7 +242,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (bEmpty)
               break;
           }
-          if (!bEmpty)
+          if (bEmpty)
           {
             offset = _buffer.GetLineEndOffset(nLine) - 1;
             break;
