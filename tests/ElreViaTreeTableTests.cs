@@ -120,7 +120,7 @@ namespace Tests
 
 		#endregion
 
-		#region issue 5: TreeTableView
+		#region TreeTableView
 
 		[Fact]
 		public void TreeTable_ShowsThreeLevels_ExpandCollapseSelectSort()
@@ -363,7 +363,7 @@ namespace Tests
 
 		#endregion
 
-		#region issue 6: editing and editors
+		#region editing and editors
 
 		/// <summary>A shown view of one row: a name column and one column with the editor, holding value.</summary>
 		static TreeTableView OneCell(ITreeTableViewEditor editor, object value, out Node node, out Form form)
@@ -612,7 +612,7 @@ namespace Tests
 
 		#endregion
 
-		#region issue 7: property grid
+		#region property grid
 
 		class Settings
 		{
