@@ -54,7 +54,7 @@ namespace selmetor.common
 		static readonly bool OnWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
 
 		#region Win32 declarations
-		static class W
+		static class Win32
 		{
 			[DllImport("user32")] public static extern int ReleaseCapture();
 			[DllImport("user32")] public static extern int SetCapture(int hwnd);
@@ -148,7 +148,7 @@ namespace selmetor.common
 		#region windows, capture and messages
 		public static int ReleaseCapture()
 		{
-			if (OnWindows) return W.ReleaseCapture();
+			if (OnWindows) return Win32.ReleaseCapture();
 			if (captured != null && !captured.IsDisposed) captured.Capture = false;
 			captured = null;
 			return 1;
@@ -156,7 +156,7 @@ namespace selmetor.common
 
 		public static int SetCapture(int hwnd)
 		{
-			if (OnWindows) return W.SetCapture(hwnd);
+			if (OnWindows) return Win32.SetCapture(hwnd);
 			Control c = Ctl(hwnd);
 			int old = GetCapture();
 			// As with X11 pointer grabs, a window that is not shown cannot take the capture.
@@ -175,13 +175,13 @@ namespace selmetor.common
 
 		public static int GetCapture()
 		{
-			if (OnWindows) return W.GetCapture();
+			if (OnWindows) return Win32.GetCapture();
 			return captured != null && !captured.IsDisposed && captured.Capture ? captured.Handle.ToInt32() : 0;
 		}
 
 		public static int GetClientRect(int hwnd, ref RECT r)
 		{
-			if (OnWindows) return W.GetClientRect(hwnd, ref r);
+			if (OnWindows) return Win32.GetClientRect(hwnd, ref r);
 			Control c = Ctl(hwnd);
 			if (c == null) return 0;
 			SetRect(ref r, 0, 0, c.ClientSize.Width, c.ClientSize.Height);
@@ -190,7 +190,7 @@ namespace selmetor.common
 
 		public static int GetWindowRect(int hwnd, ref RECT r)
 		{
-			if (OnWindows) return W.GetWindowRect(hwnd, ref r);
+			if (OnWindows) return Win32.GetWindowRect(hwnd, ref r);
 			Control c = Ctl(hwnd);
 			if (c == null) return 0;
 			Rectangle b = c.Parent == null ? c.Bounds : c.Parent.RectangleToScreen(c.Bounds);
@@ -200,7 +200,7 @@ namespace selmetor.common
 
 		public static int GetCursorPos(ref POINTAPI p)
 		{
-			if (OnWindows) return W.GetCursorPos(ref p);
+			if (OnWindows) return Win32.GetCursorPos(ref p);
 			Point m = Cursor.Position;
 			p.X = m.X;
 			p.Y = m.Y;
@@ -209,7 +209,7 @@ namespace selmetor.common
 
 		public static int SetWindowLong(int hwnd, int index, int value)
 		{
-			if (OnWindows) return W.SetWindowLong(hwnd, index, value);
+			if (OnWindows) return Win32.SetWindowLong(hwnd, index, value);
 			// The extended styles (topmost tool window) are given by the popup host of SetParent.
 			return 0;
 		}
@@ -220,7 +220,7 @@ namespace selmetor.common
 		/// </summary>
 		public static int SetParent(int child, int parent)
 		{
-			if (OnWindows) return W.SetParent(child, parent);
+			if (OnWindows) return Win32.SetParent(child, parent);
 			Control c = Ctl(child);
 			if (c == null) return 0;
 			Control old = c.Parent;
@@ -285,13 +285,13 @@ namespace selmetor.common
 
 		public static int SendMessage(int hwnd, int msg, int wParam, ref int lParam)
 		{
-			if (OnWindows) return W.SendMessage(hwnd, msg, wParam, ref lParam);
+			if (OnWindows) return Win32.SendMessage(hwnd, msg, wParam, ref lParam);
 			return Managed(new IntPtr(hwnd), msg).ToInt32();
 		}
 
 		public static IntPtr SendMessage(IntPtr hwnd, int msg, int wParam, int lParam)
 		{
-			if (OnWindows) return W.SendMessage(hwnd, msg, new IntPtr(wParam), new IntPtr(lParam));
+			if (OnWindows) return Win32.SendMessage(hwnd, msg, new IntPtr(wParam), new IntPtr(lParam));
 			return Managed(hwnd, msg);
 		}
 
@@ -302,7 +302,7 @@ namespace selmetor.common
 
 		public static IntPtr SendMessage(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam)
 		{
-			if (OnWindows) return W.SendMessage(hwnd, msg, wParam, lParam);
+			if (OnWindows) return Win32.SendMessage(hwnd, msg, wParam, lParam);
 			return Managed(hwnd, msg);
 		}
 
@@ -323,7 +323,7 @@ namespace selmetor.common
 
 		public static bool PostMessage(IntPtr hwnd, int msg, int wParam, int lParam)
 		{
-			if (OnWindows) return W.PostMessage(hwnd, msg, wParam, lParam);
+			if (OnWindows) return Win32.PostMessage(hwnd, msg, wParam, lParam);
 			// SC_CONTEXTHELP: the form's help is asked for, as the help mode would on a click.
 			Form f = Control.FromHandle(hwnd) as Form;
 			System.Reflection.MethodInfo help = typeof(Form).GetMethod("OnHelpButtonClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
@@ -335,7 +335,7 @@ namespace selmetor.common
 
 		public static IntPtr GetWindowDC(IntPtr hwnd)
 		{
-			if (OnWindows) return W.GetWindowDC(hwnd);
+			if (OnWindows) return Win32.GetWindowDC(hwnd);
 			Control c = Control.FromHandle(hwnd);
 			if (c == null) return IntPtr.Zero;
 			Graphics g = c.CreateGraphics();
@@ -346,7 +346,7 @@ namespace selmetor.common
 
 		public static int ReleaseDC(int hwnd, IntPtr hdc)
 		{
-			if (OnWindows) return W.ReleaseDC(hwnd, hdc);
+			if (OnWindows) return Win32.ReleaseDC(hwnd, hdc);
 			Graphics g;
 			lock (windowDCs)
 			{
@@ -360,7 +360,7 @@ namespace selmetor.common
 
 		public static int CreateRoundRectRgn(int x1, int y1, int x2, int y2, int w, int h)
 		{
-			if (OnWindows) return W.CreateRoundRectRgn(x1, y1, x2, y2, w, h);
+			if (OnWindows) return Win32.CreateRoundRectRgn(x1, y1, x2, y2, w, h);
 			GraphicsPath path = new GraphicsPath();
 			Rectangle r = Rectangle.FromLTRB(x1, y1, x2 - 1, y2 - 1);
 			path.AddArc(r.Left, r.Top, w, h, 180, 90);
@@ -373,7 +373,7 @@ namespace selmetor.common
 
 		public static int SetWindowRgn(IntPtr hwnd, int rgn, bool redraw)
 		{
-			if (OnWindows) return W.SetWindowRgn(hwnd, rgn, redraw);
+			if (OnWindows) return Win32.SetWindowRgn(hwnd, rgn, redraw);
 			Control c = Control.FromHandle(hwnd);
 			Region region = Get<Region>(rgn);
 			if (c == null || region == null) return 0;
@@ -386,20 +386,20 @@ namespace selmetor.common
 		#region device contexts and GDI objects
 		public static IntPtr CreateCompatibleDC(IntPtr hdc)
 		{
-			if (OnWindows) return W.CreateCompatibleDC(hdc);
+			if (OnWindows) return Win32.CreateCompatibleDC(hdc);
 			return new IntPtr(Add(new MemDC()));
 		}
 
 		public static IntPtr CreateCompatibleBitmap(IntPtr hdc, int w, int h)
 		{
-			if (OnWindows) return W.CreateCompatibleBitmap(hdc, w, h);
+			if (OnWindows) return Win32.CreateCompatibleBitmap(hdc, w, h);
 			return new IntPtr(Add(new Bitmap(Math.Max(w, 1), Math.Max(h, 1))));
 		}
 
 		/// <summary>Selects a bitmap or a font into a DC and returns the object it replaces.</summary>
 		public static int SelectObject(IntPtr hdc, int obj)
 		{
-			if (OnWindows) return W.SelectObject(hdc, obj);
+			if (OnWindows) return Win32.SelectObject(hdc, obj);
 			MemDC dc = Get<MemDC>(hdc.ToInt64());
 			if (dc == null) return 0;
 			object o = Get<object>(obj);
@@ -423,7 +423,7 @@ namespace selmetor.common
 		/// <summary>As in GDI, an object still selected into a DC is not deleted.</summary>
 		public static int DeleteObject(int obj)
 		{
-			if (OnWindows) return W.DeleteObject(obj);
+			if (OnWindows) return Win32.DeleteObject(obj);
 			lock (objects)
 			{
 				object o;
@@ -442,7 +442,7 @@ namespace selmetor.common
 
 		public static int DeleteDC(IntPtr hdc)
 		{
-			if (OnWindows) return W.DeleteDC(hdc);
+			if (OnWindows) return Win32.DeleteDC(hdc);
 			MemDC dc = Get<MemDC>(hdc.ToInt64());
 			if (dc == null) return 0;
 			lock (objects)
@@ -457,7 +457,7 @@ namespace selmetor.common
 
 		public static int GetDeviceCaps(IntPtr hdc, int index)
 		{
-			if (OnWindows) return W.GetDeviceCaps(hdc, index);
+			if (OnWindows) return Win32.GetDeviceCaps(hdc, index);
 			switch (index)
 			{
 				case HORZRES: return Screen.PrimaryScreen.Bounds.Width;
@@ -469,7 +469,7 @@ namespace selmetor.common
 
 		public static int SetBkMode(IntPtr hdc, int mode)
 		{
-			if (OnWindows) return W.SetBkMode(hdc, mode);
+			if (OnWindows) return Win32.SetBkMode(hdc, mode);
 			MemDC dc = Get<MemDC>(hdc.ToInt64());
 			if (dc == null) return 0;
 			int old = dc.BkMode;
@@ -479,14 +479,14 @@ namespace selmetor.common
 
 		public static int CreateSolidBrush(int color)
 		{
-			if (OnWindows) return W.CreateSolidBrush(color);
+			if (OnWindows) return Win32.CreateSolidBrush(color);
 			return Add(new SolidBrush(ToColor(color)));
 		}
 
 		public static int CreateFont(int h, int w, int esc, int orient, int weight, int italic, int underline, int strike,
 			int charset, int outPrec, int clipPrec, int quality, int pitch, string face)
 		{
-			if (OnWindows) return W.CreateFont(h, w, esc, orient, weight, italic, underline, strike, charset, outPrec, clipPrec, quality, pitch, face);
+			if (OnWindows) return Win32.CreateFont(h, w, esc, orient, weight, italic, underline, strike, charset, outPrec, clipPrec, quality, pitch, face);
 			FontStyle style = (weight >= 700 ? FontStyle.Bold : 0) | (italic != 0 ? FontStyle.Italic : 0)
 				| (underline != 0 ? FontStyle.Underline : 0) | (strike != 0 ? FontStyle.Strikeout : 0);
 			// A negative height is the character height in pixels.
@@ -513,7 +513,7 @@ namespace selmetor.common
 
 		public static bool BitBlt(IntPtr dst, int x, int y, int w, int h, IntPtr src, int sx, int sy, int rop)
 		{
-			if (OnWindows) return W.BitBlt(dst, x, y, w, h, src, sx, sy, rop);
+			if (OnWindows) return Win32.BitBlt(dst, x, y, w, h, src, sx, sy, rop);
 			MemDC source = Get<MemDC>(src.ToInt64());
 			if (source == null || source.Bitmap == null) return false;
 			bool owned;
@@ -527,7 +527,7 @@ namespace selmetor.common
 		#region drawing
 		public static int DrawText(IntPtr hdc, string text, int len, ref RECT r, int format)
 		{
-			if (OnWindows) return W.DrawText(hdc, text, len, ref r, format);
+			if (OnWindows) return Win32.DrawText(hdc, text, len, ref r, format);
 			MemDC dc = Get<MemDC>(hdc.ToInt64());
 			if (dc == null || dc.Graphics == null || text == null) return 0;
 			Font font = Get<Font>(dc.FontHandle) ?? Control.DefaultFont;
@@ -545,7 +545,7 @@ namespace selmetor.common
 		/// <summary>Draws a 3D edge: raised or sunken lines on the sides the flags name.</summary>
 		public static bool DrawEdge(IntPtr hdc, ref RECT r, int edge, int flags)
 		{
-			if (OnWindows) return W.DrawEdge(hdc, ref r, edge, flags);
+			if (OnWindows) return Win32.DrawEdge(hdc, ref r, edge, flags);
 			MemDC dc = Get<MemDC>(hdc.ToInt64());
 			if (dc == null || dc.Graphics == null) return false;
 			bool sunken = (edge & (BDR_SUNKENOUTER | BDR_SUNKENINNER)) != 0 && (edge & BDR_RAISEDOUTER) == 0;
@@ -566,7 +566,7 @@ namespace selmetor.common
 
 		public static bool DrawIconEx(IntPtr hdc, int x, int y, IntPtr hIcon, int w, int h, int step, int brush, int flags)
 		{
-			if (OnWindows) return W.DrawIconEx(hdc, x, y, hIcon, w, h, step, brush, flags);
+			if (OnWindows) return Win32.DrawIconEx(hdc, x, y, hIcon, w, h, step, brush, flags);
 			MemDC dc = Get<MemDC>(hdc.ToInt64());
 			if (dc == null || dc.Graphics == null || hIcon == IntPtr.Zero) return false;
 			using (Bitmap b = IconBitmap(hIcon))
@@ -577,7 +577,7 @@ namespace selmetor.common
 		/// <summary>Only the icon kind is drawn; with DSS_MONO its shape is filled with the brush.</summary>
 		public static bool DrawState(IntPtr hdc, int hBrush, int func, IntPtr data, int wData, int x, int y, int cx, int cy, int flags)
 		{
-			if (OnWindows) return W.DrawState(hdc, hBrush, func, data, wData, x, y, cx, cy, flags);
+			if (OnWindows) return Win32.DrawState(hdc, hBrush, func, data, wData, x, y, cx, cy, flags);
 			MemDC dc = Get<MemDC>(hdc.ToInt64());
 			if (dc == null || dc.Graphics == null || (flags & 0xF) != 3) return false;
 			SolidBrush brush = Get<SolidBrush>(hBrush);

@@ -248,10 +248,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		/// </summary>
 		public Color[] Colors
 		{
-			get { return s_colors; }
+			get { return _colors; }
 			set
 			{
-				s_colors = value;
+				_colors = value;
 				_bUseColorDialogImmediately = false;
 			}
 		}
@@ -327,8 +327,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			ColorPicker colorPicker = null;
 			if (_namedColors != null)
 				colorPicker = new ColorPicker(_namedColors, _bAllowAdditionalColors);
-			else if (s_colors != null)
-				colorPicker = new ColorPicker(s_colors);
+			else if (_colors != null)
+				colorPicker = new ColorPicker(_colors);
 			else if (_bAllowEmptyColor == true)
 				colorPicker = new ColorPicker(true, _bAllowEmptyColor);
 			else
@@ -339,7 +339,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			panel.Bounds = bounds;
 
 			Button button = null;
-			if (s_colors == null && _bAllowAdditionalColors)
+			if (_colors == null && _bAllowAdditionalColors)
 			{
 				button = new Button();
 				string dots = "...";
@@ -371,7 +371,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			}
 			colorPicker.Tag = value != null ? value.GetType() : null;
 			panel.Controls.Add(colorPicker);
-			if (s_colors == null && _bAllowAdditionalColors)
+			if (_colors == null && _bAllowAdditionalColors)
 				panel.Controls.Add(button);
 			return panel;
 		}
@@ -491,7 +491,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		#endregion 
 
 		#region fields
-		private Color[] s_colors;
+		private Color[] _colors;
 		private static int[]	 s_CustomColors;
 		private readonly object[][] _namedColors;
 		private readonly bool _bAllowEmptyColor = false;				// indicator to show or to hide the empty color

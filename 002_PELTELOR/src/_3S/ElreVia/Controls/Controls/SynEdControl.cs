@@ -1531,7 +1531,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 if (_fvm.IsLineVisible(i))
                 {
                     string line = _buffer.GetLineText(i);
-                    bool noTabsOrSpaces = false;
+                    bool bNonBlankFound = false;
                     for (int j = 0; j < line.Length; ++j)
                     {
                         switch (line[j])
@@ -1540,14 +1540,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
                             case ' ':
                                 break;
                             default:
-                                noTabsOrSpaces = true;
+                                bNonBlankFound = true;
                                 break;
                         }
-                        if (noTabsOrSpaces)
+                        if (bNonBlankFound)
                             break;
                     }
 
-                    if (!noTabsOrSpaces)
+                    if (!bNonBlankFound)
                     {
                         nDest = _buffer.GetLineStartOffset(i);
                         break;
