@@ -113,7 +113,7 @@ namespace Example
 				m.AddColumn("Expression", HorizontalAlignment.Left, LabelTreeTableViewRenderer.NormalString, ExpressionTextBoxTreeTableViewEditor.TextBox, true);
 				m.AddColumn("Range 0..100", HorizontalAlignment.Right, LabelTreeTableViewRenderer.NormalString, new SetValueRangeTextBoxTreeTableViewEditor("0;100"), true);
 				m.AddColumn("String choice", HorizontalAlignment.Left, LabelTreeTableViewRenderer.NormalString, new StringChoiceTreeTableViewEditor(Choices), true);
-				m.AddColumn("Icon combo", HorizontalAlignment.Left, IconLabelTreeTableViewRenderer.NormalString, new DemoIconComboEditor(IconItems()), true);
+				m.AddColumn("Icon combo", HorizontalAlignment.Left, IconLabelTreeTableViewRenderer.NormalString, new IconComboBoxTreeTableViewEditor(IconItems()), true);
 				m.AddColumn("File", HorizontalAlignment.Left, LabelTreeTableViewRenderer.PathString, new FileTreeTableViewEditor("All files|*.*", "Pick a file"), true);
 				m.AddColumn("Folder", HorizontalAlignment.Left, LabelTreeTableViewRenderer.PathString, new FolderTreeTableViewEditor("Pick a folder", true), true);
 				m.AddColumn("Font dialog", HorizontalAlignment.Left, LabelTreeTableViewRenderer.NormalString, FontTreeTableViewEditor.FontEditor, true);
@@ -204,14 +204,6 @@ namespace Example
 				Icon icon = Icon.FromHandle(((Bitmap)s_icon).GetHicon());
 				return new IconComboBoxItem[] { new IconComboBoxItem("entry 0", icon, s_iconEntries[0]), new IconComboBoxItem("entry 1", icon, s_iconEntries[1]) };
 			}
-		}
-
-		/// <summary>The icon combo editor for cells that hold an item's tag, the value its AcceptEdit writes.</summary>
-		internal class DemoIconComboEditor : IconComboBoxTreeTableViewEditor
-		{
-			public DemoIconComboEditor(IEnumerable<IconComboBoxItem> items) : base(items) { }
-
-			public override int GetIndexToSelect(object value) { return Array.FindIndex(Items, item => item.Tag == value); }
 		}
 
 		/// <summary>Link tokens: "open" is a link; a click writes to the status line.</summary>
