@@ -496,17 +496,17 @@ namespace selmetor.controls
                 {
                     // In DrawEdge terms, 2 is BDR_SUNKENOUTER, 4 is BDR_RAISEDINNER and 15 is
                     // BF_RECT.
-                    selmetor.common.API.DrawEdge(memDC, ref rect, 2, 15);
+                    selmetor.common.API.DrawEdge(memDC, ref rect, selmetor.common.API.BDR_SUNKENOUTER, selmetor.common.API.BF_RECT);
                 }
                 else
                 {
-                    selmetor.common.API.DrawEdge(memDC, ref rect, 4, 15);
+                    selmetor.common.API.DrawEdge(memDC, ref rect, selmetor.common.API.BDR_RAISEDINNER, selmetor.common.API.BF_RECT);
                 }
             }
 
             selmetor.common.API.SetRect(ref rect, 0, 0, PictureBox1.Width, PictureBox1.Height);
             // 5 combines the raised outer and inner borders, giving the popup a raised outline.
-            selmetor.common.API.DrawEdge(memDC, ref rect, 5, 15);
+            selmetor.common.API.DrawEdge(memDC, ref rect, selmetor.common.API.BDR_RAISEDOUTER | selmetor.common.API.BDR_RAISEDINNER, selmetor.common.API.BF_RECT);
 
             selmetor.common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, memDC, e.ClipRectangle.Left, e.ClipRectangle.Top, 0xcc0020);
 

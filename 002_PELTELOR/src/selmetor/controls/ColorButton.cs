@@ -438,7 +438,7 @@ namespace selmetor.controls {
 
 			// A 9-point font is selected for the custom-color label; the old font is reselected
 			// afterwards and the created one deleted.
-			int hOldFont = selmetor.common.API.SelectObject(hMemDC, selmetor.common.API.CreateFont(-selmetor.common.API.MulDiv(9.0f, selmetor.common.API.GetDeviceCaps(hMemDC, 90), 72.0f), 0, 0, 0, selmetor.common.API.FW_NORMAL, 0, 0, 0, 1, 0, 0, 0, 48, "宋体"));
+			int hOldFont = selmetor.common.API.SelectObject(hMemDC, selmetor.common.API.CreateFont(-selmetor.common.API.MulDiv(9.0f, selmetor.common.API.GetDeviceCaps(hMemDC, selmetor.common.API.LOGPIXELSY), 72.0f), 0, 0, 0, selmetor.common.API.FW_NORMAL, 0, 0, 0, 1, 0, 0, 0, 48, "宋体"));
 			selmetor.common.API.RECT RECT = new selmetor.common.API.RECT();
 			selmetor.common.API.SetRect(ref RECT, 8, 8, 146, 26);
 			selmetor.common.API.SetBkMode(hMemDC, selmetor.common.API.TRANSPARENT);

@@ -441,10 +441,10 @@ namespace selmetor.controls
                         break;
                     }
             }
-            SelmetorAPI.SetBkMode(hMemDC, 1);
+            SelmetorAPI.SetBkMode(hMemDC, SelmetorAPI.TRANSPARENT);
             // The font height is the negative of 9 scaled by a device-capability value over 72, so
             // it follows the device's scale.
-            var hFont = SelmetorAPI.CreateFont(checked(0 - SelmetorAPI.MulDiv(9.0f, SelmetorAPI.GetDeviceCaps(hMemDC, 90), 72.0f)), 0, 0, 0, 400, 0, 0, 0, 1, 0, 0, 0, 48, "宋体");
+            int hFont = SelmetorAPI.CreateFont(checked(0 - SelmetorAPI.MulDiv(9.0f, SelmetorAPI.GetDeviceCaps(hMemDC, SelmetorAPI.LOGPIXELSY), 72.0f)), 0, 0, 0, SelmetorAPI.FW_NORMAL, 0, 0, 0, 1, 0, 0, 0, 48, "宋体");
             SelmetorAPI.SelectObject(hMemDC, hFont);
             // Text rectangle runs from (2, 1) to (w - 1, h - 1), leaving room for the border and
             // keeping clear of the arrow column.
@@ -454,7 +454,7 @@ namespace selmetor.controls
             try
             {
                 if (strText != null)
-                    SelmetorAPI.DrawText(hMemDC, strText, SelmetorAPI.lStrLen(Conversions.ToString(strText.Clone())), ref r, 36);
+                    SelmetorAPI.DrawText(hMemDC, strText, SelmetorAPI.lStrLen(Conversions.ToString(strText.Clone())), ref r, SelmetorAPI.DT_VCENTER | SelmetorAPI.DT_SINGLELINE);
             }
             catch (Exception exc)
             {
