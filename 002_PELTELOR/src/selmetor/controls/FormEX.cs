@@ -404,8 +404,8 @@ namespace selmetor.controls
                         // The region is one pixel larger than the window on each axis because
                         // CreateRoundRectRgn leaves out the right and bottom edges; 12 is the
                         // width and height of the ellipse used for each corner.
-                        int a = API.CreateRoundRectRgn(0, 0, this.Width + 1, this.Height + 1, 12, 12);
-                        API.SetWindowRgn(m.HWnd, a, true);
+                        int region = API.CreateRoundRectRgn(0, 0, this.Width + 1, this.Height + 1, 12, 12);
+                        API.SetWindowRgn(m.HWnd, region, true);
 
 
                     }
@@ -740,12 +740,12 @@ namespace selmetor.controls
 
             }
 
-            Bitmap bitmap1;
-            Graphics graphics1;
+            Bitmap iconCopy;
+            Graphics copyGraphics;
             Bitmap bitmap;
             Rectangle r;
-            Rectangle r1;
-            r1 = new Rectangle();
+            Rectangle buttonRect;
+            buttonRect = new Rectangle();
             r = new System.Drawing.Rectangle();
             API.RECT rt = new API.RECT();
             API.GetWindowRect(this.Handle.ToInt32(), ref rt);
@@ -759,19 +759,19 @@ namespace selmetor.controls
             r.Width = SystemInformation.SmallIconSize.Width;
             r.Height = SystemInformation.SmallIconSize.Height;
 
-            IntPtr ptr2;
+            IntPtr iconHandle;
             // Message 127 is WM_GETICON, which returns the window's icon handle.
-            ptr2 = API.SendMessage(base.Handle, 127, 0, 0);
+            iconHandle = API.SendMessage(base.Handle, 127, 0, 0);
 
-            bitmap = Bitmap.FromHicon(ptr2);
+            bitmap = Bitmap.FromHicon(iconHandle);
             //绘制图片
 
-            bitmap1 = new Bitmap(bitmap.Width, bitmap.Height);
-            graphics1 = Graphics.FromImage(bitmap1);
-            graphics1.DrawImage(bitmap, 0, 0);
+            iconCopy = new Bitmap(bitmap.Width, bitmap.Height);
+            copyGraphics = Graphics.FromImage(iconCopy);
+            copyGraphics.DrawImage(bitmap, 0, 0);
 
-            graphics1.Dispose();
-            bitmap1.Dispose();
+            copyGraphics.Dispose();
+            iconCopy.Dispose();
              g.DrawImage(bitmap, r);
              bitmap.Dispose();
 
@@ -785,11 +785,11 @@ namespace selmetor.controls
              // border; each next one moves left by its width plus a 1-pixel gap. These rectangles
              // are saved here and later used by GetCaptionButton and the hook handlers for hit
              // tests.
-             r1.X = this.Width - this.CaptionButtonSize.Width - this.bordX - 1;
-             r1.Y = (int)Math.Round((double)this.bordY + ((double)(this.titleHeigth + this.TitleEXPels) - (double)this.CaptionButtonSize.Height) / (double)2);
-             r1.Width = this.CaptionButtonSize.Width;
-             r1.Height = this.CaptionButtonSize.Height;
-             this.m_rtButtExit = r1;
+             buttonRect.X = this.Width - this.CaptionButtonSize.Width - this.bordX - 1;
+             buttonRect.Y = (int)Math.Round((double)this.bordY + ((double)(this.titleHeigth + this.TitleEXPels) - (double)this.CaptionButtonSize.Height) / (double)2);
+             buttonRect.Width = this.CaptionButtonSize.Width;
+             buttonRect.Height = this.CaptionButtonSize.Height;
+             this.m_rtButtExit = buttonRect;
             if (this.pushedButt == CaptionButt.Close)
             {
                 this.drawClose(g, this.m_rtButtExit, ButtonState.Pushed);
@@ -801,8 +801,8 @@ namespace selmetor.controls
             }
 
 
-            r1.X -= this.CaptionButtonSize.Width + 1;
-            m_rtButtMax = r1;
+            buttonRect.X -= this.CaptionButtonSize.Width + 1;
+            m_rtButtMax = buttonRect;
             // The middle slot shows Restore when maximized and Maximize otherwise; with only
             // MinimizeBox set it is drawn inactive, the same as the standard caption.
             if (this.MaximizeBox)
@@ -859,8 +859,8 @@ namespace selmetor.controls
             }
 
 
-            r1.X -= this.CaptionButtonSize.Width + 1;
-            this.m_rtButtMin = r1;
+            buttonRect.X -= this.CaptionButtonSize.Width + 1;
+            this.m_rtButtMin = buttonRect;
             if (this.MinimizeBox)
             {
             if (this.pushedButt == CaptionButt.Minimize)
@@ -1311,7 +1311,7 @@ namespace selmetor.controls
             p = this.PointToClient(new Point(e.X, e.Y));
             p.X += this.bordX;
             p.Y += (this.titleHeigth + TitleEXPels + this.bordY);
-            bool isClose = false;
+            bool hasLeftButton = false;
 
 
             switch (butt)
@@ -1322,7 +1322,7 @@ namespace selmetor.controls
                     // checks.
                     if (p.X <= m_rtButtExit.X || p.X >= m_rtButtExit.X + m_rtButtExit.Width || p.Y <= m_rtButtExit.Y || p.Y >= m_rtButtExit.Y + m_rtButtExit.Height)
                     {
-                        isClose = true;
+                        hasLeftButton = true;
 
                     }
 
@@ -1332,7 +1332,7 @@ namespace selmetor.controls
                 case CaptionButt.Restore:
                     if (p.X <= m_rtButtMax.X || p.X >= m_rtButtMax.X + m_rtButtMax.Width || p.Y <= m_rtButtMax.Y || p.Y >= m_rtButtMax.Y + m_rtButtMax.Height)
                     {
-                        isClose = true;
+                        hasLeftButton = true;
 
                     }
                     break;
@@ -1340,14 +1340,14 @@ namespace selmetor.controls
 
                     if (p.X <= m_rtButtMin.X || p.X >= m_rtButtMin.X + m_rtButtMin.Width || p.Y <= m_rtButtMin.Y || p.Y >= m_rtButtMin.Y + m_rtButtMin.Height)
                     {
-                        isClose = true;
+                        hasLeftButton = true;
 
                     }
                     break;
 
 
             }
-            if (isClose)
+            if (hasLeftButton)
             {
                 this.butt = CaptionButt.Nothing;
 
