@@ -93,13 +93,13 @@ namespace selmetor.controls
 			private static void CaptureWindow(Control control , ref Bitmap bitmap)
 			{
 				Graphics g = Graphics.FromImage(bitmap);
-				// Despite its name, this value is not a device context. It is the WM_PRINT flag
-				// set, asking for the client area, the non-client area and a background erase.
-				IntPtr hDC = new IntPtr(PRF_CLIENT | PRF_NONCLIENT | PRF_ERASEBKGND);
+				// The WM_PRINT flag set, asking for the client area, the non-client area and a
+				// background erase.
+				IntPtr printFlags = new IntPtr(PRF_CLIENT | PRF_NONCLIENT | PRF_ERASEBKGND);
 				//获取控件的Graphics   
 				IntPtr paintDC = g.GetHdc();
 				//发送位图消息
-				selmetor.common.API.SendMessage(control.Handle , WM_PRINT , paintDC , hDC);
+				selmetor.common.API.SendMessage(control.Handle , WM_PRINT , paintDC , printFlags);
 				//释放DC
 				g.ReleaseHdc(paintDC);
 
