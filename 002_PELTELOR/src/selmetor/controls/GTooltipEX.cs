@@ -44,7 +44,7 @@ namespace selmetor.controls
 			{
 				// Mouse movement over the balloon closes it, so the hint goes away as soon as the
 				// pointer touches it.
-				case 0x200:
+				case NativeDef.WM.MOUSEMOVE:
 					Hide();
 					break;
 				case 0xF:
