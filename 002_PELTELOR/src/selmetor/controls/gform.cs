@@ -180,9 +180,9 @@ namespace selmetor.controls
 			{
 				if(y - rect.Top < distence)
 				{
-					// 3 is WMSZ_TOP; it is chosen for any point within 10 pixels of the top edge
-					// that is not in a corner.
-					nFlag = 3;
+					// WMSZ_TOP is chosen for any point within 10 pixels of the top edge that is
+					// not in a corner.
+					nFlag = UT.WMSZ_TOP;
 				}
 				else
 				{
@@ -825,9 +825,9 @@ namespace selmetor.controls
 
 			Rectangle r=this.ClientRectangle;
 			
-			int b = 10;
+			int band = 10;
 			Rectangle body = r;
-			body.Inflate(-b,-b);
+			body.Inflate(-band,-band);
 			if(body.Contains(x,y))
 			{
 				// Inside the body, the default cursor is shown and c is never used.
@@ -835,20 +835,20 @@ namespace selmetor.controls
 			}
 			else
 			{
-				if(x-r.X<b)
+				if(x-r.X<band)
 				{
-					if(y-r.Top<b)
+					if(y-r.Top<band)
 						c=Cursors.SizeNWSE;
-					else if(r.Bottom-y<b)
+					else if(r.Bottom-y<band)
 						c=Cursors.SizeNESW;
 					else
 						c=Cursors.SizeWE;
 				}
-				else if(r.Right-x<b)
+				else if(r.Right-x<band)
 				{
-					if(y-r.Top<b)
+					if(y-r.Top<band)
 						c=Cursors.SizeNESW;
-					else if(r.Bottom-y<b)
+					else if(r.Bottom-y<band)
 						c=Cursors.SizeNWSE;
 					else
 						c=Cursors.SizeWE;
@@ -890,12 +890,12 @@ namespace selmetor.controls
 			// that loop returns.
 			this.Capture =false;
 			
-			Rectangle r=this.ClientRectangle;
-			Rectangle r2=r;
+			Rectangle body=this.ClientRectangle;
+			Rectangle client=body;
 			// The inner rectangle is 10 pixels in from each edge, so a 200x100 form moves from
 			// (10,10)-(190,90) and resizes from the outer band.
-			r.Inflate(-10,-10);
-			if(r.Contains(e.X,e.Y))
+			body.Inflate(-10,-10);
+			if(body.Contains(e.X,e.Y))
 			{
 				// A press over a child control's bounds does not move the window, even though the
 				// child sits inside the body area.
@@ -906,7 +906,7 @@ namespace selmetor.controls
 				}
 				this.MoveWindow();
 			}   
-			else if(r2.Contains(e.X,e.Y))
+			else if(client.Contains(e.X,e.Y))
 			{
 				ResizeWindow(e.X,e.Y);
 			}
