@@ -570,7 +570,7 @@ namespace selmetor.controls
         private bool GetBorderIndex(int x, int y, ref int xIndex, ref int yIndex)	// 求出当前鼠标处于哪个边框
         {
             int i, j;
-            bool functionReturnValue = false;
+            bool found = false;
 
             for (i = 0; i <= 3; i++)
             {
@@ -590,16 +590,16 @@ namespace selmetor.controls
 
             if (i >= 4 | j >= 3)
             {
-                functionReturnValue = false;
+                found = false;
             }
             else
             {
                 xIndex = i;
                 yIndex = j;
-                functionReturnValue = true;
+                found = true;
             }
 
-            return functionReturnValue;
+            return found;
         }
 
     }

@@ -390,8 +390,7 @@ namespace selmetor.controls
             int r = 0;
             // The reply is narrowed to short with overflow checking, so a value outside the short
             // range throws here.
-            short functionReturnValue = checked((short)SelmetorAPI.SendMessage(ListBox1.Handle.ToInt32(), 417, 0, ref r));
-            return functionReturnValue;
+            return checked((short)SelmetorAPI.SendMessage(ListBox1.Handle.ToInt32(), 417, 0, ref r));
         }
 
         /// <summary>
