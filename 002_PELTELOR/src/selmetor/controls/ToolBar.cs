@@ -147,9 +147,8 @@ public partial class ToolBar : System.Windows.Forms.PictureBox {
             ++i;
         }
         while (i <= 8);
-        const int j = 0;
-        var k = mintButtons - 1;
-        for (var index = j; index <= k; ++index) {
+        var lastIndex = mintButtons - 1;
+        for (var index = 0; index <= lastIndex; ++index) {
             if (marrSplitter[index]) {
                 common.API.DrawLine(mhMemDC, marrBound[index].Left + 2, 1, marrBound[index].Left + 2, 23, ColorTranslator.ToWin32(Color.Gray), 1, 0);
                 continue;
@@ -218,23 +217,21 @@ public partial class ToolBar : System.Windows.Forms.PictureBox {
             return;
         }
 
-        const int x = 0;
-
         {
 
-            var i = mintButtons - 1;
-            for (var i1 = x; i1 <= i; i1++) {
+            var lastIndex = mintButtons - 1;
+            for (var index = 0; index <= lastIndex; index++) {
                 // The hit test uses X only and includes both edges. For example, Left 30 and Width
                 // 24 match X = 30 through 54. The first match wins, so a shared edge belongs to
                 // the left slot.
-                if (e.X < marrBound[i1].Left || e.X > marrBound[i1].Right) {
+                if (e.X < marrBound[index].Left || e.X > marrBound[index].Right) {
                     continue;
                 }
 
                 // The tooltip event fires only when the hovered slot changes, not on every move.
-                if (mintCurrentButton != i1) {
-                    mintCurrentButton = i1;
-                    SetToolTipEvent?.Invoke(this, new ToolTipEventArgs(marrTooltip[i1]));
+                if (mintCurrentButton != index) {
+                    mintCurrentButton = index;
+                    SetToolTipEvent?.Invoke(this, new ToolTipEventArgs(marrTooltip[index]));
                 }
 
                 break;
@@ -255,10 +252,9 @@ public partial class ToolBar : System.Windows.Forms.PictureBox {
             return;
         }
 
-        const int x = 0;
         {
-            var i = mintButtons - 1;
-            for (var index = x; index <= i; index++) {
+            var lastIndex = mintButtons - 1;
+            for (var index = 0; index <= lastIndex; index++) {
                 // This uses the same inclusive, X-only hit test as MouseMove. A press in a gap
                 // leaves the pressed index unchanged.
                 if (e.X < marrBound[index].Left || e.X > marrBound[index].Right) {
