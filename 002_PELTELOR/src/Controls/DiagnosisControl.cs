@@ -29,7 +29,7 @@ namespace Controls
 		/// <summary>
 		/// Width 0 keeps the id hidden while it still sits in SubItems[1].
 		/// </summary>
-		private System.Windows.Forms.ColumnHeader columnHeader1;
+		private System.Windows.Forms.ColumnHeader columnHeaderId;
 
 		/// <summary>
 		/// Set only when a suggestion is accepted; typing free text leaves the previous value, 0 at
@@ -195,7 +195,7 @@ namespace Controls
 			this.textBoxDiagnosis = new System.Windows.Forms.TextBox();
 			this.listViewDiagnosis = new System.Windows.Forms.ListView();
 			this.columnHeaderDiagnosis = new System.Windows.Forms.ColumnHeader();
-			this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
+			this.columnHeaderId = new System.Windows.Forms.ColumnHeader();
 			this.SuspendLayout();
 			//
 			// textBoxDiagnosis
@@ -212,7 +212,7 @@ namespace Controls
 			this.listViewDiagnosis.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.listViewDiagnosis.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 																								 this.columnHeaderDiagnosis,
-																								 this.columnHeader1});
+																								 this.columnHeaderId});
 			this.listViewDiagnosis.FullRowSelect = true;
 			this.listViewDiagnosis.GridLines = true;
 			this.listViewDiagnosis.Location = new System.Drawing.Point(0, 24);
@@ -230,10 +230,10 @@ namespace Controls
 			this.columnHeaderDiagnosis.Text = "项目名称";
 			this.columnHeaderDiagnosis.Width = 99;
 			//
-			// columnHeader1
+			// columnHeaderId
 			//
-			this.columnHeader1.Text = "id";
-			this.columnHeader1.Width = 0;
+			this.columnHeaderId.Text = "id";
+			this.columnHeaderId.Width = 0;
 			//
 			// DiagnosisControl
 			//
