@@ -284,12 +284,11 @@ namespace selmetor.controls
                     selmetor.common.API.DrawRectangle(memDC, 22, 0, 13, 22, mBorderColor, mDarkFillColor, ref blnFill, 1);
                     break;
             }
-            // The raster code is GDI's SRCAND value. The tile is drawn at (4,4), inside the left
-            // half.
-            selmetor.common.API.DrawPictureEx(memDC, 4, 4, 13, 13, mBitmap, xIndex * 13, yIndex * 13, 13, 13, (long)0x008800C6);
+            // The tile is drawn at (4,4), inside the left half.
+            selmetor.common.API.DrawPictureEx(memDC, 4, 4, 13, 13, mBitmap, xIndex * 13, yIndex * 13, 13, 13, selmetor.common.API.SRCAND);
 
             // The 5x3 arrow sits at (26,10), centred in the 13-pixel arrow segment.
-            selmetor.common.API.DrawPictureEx(memDC, 26, 10, 5, 3, mArrow, 0, 0, 5, 3, (long)0x008800C6);
+            selmetor.common.API.DrawPictureEx(memDC, 26, 10, 5, 3, mArrow, 0, 0, 5, 3, selmetor.common.API.SRCAND);
 
             // 0xcc0020 is SRCCOPY. Only the clip rectangle is copied, at the same coordinates on
             // both sides, so partial invalidations stay cheap.
@@ -481,7 +480,7 @@ namespace selmetor.controls
             {
                 for (j = 0; j <= 3; j++)
                 {
-                    selmetor.common.API.DrawPictureEx(memDC, 8 + j * 25, 8 + i * 25, 13, 13, mBitmap, j * 13, i * 13, 13, 13, (long)0x008800C6);
+                    selmetor.common.API.DrawPictureEx(memDC, 8 + j * 25, 8 + i * 25, 13, 13, mBitmap, j * 13, i * 13, 13, 13, selmetor.common.API.SRCAND);
                 }
             }
 

@@ -259,7 +259,7 @@ namespace selmetor.controls {
 					break;
 			}
 			// The 5 by 3 pixel arrow bitmap is drawn onto the right part at (26, 10).
-			selmetor.common.API.DrawPictureEx(hMemDC, 26L, 10L, 5L, 3L, mArrow, 0L, 0L, 5L, 3L, 0x8800C6L);
+			selmetor.common.API.DrawPictureEx(hMemDC, 26L, 10L, 5L, 3L, mArrow, 0L, 0L, 5L, 3L, selmetor.common.API.SRCAND);
 			flag = false;
 			// A 16 by 3 pixel color bar under the icon, filled and outlined with mintColor.
 			selmetor.common.API.DrawRectangle(hMemDC, 3, 15, 16, 3, mintColor, mintColor, ref flag, 1);
@@ -457,22 +457,22 @@ namespace selmetor.controls {
 			if (mblnCustomColor) {
 				selmetor.common.API.SetRect(ref RECT, 5, 5, 149, 29);
 				if (mblnMouseDown) {
-					selmetor.common.API.DrawEdge(hMemDC, ref RECT, 2, selmetor.common.API.BF_RECT);
+					selmetor.common.API.DrawEdge(hMemDC, ref RECT, selmetor.common.API.BDR_SUNKENOUTER, selmetor.common.API.BF_RECT);
 				} else {
-					selmetor.common.API.DrawEdge(hMemDC, ref RECT, 4, selmetor.common.API.BF_RECT);
+					selmetor.common.API.DrawEdge(hMemDC, ref RECT, selmetor.common.API.BDR_RAISEDINNER, selmetor.common.API.BF_RECT);
 				}
 			} else if (xIndex >= 0 & yIndex >= 0) {
 				// The highlight frame is the swatch enlarged by 3 pixels on each side, the same
 				// area GetColorIndex accepts as a hit.
 				selmetor.common.API.SetRect(ref RECT, 8 + xIndex * 18 - 3, 32 + yIndex * 18 - 3, 8 + xIndex * 18 + 12 + 3, 32 + yIndex * 18 + 12 + 3);
 				if (mblnMouseDown) {
-					selmetor.common.API.DrawEdge(hMemDC, ref RECT, 2, selmetor.common.API.BF_RECT);
+					selmetor.common.API.DrawEdge(hMemDC, ref RECT, selmetor.common.API.BDR_SUNKENOUTER, selmetor.common.API.BF_RECT);
 				} else {
-					selmetor.common.API.DrawEdge(hMemDC, ref RECT, 4, selmetor.common.API.BF_RECT);
+					selmetor.common.API.DrawEdge(hMemDC, ref RECT, selmetor.common.API.BDR_RAISEDINNER, selmetor.common.API.BF_RECT);
 				}
 			}
 			selmetor.common.API.SetRect(ref RECT, 0, 0, PictureBox1.Width, PictureBox1.Height);
-			selmetor.common.API.DrawEdge(hMemDC, ref RECT, 5, selmetor.common.API.BF_RECT);
+			selmetor.common.API.DrawEdge(hMemDC, ref RECT, selmetor.common.API.BDR_RAISEDOUTER | selmetor.common.API.BDR_RAISEDINNER, selmetor.common.API.BF_RECT);
 			selmetor.common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, hMemDC, e.ClipRectangle.Left, e.ClipRectangle.Top, selmetor.common.API.SRCCOPY);
 			selmetor.common.API.DeleteObject(selmetor.common.API.SelectObject(hMemDC, mOldBitmap));
 			selmetor.common.API.DeleteDC(hMemDC);

@@ -465,7 +465,7 @@ namespace selmetor.controls
             }
             // The 5 by 3 arrow is placed 10 pixels from the right edge and 8 from the top, for
             // example at x 110 when the client width is 120.
-            SelmetorAPI.DrawPictureEx(hMemDC, checked(ClientRectangle.Width - 10), 8, 5, 3, mArrow, 0, 0, 5, 3, 8913094);
+            SelmetorAPI.DrawPictureEx(hMemDC, checked(ClientRectangle.Width - 10), 8, 5, 3, mArrow, 0, 0, 5, 3, SelmetorAPI.SRCAND);
             // Only the clipped region is copied from the memory context, at the same coordinates
             // on both sides.
             SelmetorAPI.BitBlt(dc, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, hMemDC, e.ClipRectangle.Left, e.ClipRectangle.Top, 13369376);
