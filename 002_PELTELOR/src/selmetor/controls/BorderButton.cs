@@ -122,11 +122,11 @@ namespace selmetor.controls
             InitializeComponent();
 
             // 初始化：边框颜色，正常颜色, 下压颜色
-            mBorderColor = (int)ColorTranslator.ToWin32(Color.FromArgb(8, 36, 107));
+            mBorderColor = ColorTranslator.ToWin32(Color.FromArgb(8, 36, 107));
             // Light fill for hovered halves, used by OnPaint statuses 1 to 3.
-            mFillColor = (int)ColorTranslator.ToWin32(Color.FromArgb(181, 190, 214));
+            mFillColor = ColorTranslator.ToWin32(Color.FromArgb(181, 190, 214));
             // Darker fill for whichever half is pressed.
-            mDarkFillColor = (int)ColorTranslator.ToWin32(Color.FromArgb(132, 146, 181));
+            mDarkFillColor = ColorTranslator.ToWin32(Color.FromArgb(132, 146, 181));
 
             // 装载边框颜色变化图
             mBitmap = new System.Drawing.Bitmap(this.GetType().Assembly.GetManifestResourceStream("border.bmp"));
@@ -200,7 +200,7 @@ namespace selmetor.controls
         {
             IntPtr hDC, memDC;
             int xIndex = 0, yIndex = 0;
-            bool blnFill;
+            bool hollow;
 
             // 计算绘制边框图象的位置
             switch (mintSelectedItem)
@@ -253,10 +253,10 @@ namespace selmetor.controls
             hDC = e.Graphics.GetHdc();
 
             memDC = selmetor.common.API.CreateMemoryDC(hDC);
-            blnFill = false;
+            hollow = false;
             // Clears the whole surface with the control colour scaled by 0.97 before any state is
             // drawn, so earlier frames leave no trace.
-            selmetor.common.API.DrawRectangle(memDC, 0, 0, this.Width, this.Height, selmetor.common.API.GetDarkColor((int)ColorTranslator.ToWin32(SystemColors.Control), 0.97f), selmetor.common.API.GetDarkColor((int)ColorTranslator.ToWin32(SystemColors.Control), 0.97f), ref blnFill, 1);
+            selmetor.common.API.DrawRectangle(memDC, 0, 0, this.Width, this.Height, selmetor.common.API.GetDarkColor(ColorTranslator.ToWin32(SystemColors.Control), 0.97f), selmetor.common.API.GetDarkColor(ColorTranslator.ToWin32(SystemColors.Control), 0.97f), ref hollow, 1);
 
             // Status 0 draws no outline. The left rectangle covers x 0 to 22 and the arrow
             // rectangle starts at 22, so the two halves share one border column. Only the pressed
@@ -266,22 +266,22 @@ namespace selmetor.controls
                 case 0:
                     break;
                 case 1:
-                    blnFill = false;
-                    selmetor.common.API.DrawRectangle(memDC, 0, 0, 23, 22, mBorderColor, mFillColor, ref blnFill, 1);
-                    blnFill = false;
-                    selmetor.common.API.DrawRectangle(memDC, 22, 0, 13, 22, mBorderColor, mFillColor, ref blnFill, 1);
+                    hollow = false;
+                    selmetor.common.API.DrawRectangle(memDC, 0, 0, 23, 22, mBorderColor, mFillColor, ref hollow, 1);
+                    hollow = false;
+                    selmetor.common.API.DrawRectangle(memDC, 22, 0, 13, 22, mBorderColor, mFillColor, ref hollow, 1);
                     break;
                 case 2:
-                    blnFill = false;
-                    selmetor.common.API.DrawRectangle(memDC, 0, 0, 23, 22, mBorderColor, mDarkFillColor, ref blnFill, 1);
-                    blnFill = false;
-                    selmetor.common.API.DrawRectangle(memDC, 22, 0, 13, 22, mBorderColor, mFillColor, ref blnFill, 1);
+                    hollow = false;
+                    selmetor.common.API.DrawRectangle(memDC, 0, 0, 23, 22, mBorderColor, mDarkFillColor, ref hollow, 1);
+                    hollow = false;
+                    selmetor.common.API.DrawRectangle(memDC, 22, 0, 13, 22, mBorderColor, mFillColor, ref hollow, 1);
                     break;
                 case 3:
-                    blnFill = false;
-                    selmetor.common.API.DrawRectangle(memDC, 0, 0, 23, 22, mBorderColor, mFillColor, ref blnFill, 1);
-                    blnFill = false;
-                    selmetor.common.API.DrawRectangle(memDC, 22, 0, 13, 22, mBorderColor, mDarkFillColor, ref blnFill, 1);
+                    hollow = false;
+                    selmetor.common.API.DrawRectangle(memDC, 0, 0, 23, 22, mBorderColor, mFillColor, ref hollow, 1);
+                    hollow = false;
+                    selmetor.common.API.DrawRectangle(memDC, 22, 0, 13, 22, mBorderColor, mDarkFillColor, ref hollow, 1);
                     break;
             }
             // The tile is drawn at (4,4), inside the left half.
@@ -467,13 +467,13 @@ namespace selmetor.controls
             IntPtr hDC, memDC;
             int i, j;
             selmetor.common.API.RECT rect= default(selmetor.common.API.RECT);
-            bool blnFill = false;
+            bool hollow = false;
 
             // 创建内存对象
             hDC = e.Graphics.GetHdc();
 
             memDC = selmetor.common.API.CreateMemoryDC(hDC);
-            selmetor.common.API.DrawRectangle(memDC, 0, 0, PictureBox1.Width, PictureBox1.Height, (int)ColorTranslator.ToWin32(SystemColors.Control), (int)ColorTranslator.ToWin32(SystemColors.Control), ref blnFill, 1);
+            selmetor.common.API.DrawRectangle(memDC, 0, 0, PictureBox1.Width, PictureBox1.Height, ColorTranslator.ToWin32(SystemColors.Control), ColorTranslator.ToWin32(SystemColors.Control), ref hollow, 1);
 
             // 绘制边框图象
             for (i = 0; i <= 2; i++)

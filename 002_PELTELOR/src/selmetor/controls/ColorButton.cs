@@ -216,12 +216,12 @@ namespace selmetor.controls {
 			// screen; the DC is deleted before the Graphics handle is released.
 			System.IntPtr hDC = e.Graphics.GetHdc();
 			System.IntPtr hMemDC = CreateMemoryDC(hDC);
-			bool flag = false;
+			bool hollow = false;
 
 			selmetor.common.API.DrawRectangle(hMemDC, 0, 0, this.Width, this.Height, 
-				Convert.ToInt32(selmetor.common.API.GetDarkColor(mDarkFillColor, 0.97f)), 
-				Convert.ToInt32(selmetor.common.API.GetDarkColor(mFillColor, 0.97f)), 
-				ref flag, 1);
+				selmetor.common.API.GetDarkColor(mDarkFillColor, 0.97f), 
+				selmetor.common.API.GetDarkColor(mFillColor, 0.97f), 
+				ref hollow, 1);
 
 			// The two halves overlap at x = 22 so they share one border line; only the pressed
 			// half gets the dark fill.
@@ -229,22 +229,22 @@ namespace selmetor.controls {
 				case 0:
 					break;
 				case 1:
-					flag = false;
-					selmetor.common.API.DrawRectangle(hMemDC, 0, 0, 23, 22, mBorderColor, mFillColor, ref flag, 1);
-					flag = false;
-					selmetor.common.API.DrawRectangle(hMemDC, 22, 0, 13, 22, mBorderColor, mFillColor, ref flag, 1);
+					hollow = false;
+					selmetor.common.API.DrawRectangle(hMemDC, 0, 0, 23, 22, mBorderColor, mFillColor, ref hollow, 1);
+					hollow = false;
+					selmetor.common.API.DrawRectangle(hMemDC, 22, 0, 13, 22, mBorderColor, mFillColor, ref hollow, 1);
 					break;
 				case 2:
-					flag = false;
-					selmetor.common.API.DrawRectangle(hMemDC, 0, 0, 23, 22, mBorderColor, mDarkFillColor, ref flag, 1);
-					flag = false;
-					selmetor.common.API.DrawRectangle(hMemDC, 22, 0, 13, 22, mBorderColor, mFillColor, ref flag, 1);
+					hollow = false;
+					selmetor.common.API.DrawRectangle(hMemDC, 0, 0, 23, 22, mBorderColor, mDarkFillColor, ref hollow, 1);
+					hollow = false;
+					selmetor.common.API.DrawRectangle(hMemDC, 22, 0, 13, 22, mBorderColor, mFillColor, ref hollow, 1);
 					break;
 				case 3:
-					flag = false;
-					selmetor.common.API.DrawRectangle(hMemDC, 0, 0, 23, 22, mBorderColor, mFillColor, ref flag, 1);
-					flag = false;
-					selmetor.common.API.DrawRectangle(hMemDC, 22, 0, 13, 22, mBorderColor, mDarkFillColor, ref flag, 1);
+					hollow = false;
+					selmetor.common.API.DrawRectangle(hMemDC, 0, 0, 23, 22, mBorderColor, mFillColor, ref hollow, 1);
+					hollow = false;
+					selmetor.common.API.DrawRectangle(hMemDC, 22, 0, 13, 22, mBorderColor, mDarkFillColor, ref hollow, 1);
 					break;
 			}
 			switch (mintButtonType) {
@@ -260,9 +260,9 @@ namespace selmetor.controls {
 			}
 			// The 5 by 3 pixel arrow bitmap is drawn onto the right part at (26, 10).
 			selmetor.common.API.DrawPictureEx(hMemDC, 26L, 10L, 5L, 3L, mArrow, 0L, 0L, 5L, 3L, selmetor.common.API.SRCAND);
-			flag = false;
+			hollow = false;
 			// A 16 by 3 pixel color bar under the icon, filled and outlined with mintColor.
-			selmetor.common.API.DrawRectangle(hMemDC, 3, 15, 16, 3, mintColor, mintColor, ref flag, 1);
+			selmetor.common.API.DrawRectangle(hMemDC, 3, 15, 16, 3, mintColor, mintColor, ref hollow, 1);
 
 			selmetor.common.API.BitBlt(hDC, 
 				e.ClipRectangle.Left, 
@@ -324,14 +324,14 @@ namespace selmetor.controls {
 			// The old state is kept because the release acts on whichever half was pressed. The
 			// state returns to hover first, so the repaint shows the button raised. Example: a
 			// press at x = 30 sets state 3, and the release calls DropDown.
-			int flag = mintStatus;
+			int oldStatus = mintStatus;
 			mintStatus = 1;
 			Invalidate();
-			if (flag == 2) {
+			if (oldStatus == 2) {
 				if (ClickEvent != null) {
 					ClickEvent(this, new System.EventArgs());
 				}
-			} else if (flag == 3) {
+			} else if (oldStatus == 3) {
 				DropDown();
 			}
 		}
@@ -431,10 +431,10 @@ namespace selmetor.controls {
 		{
 			System.IntPtr hDC = e.Graphics.GetHdc();
 			System.IntPtr hMemDC = CreateMemoryDC(hDC);
-			bool flag = false;
-			selmetor.common.API.DrawRectangle(hMemDC, 0, 0, PictureBox1.Width, PictureBox1.Height, ColorTranslator.ToWin32(SystemColors.Control), ColorTranslator.ToWin32(SystemColors.Control), ref flag, 1);
-			flag = true;
-			selmetor.common.API.DrawRectangle(hMemDC, 8, 8, 138, 18, 8421504, ColorTranslator.ToWin32(SystemColors.Control), ref flag, 1);
+			bool hollow = false;
+			selmetor.common.API.DrawRectangle(hMemDC, 0, 0, PictureBox1.Width, PictureBox1.Height, ColorTranslator.ToWin32(SystemColors.Control), ColorTranslator.ToWin32(SystemColors.Control), ref hollow, 1);
+			hollow = true;
+			selmetor.common.API.DrawRectangle(hMemDC, 8, 8, 138, 18, 8421504, ColorTranslator.ToWin32(SystemColors.Control), ref hollow, 1);
 
 			// A 9-point font is selected for the custom-color label; the old font is reselected
 			// afterwards and the created one deleted.
@@ -449,8 +449,8 @@ namespace selmetor.controls {
 			// * 18 + 12 = 146 and row 4 at 32 + 4 * 18 + 12 = 116, inside the 154 by 124 palette.
 			for (int y = 0; y <= 4; y++) {
 				for (int x = 0; x <= 7; x++) {
-					flag = false;
-					selmetor.common.API.DrawRectangle(hMemDC, 8 + x * 18, 32 + y * 18, 12, 12, 8421504, marrColor[y, x], ref flag, 1);
+					hollow = false;
+					selmetor.common.API.DrawRectangle(hMemDC, 8 + x * 18, 32 + y * 18, 12, 12, 8421504, marrColor[y, x], ref hollow, 1);
 				}
 			}
 
@@ -497,8 +497,8 @@ namespace selmetor.controls {
 			hBitmap = selmetor.common.API.CreateCompatibleBitmap(hDC, width, height);
 			hOldBitmap = selmetor.common.API.SelectObject(hMemDC, hBitmap.ToInt32());
 			mOldBitmap = hOldBitmap;
-			bool flag = false;
-			selmetor.common.API.DrawRectangle(hMemDC, 0, 0, width, height, ColorTranslator.ToWin32(SystemColors.Control), ColorTranslator.ToWin32(SystemColors.Control), ref flag, 1);
+			bool hollow = false;
+			selmetor.common.API.DrawRectangle(hMemDC, 0, 0, width, height, ColorTranslator.ToWin32(SystemColors.Control), ColorTranslator.ToWin32(SystemColors.Control), ref hollow, 1);
 			return hMemDC;
 		}
 

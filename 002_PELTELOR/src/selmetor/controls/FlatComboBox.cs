@@ -404,7 +404,7 @@ namespace selmetor.controls
             nint hMemDC = SelmetorAPI.CreateMemoryDC(dc);
             int w;
             SelmetorAPI.RECT r = new SelmetorAPI.RECT();
-            bool option;
+            bool hollow;
 
             // Arrow column width; the text area is the rest, so a client width of 120 gives w =
             // 105 and the arrow column starts at x 105.
@@ -417,26 +417,26 @@ namespace selmetor.controls
             {
                 case 0:
                     {
-                        option = false;
-                        SelmetorAPI.DrawRectangle(hMemDC, 0, 0, checked(w + 1), h, ColorTranslator.ToWin32(SystemColors.Window), ColorTranslator.ToWin32(SystemColors.Window), ref option, 1);
-                        option = false;
-                        SelmetorAPI.DrawRectangle(hMemDC, w, 0, ARROWWIDTH, h, ColorTranslator.ToWin32(SystemColors.Window), ColorTranslator.ToWin32(SystemColors.Control), ref option, 1);
+                        hollow = false;
+                        SelmetorAPI.DrawRectangle(hMemDC, 0, 0, checked(w + 1), h, ColorTranslator.ToWin32(SystemColors.Window), ColorTranslator.ToWin32(SystemColors.Window), ref hollow, 1);
+                        hollow = false;
+                        SelmetorAPI.DrawRectangle(hMemDC, w, 0, ARROWWIDTH, h, ColorTranslator.ToWin32(SystemColors.Window), ColorTranslator.ToWin32(SystemColors.Control), ref hollow, 1);
                         break;
                     }
                 case 1:
                     {
-                        option = false;
-                        SelmetorAPI.DrawRectangle(hMemDC, 0, 0, checked(w + 1), h, mBorderColor, ColorTranslator.ToWin32(SystemColors.Window), ref option, 1);
-                        option = false;
-                        SelmetorAPI.DrawRectangle(hMemDC, w, 0, ARROWWIDTH, h, mBorderColor, mFillColor, ref option, 1);
+                        hollow = false;
+                        SelmetorAPI.DrawRectangle(hMemDC, 0, 0, checked(w + 1), h, mBorderColor, ColorTranslator.ToWin32(SystemColors.Window), ref hollow, 1);
+                        hollow = false;
+                        SelmetorAPI.DrawRectangle(hMemDC, w, 0, ARROWWIDTH, h, mBorderColor, mFillColor, ref hollow, 1);
                         break;
                     }
                 case 2:
                     {
-                        option = false;
-                        SelmetorAPI.DrawRectangle(hMemDC, 0, 0, checked(w + 1), h, mBorderColor, ColorTranslator.ToWin32(SystemColors.Window), ref option, 1);
-                        option = false;
-                        SelmetorAPI.DrawRectangle(hMemDC, w, 0, ARROWWIDTH, h, mBorderColor, mDarkFillColor, ref option, 1);
+                        hollow = false;
+                        SelmetorAPI.DrawRectangle(hMemDC, 0, 0, checked(w + 1), h, mBorderColor, ColorTranslator.ToWin32(SystemColors.Window), ref hollow, 1);
+                        hollow = false;
+                        SelmetorAPI.DrawRectangle(hMemDC, w, 0, ARROWWIDTH, h, mBorderColor, mDarkFillColor, ref hollow, 1);
                         break;
                     }
             }
