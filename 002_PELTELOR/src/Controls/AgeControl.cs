@@ -153,7 +153,7 @@ namespace Controls
 				// this control.
 				SendKeys.Send("{TAB}");
 			}
-			else if((e.KeyChar==8)&(textBoxYear.Text.Trim().Length==0))
+			else if((e.KeyChar==(char)Keys.Back)&(textBoxYear.Text.Trim().Length==0))
 				SendKeys.Send("+{TAB}");
 		
 		}
@@ -168,7 +168,7 @@ namespace Controls
 			{
 				SendKeys.Send("{TAB}");
 			}
-			else if((e.KeyChar==8)&(textBoxMonth.Text.Trim().Length==0))
+			else if((e.KeyChar==(char)Keys.Back)&(textBoxMonth.Text.Trim().Length==0))
 			{
 				SendKeys.Send("+{TAB}");
 			}
@@ -182,7 +182,7 @@ namespace Controls
 			}
 			else if(e.KeyChar=='\r')
 				SendKeys.Send("{TAB}");
-			else if((e.KeyChar==8)&(textBoxDay.Text.Trim().Length==0))
+			else if((e.KeyChar==(char)Keys.Back)&(textBoxDay.Text.Trim().Length==0))
 				SendKeys.Send("+{TAB}");
 		}
 

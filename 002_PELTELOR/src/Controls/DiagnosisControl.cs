@@ -269,7 +269,7 @@ namespace Controls
 
 		private void textBoxDiagnosis_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if((e.KeyChar==8)&(textBoxDiagnosis.Text.Trim()==""))
+			if((e.KeyChar==(char)Keys.Back)&(textBoxDiagnosis.Text.Trim()==""))
 			{
 				SendKeys.Send("+{TAB}");
 			}

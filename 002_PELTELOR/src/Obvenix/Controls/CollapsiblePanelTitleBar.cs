@@ -61,9 +61,8 @@ namespace Obvenix.Controls {
 
 		protected override void OnKeyPress(KeyPressEventArgs e) {
 			base.OnKeyPress(e);
-			// 0x0D is Enter. Unlike a click, the keyboard toggles expansion even when
-			// ShowPlusMinus is false.
-			if (e.KeyChar == 0x0D || e.KeyChar == (char)Keys.Space) {
+			// Unlike a click, the keyboard toggles expansion even when ShowPlusMinus is false.
+			if (e.KeyChar == (char)Keys.Enter || e.KeyChar == (char)Keys.Space) {
 				this.IsExpanded = !(this.IsExpanded);
 				this.IsSelected = true;
 			}
