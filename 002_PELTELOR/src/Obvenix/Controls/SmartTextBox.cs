@@ -653,14 +653,14 @@ namespace Obvenix.Controls
                 // the main box shows the read-only placeholder.
                 bool consolidated = true;
                 {
-                    string str = string.Empty;
+                    string firstValue = string.Empty;
                     if (_Items.Count != 0)
                     {
-                        str = _Items[0].Value;
+                        firstValue = _Items[0].Value;
                         foreach (SmartTextBoxItem itemTextBox in _Items)
                         {
                             itemTextBox.TextBox.TabStop = false;
-                            if (itemTextBox.Value != str)
+                            if (itemTextBox.Value != firstValue)
                             {
                                 consolidated = false;
                             }
@@ -671,7 +671,7 @@ namespace Obvenix.Controls
                         isSyncMainTextBox = true;
                         mainTextBox.Enabled = true;
                         mainTextBox.ReadOnly = false;
-                        mainTextBox.Text = str;
+                        mainTextBox.Text = firstValue;
                     }
                     else
                     {

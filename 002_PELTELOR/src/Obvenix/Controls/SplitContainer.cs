@@ -105,7 +105,7 @@ namespace Obvenix.Controls {
 		#region 私有方法
 		private void DrawSplitterRectangle(Graphics g) {
 			if (Orientation == Orientation.Vertical) {
-				var b = SplitterRectangle;
+				var splitter = SplitterRectangle;
 				// The start and end colours are placeholders replaced by InterpolationColors
 				// below; the gradient runs down the full control height.
 				using (LinearGradientBrush linearBrush = new LinearGradientBrush(Point.Empty, new Point(0, Height), Color.Red, Color.White)) {
@@ -117,23 +117,23 @@ namespace Obvenix.Controls {
 					// 15% and the rest stays white.
 					blend.Positions = new float[] {0.0f, blendPositionOF, 0.5f, 1.0f - blendPositionOF, 1.0f};
 					linearBrush.InterpolationColors = blend;
-					g.FillRectangle(linearBrush, b);
+					g.FillRectangle(linearBrush, splitter);
 				}
 
 				using (Pen p = new Pen(Color.FromArgb(211, 219, 229))) {
 					using (Pen p1 = new Pen(Color.FromArgb(219, 228, 237))) {
 						using (Pen p2 = new Pen(Color.FromArgb(225, 233, 243))) {
-							Point s = Point.Empty;
+							Point begin = Point.Empty;
 							// Three one-pixel lines across the top of the control, each a slightly
 							// lighter shade.
-							Point l = new Point(Width, 0);
-							g.DrawLine(p, s, l);
-							s.Offset(0, 1);
-							l.Offset(0, 1);
-							g.DrawLine(p1, s, l);
-							s.Offset(0, 1);
-							l.Offset(0, 1);
-							g.DrawLine(p2, s, l);
+							Point end = new Point(Width, 0);
+							g.DrawLine(p, begin, end);
+							begin.Offset(0, 1);
+							end.Offset(0, 1);
+							g.DrawLine(p1, begin, end);
+							begin.Offset(0, 1);
+							end.Offset(0, 1);
+							g.DrawLine(p2, begin, end);
 						}
 					}
 				}
