@@ -290,9 +290,9 @@ namespace selmetor.controls
             // The 5x3 arrow sits at (26,10), centred in the 13-pixel arrow segment.
             selmetor.common.API.DrawPictureEx(memDC, 26, 10, 5, 3, mArrow, 0, 0, 5, 3, selmetor.common.API.SRCAND);
 
-            // 0xcc0020 is SRCCOPY. Only the clip rectangle is copied, at the same coordinates on
-            // both sides, so partial invalidations stay cheap.
-            selmetor.common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, memDC, e.ClipRectangle.Left, e.ClipRectangle.Top, 0xcc0020);
+            // Only the clip rectangle is copied, at the same coordinates on both sides, so partial
+            // invalidations stay cheap.
+            selmetor.common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, memDC, e.ClipRectangle.Left, e.ClipRectangle.Top, selmetor.common.API.SRCCOPY);
 
             // The memory DC is deleted before the HDC is released, because the Graphics object
             // cannot be used again until ReleaseHdc.
@@ -507,7 +507,7 @@ namespace selmetor.controls
             // 5 combines the raised outer and inner borders, giving the popup a raised outline.
             selmetor.common.API.DrawEdge(memDC, ref rect, selmetor.common.API.BDR_RAISEDOUTER | selmetor.common.API.BDR_RAISEDINNER, selmetor.common.API.BF_RECT);
 
-            selmetor.common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, memDC, e.ClipRectangle.Left, e.ClipRectangle.Top, 0xcc0020);
+            selmetor.common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, memDC, e.ClipRectangle.Left, e.ClipRectangle.Top, selmetor.common.API.SRCCOPY);
 
             selmetor.common.API.DeleteDC(memDC);
 

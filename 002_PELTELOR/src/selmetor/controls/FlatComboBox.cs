@@ -468,7 +468,7 @@ namespace selmetor.controls
             SelmetorAPI.DrawPictureEx(hMemDC, checked(ClientRectangle.Width - 10), 8, 5, 3, mArrow, 0, 0, 5, 3, SelmetorAPI.SRCAND);
             // Only the clipped region is copied from the memory context, at the same coordinates
             // on both sides.
-            SelmetorAPI.BitBlt(dc, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, hMemDC, e.ClipRectangle.Left, e.ClipRectangle.Top, 13369376);
+            SelmetorAPI.BitBlt(dc, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, hMemDC, e.ClipRectangle.Left, e.ClipRectangle.Top, SelmetorAPI.SRCCOPY);
             // The memory context is deleted before the HDC is released, and the HDC must be
             // released before the Graphics object is used again.
             SelmetorAPI.DeleteDC(hMemDC);

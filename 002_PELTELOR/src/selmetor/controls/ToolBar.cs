@@ -182,7 +182,7 @@ public partial class ToolBar : System.Windows.Forms.PictureBox {
 
         // Only the clip rectangle is copied, taken from the same coordinates in the memory DC. The
         // memory DC is deleted and the HDC is released on every paint.
-        common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, mhMemDC, e.ClipRectangle.Left, e.ClipRectangle.Top, 13369376);
+        common.API.BitBlt(hDC, e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height, mhMemDC, e.ClipRectangle.Left, e.ClipRectangle.Top, common.API.SRCCOPY);
         common.API.DeleteDC(mhMemDC);
         common.API.DeleteObject(mhMemBitmap);
         e.Graphics.ReleaseHdc(hDC);
