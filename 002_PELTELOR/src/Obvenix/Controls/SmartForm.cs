@@ -150,7 +150,7 @@ namespace Obvenix.Controls
             AdminPasswordAttribute adminPasswordAttr; SmartPasswordBox smartPasswordBox;
             InputControlValidateHandler pswBoxValidateCallback;
             PasswordAttribute passwordAttr; object presetVal;
-            TextAttribute textAttr2; object tVal;
+            TextAttribute textAttr2; object textValue;
 
             foreach (ProfileBase profile in list)
             {
@@ -352,7 +352,7 @@ namespace Obvenix.Controls
                             LabelPasswordTextBox passwordTextBox = new LabelPasswordTextBox();
                             passwordTextBox.IsCreatePassword = passwordAttr.IsCreatePassword;
                             passwordTextBox.Label = passwordAttr.Label;
-                            passwordTextBox.Name = ((Attribute)passwordAttr).TypeId.ToString();
+                            passwordTextBox.Name = passwordAttr.TypeId.ToString();
                             passwordTextBox.TipText = passwordAttr.TipText;
                             presetVal = profilePropertie.GetValue(profile, null);
                             passwordTextBox.Password = passwordTextBox.ConfirmPassword = presetVal == null ? string.Empty : presetVal.ToString();
@@ -393,10 +393,10 @@ namespace Obvenix.Controls
                             textAttr2 = propAttr as TextAttribute;
                             LabelTextBox labelTextBox = new LabelTextBox();
                             labelTextBox.Label = textAttr2.Label;
-                            labelTextBox.Name = ((Attribute)textAttr2).TypeId.ToString();
+                            labelTextBox.Name = textAttr2.TypeId.ToString();
                             labelTextBox.TipText = textAttr2.TipText;
-                            tVal = profilePropertie.GetValue(profile, null);
-                            labelTextBox.Text = tVal == null ? string.Empty : tVal.ToString();
+                            textValue = profilePropertie.GetValue(profile, null);
+                            labelTextBox.Text = textValue == null ? string.Empty : textValue.ToString();
                             index = textAttr2.TabIndex;
                             // The tab index goes on the inner TextBox; the wrapper's own TabIndex
                             // is left unchanged.
@@ -624,7 +624,7 @@ namespace Obvenix.Controls
             // smartControls are walked. Example: if one item's callback returns an error and
             // another returns null, one error tip lands on the shared main box and the method
             // returns false.
-            bool flag = true;
+            bool allValid = true;
             for (int i = 0; i < smartControls.Count; i++)
             {
                 if (smartControls[i] is SmartTextBox)
@@ -638,7 +638,7 @@ namespace Obvenix.Controls
                             {
                                 string err = sltb.Items[j].TextBox.ValidateCallback();
                                 if (!string.IsNullOrEmpty(err))
-                                { flag = false; Tip.AddErrorTip(sltb.MainTextBox, err); }
+                                { allValid = false; Tip.AddErrorTip(sltb.MainTextBox, err); }
                             }
                         }
                     }
@@ -652,18 +652,18 @@ namespace Obvenix.Controls
                         {
                             //验证密码框的验证密码与密码是否一致。
                             if (!sltb.Items[j].TextBox.ValidateConfirmPassword())
-                            { flag = false; Tip.AddErrorTip(sltb.MainTextBox.ConfirmPasswordTextBox, "两次输入的密码不一致"); }
+                            { allValid = false; Tip.AddErrorTip(sltb.MainTextBox.ConfirmPasswordTextBox, "两次输入的密码不一致"); }
                             else if (sltb.Items[j].TextBox.ValidateCallback != null)
                             {
                                 string err = sltb.Items[j].TextBox.ValidateCallback();
                                 if (!string.IsNullOrEmpty(err))
-                                { flag = false; Tip.AddErrorTip(sltb.MainTextBox.PasswordTextBox, err); }
+                                { allValid = false; Tip.AddErrorTip(sltb.MainTextBox.PasswordTextBox, err); }
                             }
                         }
                     }
                 }
             }
-            return flag;
+            return allValid;
         }
 
         /// <summary>
