@@ -17,18 +17,15 @@ namespace selmetor.common
 		public static IntPtr  MAKELPARAM(int low, int high) 
 		{ 
 			int result=(high<<16) | (low & 0xffff);
-			IntPtr ptr=new IntPtr(result);
-			return ptr;
+			return new IntPtr(result);
 		}
 		public static Point GetMousePoint(IntPtr param)
 		{
-			Point p;
 			// The mouse word pair arrives as x in the low half and y in the high half. Both are
 			// read unsigned, so negative coordinates come back as values up to 65535.
 			int y=HiWord(param.ToInt32());
 			int x=LoWord (param.ToInt32());
-			p=new Point(x,y);
-			return p;
+			return new Point(x,y);
 		}
 
 		public static int HiWord( int Number ) 
