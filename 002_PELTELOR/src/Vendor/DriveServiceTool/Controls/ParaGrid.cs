@@ -478,13 +478,13 @@ namespace Vendor.DriveServiceTool.Controls
             // many entries as RangeAsList.
             if (para.IsList)
             {
-                long l = Convert.ToInt64(para.Min);
-                string[] ss = para.RangeAsList;
-                string[] sr = para.RangeIntroAsList;
-                for (int i = 0; i < ss.Length; i++)
+                long value = Convert.ToInt64(para.Min);
+                string[] names = para.RangeAsList;
+                string[] intros = para.RangeIntroAsList;
+                for (int i = 0; i < names.Length; i++)
                 {
-                    row.ComboList += "|" + ss[i] + "(" + l + ")=" + sr[i];
-                    l++;
+                    row.ComboList += "|" + names[i] + "(" + value + ")=" + intros[i];
+                    value++;
                 }
 
                 row.TextAlign = TextAlignEnum.CenterCenter;
@@ -1016,32 +1016,32 @@ namespace Vendor.DriveServiceTool.Controls
         }
         /// <summary>
         /// Returns the deepest expanded node between TopRow and BottomRow, ignoring expanded nodes
-        /// inside a collapsed branch. HiggestCollapsed keeps the shallowest collapsed level seen so
+        /// inside a collapsed branch. highestCollapsed keeps the shallowest collapsed level seen so
         /// far; an expanded node counts only if it is no deeper than that, and then clears the
         /// limit. Example: a level-0 expanded node, then a level-1 collapsed node, then a level-2
         /// expanded node gives the level-0 node.
         /// </summary>
         private C1.Win.C1FlexGrid.Node getHighestVisibleNode()
         {
-            Node HigHest = null;
-            int HiggestCollapsed = int.MaxValue;
+            Node highest = null;
+            int highestCollapsed = int.MaxValue;
             for (int i = c1FlexGrid1.TopRow;
                 ((i < c1FlexGrid1.Rows.Count) && (i <= c1FlexGrid1.BottomRow));
                 i++)
                 if (c1FlexGrid1.Rows[i].IsNode)
                     if (c1FlexGrid1.Rows[i].Node.Collapsed)
                     {
-                        if (c1FlexGrid1.Rows[i].Node.Level < HiggestCollapsed)
-                            HiggestCollapsed = c1FlexGrid1.Rows[i].Node.Level;
+                        if (c1FlexGrid1.Rows[i].Node.Level < highestCollapsed)
+                            highestCollapsed = c1FlexGrid1.Rows[i].Node.Level;
                     }
-                    else if (c1FlexGrid1.Rows[i].Node.Level <= HiggestCollapsed)
+                    else if (c1FlexGrid1.Rows[i].Node.Level <= highestCollapsed)
                     {
-                        HiggestCollapsed = int.MaxValue;
-                        if ((HigHest == null) ||
-                            (HigHest.Level < c1FlexGrid1.Rows[i].Node.Level))
-                            HigHest = c1FlexGrid1.Rows[i].Node;
+                        highestCollapsed = int.MaxValue;
+                        if ((highest == null) ||
+                            (highest.Level < c1FlexGrid1.Rows[i].Node.Level))
+                            highest = c1FlexGrid1.Rows[i].Node;
                     }
-            return HigHest;
+            return highest;
         }
         /// <summary>
         /// Widens the tree column to fit the deepest open level, in multiples of treeColSize; with
@@ -1049,8 +1049,8 @@ namespace Vendor.DriveServiceTool.Controls
         /// </summary>
         private void SetTreeColSize()
         {
-            Node HigHest = this.getHighestVisibleNode() ;
-            if (HigHest == null)
+            Node highest = this.getHighestVisibleNode() ;
+            if (highest == null)
             {
                 c1FlexGrid1.Cols[0].Width = treeColSize;
                 return;
@@ -1058,11 +1058,11 @@ namespace Vendor.DriveServiceTool.Controls
             // Example: a deepest expanded node at level 2 gives 3 units, and a level-0 node with
             // children gives 2. The returned node was expanded when it was chosen, so the second
             // increment applies to it.
-            int multi = HigHest.Level;
-            if ((HigHest.Level == 0) &&
-                (HigHest.Children != 0))
+            int multi = highest.Level;
+            if ((highest.Level == 0) &&
+                (highest.Children != 0))
                 multi++;
-            if (!HigHest.Collapsed)
+            if (!highest.Collapsed)
                 multi++;
             c1FlexGrid1.Cols[0].Width = treeColSize * multi;
         }
@@ -1121,7 +1121,7 @@ namespace Vendor.DriveServiceTool.Controls
         /// </summary>
         private void c1FlexGrid1_KeyDown(object sender, KeyEventArgs e)
         {
-            bool B = this.AutoUpdate;
+            bool wasAutoUpdate = this.AutoUpdate;
             this.AutoUpdate = false;
             try
             {
@@ -1151,7 +1151,7 @@ namespace Vendor.DriveServiceTool.Controls
             }
             finally
             {
-                this.AutoUpdate = B;
+                this.AutoUpdate = wasAutoUpdate;
             }
         }
 
@@ -1202,12 +1202,12 @@ namespace Vendor.DriveServiceTool.Controls
                 SR = new StreamReader(FileName, System.Text.Encoding.ASCII);
                 while (true)
                 {
-                    String DL = SR.ReadLine();
-                    if (DL == null) break;
-                    if (DL == "") break;
+                    String line = SR.ReadLine();
+                    if (line == null) break;
+                    if (line == "") break;
 
 
-                    ISubPara SubActPara = BService.Instance.Project.ChildAt(DL) as ISubPara;
+                    ISubPara SubActPara = BService.Instance.Project.ChildAt(line) as ISubPara;
                     Add((IDmObject)SubActPara);
                 }
             }
@@ -1312,19 +1312,19 @@ namespace Vendor.DriveServiceTool.Controls
                             return false;
                         if (bothVals[1].Length < 1)
                             return false;
-                        uint[] x = new uint[2];
-                        x[0] = Convert.ToUInt32(bothVals[0]);
-                        x[1] = Convert.ToUInt32(bothVals[1]);
+                        uint[] bounds = new uint[2];
+                        bounds[0] = Convert.ToUInt32(bothVals[0]);
+                        bounds[1] = Convert.ToUInt32(bothVals[1]);
                         uint min, max;
-                        if (x[1] > x[0])
+                        if (bounds[1] > bounds[0])
                         {
-                            min = x[0];
-                            max = x[1];
+                            min = bounds[0];
+                            max = bounds[1];
                         }
                         else
                         {
-                            min = x[1];
-                            max = x[0];
+                            min = bounds[1];
+                            max = bounds[0];
                         }
                         return (Id >= min) && (Id <= max);
                         
