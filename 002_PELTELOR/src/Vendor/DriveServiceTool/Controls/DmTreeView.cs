@@ -12,7 +12,7 @@ namespace Vendor.DriveServiceTool.Controls {
     public class DmTreeView : DmStaticTreeView {
         public event DeviceHandler OnDeviceChanged;
         public event DeviceHandler OnDeviceRenamed;
-        private Timer timer1;
+        private Timer timer_OnlineCheck;
         private Timer timer_AddObjects;
         private List<IDmObject> AddedObjects = new List<IDmObject>();
         
@@ -28,9 +28,9 @@ namespace Vendor.DriveServiceTool.Controls {
 
         #region Constructor
         public DmTreeView() {
-            timer1 = new Timer();
-            timer1.Interval = 3000;
-            timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            timer_OnlineCheck = new Timer();
+            timer_OnlineCheck.Interval = 3000;
+            timer_OnlineCheck.Tick += new System.EventHandler(this.timer_OnlineCheck_Tick);
             timer_AddObjects = new Timer();
             timer_AddObjects.Interval = 10;
             timer_AddObjects.Tick += new System.EventHandler(this.timer_AddObjects_Tick);
@@ -391,33 +391,33 @@ namespace Vendor.DriveServiceTool.Controls {
                 // The timer is already running, so Stop and Start restart its interval and the
                 // check is pushed back. If the pending object lies below obj, obj becomes the
                 // tracked object instead.
-                if (timer1.Enabled) {
+                if (timer_OnlineCheck.Enabled) {
                     if (firstCheckOnlineObject != null && firstCheckOnlineObject.IsChildOf(obj))
                         firstCheckOnlineObject = obj;
-                    timer1.Stop();
-                    timer1.Start();
+                    timer_OnlineCheck.Stop();
+                    timer_OnlineCheck.Start();
                 } else {
                     // The first change in a burst sets the delay to 1000 ms, which replaces the
                     // 3000 ms set in the constructor.
-                    timer1.Interval = 1000;
-                    timer1.Enabled = true;
-                    timer1.Start();
+                    timer_OnlineCheck.Interval = 1000;
+                    timer_OnlineCheck.Enabled = true;
+                    timer_OnlineCheck.Start();
                     firstCheckOnlineObject = obj;
                 }
             } catch (Exception e) {
                 BService.Instance.MessageCollection.AddWarning(e);
             } finally {
-                // The wait cursor stays until timer1_Tick sets it back to the default.
+                // The wait cursor stays until timer_OnlineCheck_Tick sets it back to the default.
                 if (ParentForm != null)
                     ParentForm.Cursor = Cursors.WaitCursor;
             }
         }
-        private void timer1_Tick(object sender, EventArgs e) {
+        private void timer_OnlineCheck_Tick(object sender, EventArgs e) {
             try {
                 // The check is one-shot: the timer stops before the check runs, so a slow check
                 // cannot fire it again.
-                timer1.Stop();
-                timer1.Enabled = false;
+                timer_OnlineCheck.Stop();
+                timer_OnlineCheck.Enabled = false;
                 // A null object means no change is pending. The cursor is still reset in finally.
                 if (firstCheckOnlineObject == null)
                     return;
