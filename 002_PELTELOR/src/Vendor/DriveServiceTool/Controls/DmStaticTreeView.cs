@@ -642,7 +642,7 @@ namespace Vendor.DriveServiceTool.Controls
             {
                 // Removing the whole current root means the rebuilt tree added in EndProjectUpdate
                 // becomes Nodes[0] again.
-                BeginPartialUpdate(((TreeNode)treeView1.Nodes[0] as ObjectNode).DmObject);
+                BeginPartialUpdate((treeView1.Nodes[0] as ObjectNode).DmObject);
             }
             else
             {
