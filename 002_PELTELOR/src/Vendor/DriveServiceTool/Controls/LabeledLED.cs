@@ -292,7 +292,7 @@ namespace Vendor.DriveServiceTool.Controls
             {
                 if ( this.blinker == true )
                 {
-                    this.LED_label.ImageIndex = 0;
+                    this.LED_label.ImageIndex = (int) LED_Colors.Off;
                 }
                 else
                 {
