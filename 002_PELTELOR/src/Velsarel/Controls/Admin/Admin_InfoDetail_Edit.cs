@@ -153,7 +153,7 @@ namespace Velsarel.Controls.Admin
 				DetailBill.Table_InfoDetailUpdate(DetailModel);
 
 				InfoPictureModel.InfoId = DetailModel.DeatilID;
-				InfoPictureModel.InfoType = 2;
+				InfoPictureModel.InfoType = (int)InfoPictureModel.InfoTypeList.DetailPicture;
 
 				InfoPictureBill.Table_InfoPictureDelete(InfoPictureModel);
 
@@ -178,7 +178,7 @@ namespace Velsarel.Controls.Admin
 
 
 						InfoPictureModel.InfoId =DetailModel.DeatilID;
-						InfoPictureModel.InfoType =2;
+						InfoPictureModel.InfoType =(int)InfoPictureModel.InfoTypeList.DetailPicture;
 
 						SecondTemp =sarr[i].Split(',')[1];
 						InfoPictureModel.PictureId =SecondTemp==string.Empty?0:Convert.ToInt32(SecondTemp);
@@ -187,7 +187,7 @@ namespace Velsarel.Controls.Admin
 
 						InfoPictureModel.InsertTime = Convert.ToDateTime(System.DateTime.Now);
 						InfoPictureModel.EditTime = Convert.ToDateTime(System.DateTime.Now);
-						InfoPictureModel.EnableIf = 1;
+						InfoPictureModel.EnableIf = (int)InfoPictureModel.EnableIfList.Enable;
 
 						int ID=(FirstTemp==string.Empty?0:Convert.ToInt32(FirstTemp));
 						InfoPictureBill.Table_InfoPictureAdd(InfoPictureModel,ref ID);
@@ -224,7 +224,7 @@ namespace Velsarel.Controls.Admin
 						int TempID=0;
 					
 						InfoPictureModel.InfoId =InfoID;
-						InfoPictureModel.InfoType =2;
+						InfoPictureModel.InfoType =(int)InfoPictureModel.InfoTypeList.DetailPicture;
 
 						string SecondTemp =sarr[i].Split(',')[1];
 						InfoPictureModel.PictureId =SecondTemp==string.Empty?0:Convert.ToInt32(SecondTemp);
@@ -233,7 +233,7 @@ namespace Velsarel.Controls.Admin
 
 						InfoPictureModel.InsertTime = Convert.ToDateTime(System.DateTime.Now);
 						InfoPictureModel.EditTime = Convert.ToDateTime(System.DateTime.Now);
-						InfoPictureModel.EnableIf = 1;
+						InfoPictureModel.EnableIf = (int)InfoPictureModel.EnableIfList.Enable;
 
 						InfoPictureBill.Table_InfoPictureAdd(InfoPictureModel,ref TempID);
 					}
