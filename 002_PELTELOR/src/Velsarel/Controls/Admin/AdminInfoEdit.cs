@@ -219,8 +219,8 @@ namespace Velsarel.Controls.Admin
       InfoPictureMode.InfoType=(int)InfoPictureModel.InfoTypeList.InfoPicture;
       InfoPictureMode.PictureId=PictureUrlValue.Value==string.Empty?0:Convert.ToInt32(PictureUrlValue.Value);
       InfoPictureMode.PictureTitle=PictureTitle.Text;
-      InfoPictureMode.InsertTime=Convert.ToDateTime(System.DateTime.Now);
-      InfoPictureMode.EditTime=Convert.ToDateTime(System.DateTime.Now);
+      InfoPictureMode.InsertTime=System.DateTime.Now;
+      InfoPictureMode.EditTime=System.DateTime.Now;
       InfoPictureMode.EnableIf=(int)InfoPictureModel.EnableIfList.Enable;
       if(intPictureIdValue>0)
       {

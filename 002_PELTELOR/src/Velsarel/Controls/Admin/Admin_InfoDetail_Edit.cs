@@ -185,8 +185,8 @@ namespace Velsarel.Controls.Admin
 
 						InfoPictureModel.PictureTitle = valuesarr[valuesarr.Length-1-i];
 
-						InfoPictureModel.InsertTime = Convert.ToDateTime(System.DateTime.Now);
-						InfoPictureModel.EditTime = Convert.ToDateTime(System.DateTime.Now);
+						InfoPictureModel.InsertTime = System.DateTime.Now;
+						InfoPictureModel.EditTime = System.DateTime.Now;
 						InfoPictureModel.EnableIf = (int)InfoPictureModel.EnableIfList.Enable;
 
 						int ID=(FirstTemp==string.Empty?0:Convert.ToInt32(FirstTemp));
@@ -231,8 +231,8 @@ namespace Velsarel.Controls.Admin
 
 						InfoPictureModel.PictureTitle = valuesarr[sarr.Length-1-i];
 
-						InfoPictureModel.InsertTime = Convert.ToDateTime(System.DateTime.Now);
-						InfoPictureModel.EditTime = Convert.ToDateTime(System.DateTime.Now);
+						InfoPictureModel.InsertTime = System.DateTime.Now;
+						InfoPictureModel.EditTime = System.DateTime.Now;
 						InfoPictureModel.EnableIf = (int)InfoPictureModel.EnableIfList.Enable;
 
 						InfoPictureBill.Table_InfoPictureAdd(InfoPictureModel,ref TempID);
