@@ -41,17 +41,17 @@ namespace Velsarel.Controls.Ad
         {
             if (this.LblConfig.Text == "")
                 return "";
-            string[] temps = LblConfig.Text.Split('|');
-            foreach (string temp in temps)
+            string[] entries = LblConfig.Text.Split('|');
+            foreach (string entry in entries)
             {
-                string[] ttemps = temp.Split(',');
-                if (ttemps.Length < 3)
+                string[] fields = entry.Split(',');
+                if (fields.Length < 3)
                 {
                     continue;
                 }
-                if (ttemps[1] == this.topCategoryId.ToString() && ttemps[2] == this.adType.ToString())
+                if (fields[1] == this.topCategoryId.ToString() && fields[2] == this.adType.ToString())
                 {
-                    return ttemps[0];
+                    return fields[0];
                 }
             }
             return "";
