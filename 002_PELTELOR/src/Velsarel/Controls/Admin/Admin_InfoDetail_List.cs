@@ -88,9 +88,9 @@ namespace Velsarel.Controls.Admin
             if (strItemID != string.Empty && strItemID != null)
             {
                 string[] listId = strItemID.Split(',');
-                for (int rock = 0; rock < listId.Length; rock++)
+                for (int i = 0; i < listId.Length; i++)
                 {
-                    DetailModel.ID = listId[rock];
+                    DetailModel.ID = listId[i];
                     DetailBill.Table_InfoDetailDelete(DetailModel);
                     InfoPictureMode.InfoId = DetailModel.ID;
                     InfoPictureBill.Table_InfoPictureDelete(InfoPictureMode);
