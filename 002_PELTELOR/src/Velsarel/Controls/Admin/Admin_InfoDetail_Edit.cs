@@ -159,37 +159,37 @@ namespace Velsarel.Controls.Admin
 
 				if(TxField.Text!="")
 				{
-					string[] sarr;
-					string[] valuesarr;
-					sarr=TxField.Text.Split('|');
-					valuesarr=Page.Request.Form["PictureTitle"].Split(',');
-					if(sarr.Length!=valuesarr.Length)
+					string[] pictureEntries;
+					string[] pictureTitles;
+					pictureEntries=TxField.Text.Split('|');
+					pictureTitles=Page.Request.Form["PictureTitle"].Split(',');
+					if(pictureEntries.Length!=pictureTitles.Length)
 					{
-						Globals.AlertMessage("图片信息有问题，图片数与标题数不符,内容保存成功，图片未保存成功,信息数："+sarr.Length+"；标题数："+valuesarr.Length+"！",true,true);
+						Globals.AlertMessage("图片信息有问题，图片数与标题数不符,内容保存成功，图片未保存成功,信息数："+pictureEntries.Length+"；标题数："+pictureTitles.Length+"！",true,true);
 						return;
 					}
-					for(int i=0;i<sarr.Length;i++)
+					for(int i=0;i<pictureEntries.Length;i++)
 					{
-						string FirstTemp;
-						string SecondTemp;
-						FirstTemp =sarr[i].Split(',')[2];
+						string infoPictureIdText;
+						string pictureIdText;
+						infoPictureIdText =pictureEntries[i].Split(',')[2];
 					
-						InfoPictureModel.Id = FirstTemp==string.Empty?0:Convert.ToInt32(FirstTemp);
+						InfoPictureModel.Id = infoPictureIdText==string.Empty?0:Convert.ToInt32(infoPictureIdText);
 
 
 						InfoPictureModel.InfoId =DetailModel.DeatilID;
 						InfoPictureModel.InfoType =(int)InfoPictureModel.InfoTypeList.DetailPicture;
 
-						SecondTemp =sarr[i].Split(',')[1];
-						InfoPictureModel.PictureId =SecondTemp==string.Empty?0:Convert.ToInt32(SecondTemp);
+						pictureIdText =pictureEntries[i].Split(',')[1];
+						InfoPictureModel.PictureId =pictureIdText==string.Empty?0:Convert.ToInt32(pictureIdText);
 
-						InfoPictureModel.PictureTitle = valuesarr[valuesarr.Length-1-i];
+						InfoPictureModel.PictureTitle = pictureTitles[pictureTitles.Length-1-i];
 
 						InfoPictureModel.InsertTime = System.DateTime.Now;
 						InfoPictureModel.EditTime = System.DateTime.Now;
 						InfoPictureModel.EnableIf = (int)InfoPictureModel.EnableIfList.Enable;
 
-						int ID=(FirstTemp==string.Empty?0:Convert.ToInt32(FirstTemp));
+						int ID=(infoPictureIdText==string.Empty?0:Convert.ToInt32(infoPictureIdText));
 						InfoPictureBill.Table_InfoPictureAdd(InfoPictureModel,ref ID);
 					}
 				}
@@ -209,27 +209,27 @@ namespace Velsarel.Controls.Admin
 
 				if(TxField.Text!="")
 				{
-					string[] sarr;
-					string[] valuesarr;
-					sarr=TxField.Text.Split('|');
+					string[] pictureEntries;
+					string[] pictureTitles;
+					pictureEntries=TxField.Text.Split('|');
 
-					valuesarr=Page.Request.Form["PictureTitle"].Split(',');
-					if(sarr.Length!=valuesarr.Length)
+					pictureTitles=Page.Request.Form["PictureTitle"].Split(',');
+					if(pictureEntries.Length!=pictureTitles.Length)
 					{
-						Globals.AlertMessage("图片信息有问题，图片数与标题数不符,内容保存成功，图片未保存成功,信息数："+sarr.Length+"；标题数："+valuesarr.Length+"！",true,true);
+						Globals.AlertMessage("图片信息有问题，图片数与标题数不符,内容保存成功，图片未保存成功,信息数："+pictureEntries.Length+"；标题数："+pictureTitles.Length+"！",true,true);
 						return;
 					}
-					for(int i=0;i<sarr.Length;i++)
+					for(int i=0;i<pictureEntries.Length;i++)
 					{
 						int TempID=0;
 					
 						InfoPictureModel.InfoId =InfoID;
 						InfoPictureModel.InfoType =(int)InfoPictureModel.InfoTypeList.DetailPicture;
 
-						string SecondTemp =sarr[i].Split(',')[1];
-						InfoPictureModel.PictureId =SecondTemp==string.Empty?0:Convert.ToInt32(SecondTemp);
+						string pictureIdText =pictureEntries[i].Split(',')[1];
+						InfoPictureModel.PictureId =pictureIdText==string.Empty?0:Convert.ToInt32(pictureIdText);
 
-						InfoPictureModel.PictureTitle = valuesarr[sarr.Length-1-i];
+						InfoPictureModel.PictureTitle = pictureTitles[pictureEntries.Length-1-i];
 
 						InfoPictureModel.InsertTime = System.DateTime.Now;
 						InfoPictureModel.EditTime = System.DateTime.Now;
