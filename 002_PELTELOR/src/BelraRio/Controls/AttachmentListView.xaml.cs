@@ -214,10 +214,10 @@ namespace BelraRio.Controls
                 char c1 = s1[index];
                 char c2 = s2[index];
 
-                bool iSdigit1 = Char.IsDigit(c1);
-                bool iSdigit2 = Char.IsDigit(c2);
+                bool isDigit1 = Char.IsDigit(c1);
+                bool isDigit2 = Char.IsDigit(c2);
 
-                if (iSdigit1 && iSdigit2)
+                if (isDigit1 && isDigit2)
                 {
                     // Both numbers are read from the same index to the end of each string. Every
                     // later digit is joined in, even past letters, so "1a2" reads as 12.
