@@ -11,8 +11,8 @@ namespace Controls
 	/// </summary>
 	public class ComboboxListAttribute : LeafNodeAttribute
 	{
-		private string m_fstlst;
-		private string m_seclst;
+		private string m_firstListPath;
+		private string m_secondListPath;
 		// specifications for property holding the first list of entries.
 		protected DataNodeKey_c m_key1;
 		protected PropertyInfo m_propertyInfo1;
@@ -28,8 +28,8 @@ namespace Controls
 		public ComboboxListAttribute(Type dataPacketType, string propertyPath, string fstentry, string secentry)
         : base(dataPacketType, propertyPath)
 		{
-			m_fstlst = fstentry;
-			m_seclst = secentry;
+			m_firstListPath = fstentry;
+			m_secondListPath = secentry;
 			m_key1 = new DataNodeKey_c(dataPacketType, fstentry, typeof(LeafNodeAttribute));
 			m_propertyInfo1 = new PacketPropertyFinder_c(m_key1.DataPacketType, m_key1.Leaf).LeafProperty;
 			m_key2 = new DataNodeKey_c(dataPacketType, secentry, typeof(LeafNodeAttribute));
