@@ -29,16 +29,16 @@ namespace Velsarel.Controls.Dialogs
 
 		private void DataBinder()
 		{
-			int rock = 12; //每页记录数
+			int iPageSize = 12; //每页记录数
 			int iRecordCount = 0;
 
-			this.DataList1.DataSource = CategoryBill.CategoryReturnTable( string.Format( "Parent='{0}'", webcontext.Parent ), webcontext.Page, rock, "CategoryID Asc", out iRecordCount );
+			this.DataList1.DataSource = CategoryBill.CategoryReturnTable( string.Format( "Parent='{0}'", webcontext.Parent ), webcontext.Page, iPageSize, "CategoryID Asc", out iRecordCount );
 			this.DataList1.DataBind();
             if (iRecordCount > 0)
             {
                 this.Page1.Visible = true;
                 this.Page1.RecordCount = iRecordCount;
-                this.Page1.PageSize = rock;
+                this.Page1.PageSize = iPageSize;
             }
             else
                 this.Page1.Visible = false;
