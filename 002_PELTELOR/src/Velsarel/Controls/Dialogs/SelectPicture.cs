@@ -197,14 +197,14 @@ namespace Velsarel.Controls.Dialogs
 			PictureModel.InsertTime = Convert.ToDateTime( System.DateTime.Now.ToString() );
 
 			PictureModel.EnableIf = 1;
-			int rock = 0;
-			rock = PictureBill.Table_PictureAdd( PictureModel, out PictureId );
-			if ( rock == 0 ) {
+			int ifAdd = 0;
+			ifAdd = PictureBill.Table_PictureAdd( PictureModel, out PictureId );
+			if ( ifAdd == 0 ) {
 				Page.RegisterStartupScript( "", "<script type='text/javascript'>Select('" + PictureId + "," + (PictureModel.PictureType==0 ? PictureModel.PictureUrl : PictureModel.SmallPictureUrl) + "');</script>" );
-			} else if ( rock == 1 ) {
+			} else if ( ifAdd == 1 ) {
 
 				Globals.AlertMessage( "操作失败，已经存在相同的名称拼写！", true, true );
-			} else if ( rock == 3 ) {
+			} else if ( ifAdd == 3 ) {
 				Globals.AlertMessage( "操作失败，数据库出现错误，请重新提交试试！", true, true );
 			}
 		}
