@@ -106,7 +106,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 	public class IconListboxItem
 	{
 		object _tag;
-		Icon _icon;	//#1612: enable Icon for listbox
+		Icon _icon;
 
 		public IconListboxItem(object tag, Icon icon)
 		{

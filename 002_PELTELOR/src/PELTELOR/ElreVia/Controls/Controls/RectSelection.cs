@@ -301,13 +301,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			int caretColumn = caret - buffer.GetLineStartOffset(caretLine);
 			int caretWidth  = buffer.GetVirtualColumn(caretLine, caretColumn);
 
-			//fix bug 13910
 			int alternativeSelection = -1;
 			if (caret > 0 && caretColumn != caretWidth)
 			{
 				alternativeSelection = GetAlternativeSelection(buffer, caret - 1, caretLine, caretColumn - 1);
 			}
-			//fix bug 13908
 			if (caretLine != this.StartLine)
 			{
 				int extranColumns;
@@ -321,7 +319,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				{
 					alternativeSelection = selection1;
 				}
-				//fix bug 13910
 				if (alternativeSelection == -1)
 				{
 					alternativeSelection = GetAlternativeSelection(buffer, Start, this.StartLine, nRectStart);
@@ -332,7 +329,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			{
 				if ((start > 0 && alternativeSelection < 0) || alternativeSelection == start)
 				{
-					//fix bug 13927
 					return new RectSelection(buffer, this.StartLine, start - 1, this.EndLine, end);
 				}
 				else if (alternativeSelection >= 0)
@@ -347,18 +343,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					if (end > caretWidth)
 						moveCaret = false;
 				}
-				// fix bug 18830
 				if (caretWidth > start && caretWidth < end && moveCaret)
 				{
 					return new RectSelection(buffer, this.StartLine, start, this.EndLine, end);
 				}
-				// fix bug 18831
 				else if (caretWidth > end && start < end)
 				{
 					return new RectSelection(buffer, this.StartLine, start, this.EndLine, end);
 				}
 				
-				//fix bug 13910
 				if (alternativeSelection > 0 && buffer.IsAtIntermediatePosition(alternativeSelection, end))
 				{
 					if (caretWidth == end && end > start)
@@ -406,14 +399,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			int caretColumn = caret - buffer.GetLineStartOffset(caretLine);
 			int caretWidth  = buffer.GetVirtualColumn(caretLine, caretColumn);
 
-			//fix bug 13910
 			int alternativeSelection = -1;
 			if (caret > 0 && caretColumn != caretWidth)
 			{
 				alternativeSelection = GetAlternativeSelection(buffer, caret - 1, caretLine, caretColumn - 1);
 			}
-			//fix bug 13908
-			//fix bug 13910
 			if (caretLine != this.EndLine)
 			{
 				int extranColumns;
@@ -453,7 +443,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				{
 					moveCaret = false;
 				}
-				// fix bug 16520
 				if (alternativeSelection > 0  &&  alternativeSelection < start && buffer.IsAtIntermediatePosition(alternativeSelection, start))
 				{
 					return new RectSelection(buffer, this.StartLine, alternativeSelection, this.EndLine, end +1);

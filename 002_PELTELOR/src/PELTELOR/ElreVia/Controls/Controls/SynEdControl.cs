@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
           while (nCaretOffset < strLine.Length && char.IsWhiteSpace(strLine[nCaretOffset]))
           {
-            // skip words, see WI #15522
+            // skip words
             nCaretOffset = TextUtilities.FindWordEnd(strLine, nCaretOffset + 1, strNoWordSep);
           }
         }
@@ -293,7 +293,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
           while (nCaretOffset > 0 && char.IsWhiteSpace(strLine[nCaretOffset]))
           {
-            // skip words, see WI #15522
+            // skip words
             nCaretOffset = TextUtilities.FindWordStart(strLine, nCaretOffset - 1, strNoWordSep);
           }
         }
