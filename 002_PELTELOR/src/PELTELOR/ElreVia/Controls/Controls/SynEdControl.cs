@@ -1041,9 +1041,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
       {
         _buffer.EndCompoundAction();
       }
-      int lastOffset = _buffer.LineCount - 1;
-      if (_nCaretLine == lastOffset)
-        CaretPosition = _buffer.GetLineStartOffset(lastOffset) + XToOffset(_nCaretLine, nVirtual);
+      int nLastLine = _buffer.LineCount - 1;
+      if (_nCaretLine == nLastLine)
+        CaretPosition = _buffer.GetLineStartOffset(nLastLine) + XToOffset(_nCaretLine, nVirtual);
       else
         CaretPosition = nCaretLineStart + XToOffset(_nCaretLine, nVirtual);
     }
@@ -1057,12 +1057,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
       int nStartOffset = 0;
       int nEndOffset = _buffer.Length;
       int nLine = _nCaretLine - 1;
-      bool bEmpty = false;
+      bool bNonBlankFound = false;
 
       for (; nLine >= 0; nLine--)
       {
         string strLine = _buffer.GetLineText(nLine);
-        bEmpty = false;
+        bNonBlankFound = false;
         foreach (var item in strLine)
         {
           switch (item)
@@ -1072,9 +1072,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
               continue;
           }
 
-          bEmpty = true;
+          bNonBlankFound = true;
         }
-        if (!bEmpty)
+        if (!bNonBlankFound)
         {
           nStartOffset = _buffer.GetLineStartOffset(nLine);
           break;
@@ -1083,9 +1083,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
       for (int i = _nCaretLine + 1; i < _buffer.LineCount; i++)
       {
-        string lineText2 = _buffer.GetLineText(i);
-        bEmpty = false;
-        foreach (var item in lineText2)
+        string strLine = _buffer.GetLineText(i);
+        bNonBlankFound = false;
+        foreach (var item in strLine)
         {
           switch (item)
           {
@@ -1093,10 +1093,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
             case ' ':
               continue;
           }
-          bEmpty = true;
+          bNonBlankFound = true;
         }
 
-        if (!bEmpty)
+        if (!bNonBlankFound)
         {
           nEndOffset = _buffer.GetLineEndOffset(i) - 1;
           break;
