@@ -37,9 +37,9 @@ namespace PELTELOR.ElreVia.PInvoke
 			bool bDown;
 			switch (nVirtKey)
 			{
-				case 0x10: bDown = (modifiers & Keys.Shift) != 0; break;
-				case 0x11: bDown = (modifiers & Keys.Control) != 0; break;
-				case 0x12: bDown = (modifiers & Keys.Alt) != 0; break;
+				case (int)Keys.ShiftKey: bDown = (modifiers & Keys.Shift) != 0; break;
+				case (int)Keys.ControlKey: bDown = (modifiers & Keys.Control) != 0; break;
+				case (int)Keys.Menu: bDown = (modifiers & Keys.Alt) != 0; break;
 				default: bDown = false; break;
 			}
 			return bDown ? unchecked((short)0x8000) : (short)0;

@@ -562,7 +562,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                     ViewImpl.BeginUpdate();
 				// This branch toggles this node alone; the other branch applies the change to the
 				// whole subtree, choosing the direction from this node's current state.
-				if ((User32.GetKeyState(0x11) & 0x8000) == 0)
+				if ((User32.GetKeyState((int)Keys.ControlKey) & 0x8000) == 0)
 				{
                     if (Expanded)
                         Collapse();
