@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         protected override string ConvertToString(object value)
         {
             if ((value is int) &&
-                ((int)value >= 0) && ((int)value < (int)_items.Count))
+                ((int)value >= 0) && ((int)value < _items.Count))
             {
                 return base.ConvertToString(_items[(int)value]);
             }

@@ -236,8 +236,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             {
                 ra = rb;
             }
-            int ov = ra - la;
-            return ov;
+            return ra - la;
         }
 
         private class Item

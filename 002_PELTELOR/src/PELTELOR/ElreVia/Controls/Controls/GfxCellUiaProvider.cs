@@ -66,9 +66,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             {
                 Rectangle rectBounds = _gfxCell.Control.RectangleToScreen(_gfxCell.AbsoluteBounds);
 
-                Rect result = new System.Windows.Rect(rectBounds.X, rectBounds.Y, rectBounds.Width, rectBounds.Height);
-
-                return result;
+                return new System.Windows.Rect(rectBounds.X, rectBounds.Y, rectBounds.Width, rectBounds.Height);
             }
         }
         protected override IRawElementProviderFragment GetFirstChild()
