@@ -355,8 +355,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			{
 				// Kept so the previous matches can be restored below if the new text matches
 				// nothing.
-				LList<IntelliSenseItem> _oldFilteredItems = new LList<IntelliSenseItem>();
-				_oldFilteredItems.AddRange(_filteredItems);
+				LList<IntelliSenseItem> oldFilteredItems = new LList<IntelliSenseItem>();
+				oldFilteredItems.AddRange(_filteredItems);
 
 				//filtering has been active: check for deleting and adding, remove identifiers without the search text in them.
 				for (int i = _filteredItems.Count - 1; i >= 0; i--)
@@ -372,7 +372,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				// c) but when user wanted to have a filtered list with >= 1 entries but < {threshold) entries, then scope filter kicks in.
 				// hence this check with the count: if (b) then revert to previous found items in order to show results again.
 				if (_filteredItems.Count == 0)
-					_filteredItems.AddRange(_oldFilteredItems);
+					_filteredItems.AddRange(oldFilteredItems);
 			}
 
 			// Only an unchanged count with no scope change leaves the refresh flag false.
