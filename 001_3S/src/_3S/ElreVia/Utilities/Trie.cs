@@ -418,12 +418,12 @@ namespace PELTELOR.ElreVia.Utilities
 			private T m_compo;
 			private D m_data;
 
-			internal WalkEvent(TrieWalkStep k, T compo, D data)
+			internal WalkEvent(TrieWalkStep kind, T compo, D data)
 			{
 				// Asserts that Down events carry a label and Data events carry data.
-				Debug.Assert(k != TrieWalkStep.Down || compo != null);
-				Debug.Assert(k != TrieWalkStep.Data || data != null);
-				m_kind = k;
+				Debug.Assert(kind != TrieWalkStep.Down || compo != null);
+				Debug.Assert(kind != TrieWalkStep.Data || data != null);
+				m_kind = kind;
 				m_compo = compo;
 				m_data = data;
 			}
