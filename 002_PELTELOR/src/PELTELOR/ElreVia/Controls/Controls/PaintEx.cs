@@ -477,9 +477,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					int begin_y = ((Point)pointBegin).Y;
 					int end_x = ((Point)pointEnd).X;
 					int end_y = ((Point)pointEnd).Y;
-					var text2 = text[i] == '\t' ? "→" : "•";
+					var whitespaceGlyph = text[i] == '\t' ? "→" : "•";
 					g.DrawString(
-						text2,
+						whitespaceGlyph,
 						_font,
 						_brush,
 						new RectangleF(begin_x, begin_y, end_x - begin_x, _textArea.LineHeight),

@@ -830,28 +830,28 @@ namespace PELTELOR.ElreVia.Controls.Controls {
 		private void DrawLines (Graphics g, TreeNode node) {
 			if (ShowLines) {
 				Rectangle rect = GetRealNodeBounds (g, node);
-				int xx = rect.Left - _nImageWidth - _nCheckBoxWidth - Indent / 2 - 1;
+				int x = rect.Left - _nImageWidth - _nCheckBoxWidth - Indent / 2 - 1;
 				int top = rect.Top;
 				int bottom = rect.Bottom;
 				int mid = (top + bottom) / 2 - 1;
 				bool bFirst = true;
 
-				int xa = xx;
+				int xStart = x;
 
 				while (node != null) {
 				    if (GetNextSibling (node) == null) {
 				        if (bFirst) {
-				            g.DrawLine (SystemPens.Control, xx, top, xx, mid);
+				            g.DrawLine (SystemPens.Control, x, top, x, mid);
 				        }
 				    } else {
-				        g.DrawLine (SystemPens.Control, xx, top, xx, bottom);
+				        g.DrawLine (SystemPens.Control, x, top, x, bottom);
 				    }
 				    node = node.Parent;
-				    xx -= Indent;
+				    x -= Indent;
 				    bFirst = false;
 				}
 
-				g.DrawLine (SystemPens.Control, xa, mid, xa + Indent / 2, mid);
+				g.DrawLine (SystemPens.Control, xStart, mid, xStart + Indent / 2, mid);
 			}
 		}
 
