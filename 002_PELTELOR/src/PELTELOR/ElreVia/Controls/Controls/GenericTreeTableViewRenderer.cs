@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             ITreeTableViewRenderer renderer = null;
 
-            if (nColumnIndex == 0)
+            if (nColumnIndex == PropertyNode.COLUMNINDEX_DESCRIPTION)
             {
                 if (propertyItem.Type == PropertyType.CATEGORY)
                 {
