@@ -747,14 +747,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public void InvertSelection()
         {
             Selection[] retVal = new Selection[_selection.Count + 1];
-            int pos2 = 0;
+            int nGapStart = 0;
             for (int i = 0; i < _selection.Count; ++i)
             {
                 Selection selection = _selection[i];
-                retVal[i] = new RangeSelection(pos2, selection.Start);
-                pos2 = selection.End;
+                retVal[i] = new RangeSelection(nGapStart, selection.Start);
+                nGapStart = selection.End;
             }
-            retVal[_selection.Count] = new RangeSelection(pos2, _buffer.Length);
+            retVal[_selection.Count] = new RangeSelection(nGapStart, _buffer.Length);
             Selection = retVal;
         }
 
@@ -1085,17 +1085,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 // With no selections, only the caret line is reported.
                 if (_selection.Count == 0)
                     return new int[] { _nCaretLine };
-                LHashSet<int> temp = new LHashSet<int>();
+                LHashSet<int> lineNumbers = new LHashSet<int>();
                 foreach (Selection selection in _selection)
                 {
                     int end = (selection.End == _buffer.GetLineStartOffset(selection.EndLine)) ? selection.EndLine - 1 : selection.EndLine;
                     for (int i = selection.StartLine; i <= end; ++i)
-                        temp.Add(i);
+                        lineNumbers.Add(i);
                 }
                 // The set removes lines shared by overlapping selections, and the result is sorted
                 // ascending.
-                int[] retVal = new int[temp.Count];
-                temp.CopyTo(retVal);
+                int[] retVal = new int[lineNumbers.Count];
+                lineNumbers.CopyTo(retVal);
                 Array.Sort(retVal);
                 return retVal;
             }
