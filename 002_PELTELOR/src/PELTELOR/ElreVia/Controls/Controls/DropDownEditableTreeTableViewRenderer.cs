@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
     public class DropDownEditableTreeTableViewRenderer : LabelTreeTableViewRenderer
     {
         private readonly short _defaultValue;
-        private readonly string _stDefaultEnty;
+        private readonly string _stDefaultEntry;
 
         public DropDownEditableTreeTableViewRenderer(bool bPathEllipses, short DefaultValue, string stDefaultEntry)
             :base(bPathEllipses)
@@ -15,9 +15,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
            _defaultValue = DefaultValue;
             
             if (stDefaultEntry == string.Empty)
-                _stDefaultEnty = PropertyControlStrings.DropDown_StyleValue;
+                _stDefaultEntry = PropertyControlStrings.DropDown_StyleValue;
             else
-                _stDefaultEnty = stDefaultEntry;
+                _stDefaultEntry = stDefaultEntry;
         }
 
         public override void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g)
@@ -51,17 +51,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 {
                     g.FillRectangle(backBrush, rect);
                 }
-                string stTemp = string.Empty;
+                string stDisplayText = string.Empty;
                 if (strText.Equals(_defaultValue.ToString()))
-                    stTemp = _stDefaultEnty;
+                    stDisplayText = _stDefaultEntry;
                 else
-                    stTemp = strText;
+                    stDisplayText = strText;
 
                 using (Brush textBrush = GetForeColorBrush(node, nColumnIndex))
                 {
                     using (Font f = new Font(view.Font,GetFontStyle(node, nColumnIndex)))
                     {
-                        g.DrawString(stTemp, f, textBrush, rect, format);
+                        g.DrawString(stDisplayText, f, textBrush, rect, format);
                     }
                 }
             }
