@@ -114,10 +114,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
                     {
                         nDesiredLines -= _chunkCache.GetLineInfosForPhysicalLine(_nFirstPhysicalLine).Length;
                         _nFirstLine++;
-                        int temp = _fvm.GetNextVisibleLine(_nFirstPhysicalLine);
-                        if (temp == -1)
+                        int nNextVisibleLine = _fvm.GetNextVisibleLine(_nFirstPhysicalLine);
+                        if (nNextVisibleLine == -1)
                             break;
-                        _nFirstPhysicalLine = temp;
+                        _nFirstPhysicalLine = nNextVisibleLine;
                     }
                 }
 
