@@ -29,13 +29,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 					string firstElement = stValue[0];
 					string secondElement = stValue[1];
 
-					string[] temp1 = firstElement.Split(',', '.');
+					string[] firstParts = firstElement.Split(',', '.');
 					bool bErr = false;
-					if (temp1.Length >= 2)	{ _iMin = 1; bErr = true; }
+					if (firstParts.Length >= 2)	{ _iMin = 1; bErr = true; }
 					else 											{ _iMin = int.Parse(firstElement); }
 
-					string[] temp2 = secondElement.Split(',', '.');
-					if (temp2.Length >= 2) 	{ _iMax = 100; bErr = true; }
+					string[] secondParts = secondElement.Split(',', '.');
+					if (secondParts.Length >= 2) 	{ _iMax = 100; bErr = true; }
 					else 										{ _iMax = int.Parse(secondElement); }
 					
 					try
