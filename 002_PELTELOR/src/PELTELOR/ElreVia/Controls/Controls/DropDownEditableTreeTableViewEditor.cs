@@ -94,7 +94,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <returns>Return the new value or null if the value has not changed.</returns>
         public virtual Object AcceptEdit(TreeTableViewNode node, Control control)
         {
-            if (((ComboBox)(object)control).SelectedIndex == -1)
+            if (((ComboBox)control).SelectedIndex == -1)
             {
                 if (control.Tag as Type != null)
                 {

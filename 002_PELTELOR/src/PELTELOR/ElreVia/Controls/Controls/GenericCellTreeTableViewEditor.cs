@@ -110,7 +110,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 FixedChoiceCellTreeTableViewCellData fcctvcdValue = cellData as FixedChoiceCellTreeTableViewCellData;
                 if (fcctvcdValue != null)
                 {
-                    return new FixedChoiceCellTreeTableViewCellData(((ComboBox)(object)control).SelectedIndex, fcctvcdValue.Items);
+                    return new FixedChoiceCellTreeTableViewCellData(((ComboBox)control).SelectedIndex, fcctvcdValue.Items);
                 }
             }
             if (cellData.Type == GenericCellDataType.Range32)
@@ -118,7 +118,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 Range32CellTreeTableViewCellData r32ctvcdValue = cellData as Range32CellTreeTableViewCellData;
                 if (r32ctvcdValue != null)
                 {
-                    string sValue = ((TextBox)(object)control).Text;
+                    string sValue = ((TextBox)control).Text;
                     if (!r32ctvcdValue.Validate(sValue))
                     {
                         if (_bSilent)

@@ -86,7 +86,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public Object AcceptEdit(TreeTableViewNode node, Control control)
         {
             _bEndEdit = true;
-            return ((ColorAlphaControl) (object) control).Value;
+            return ((ColorAlphaControl) control).Value;
         }
 
         /// <summary>

@@ -166,7 +166,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 throw new ArgumentException("The specified node must be a ITreeTableNode.");
             }
 
-            _childNodes.Insert(this.ChildCount, (object)node);
+            _childNodes.Insert(this.ChildCount, node);
 
             if (_model != null)
             {

@@ -653,7 +653,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			ColorAlphaControl colorAlpha = new ColorAlphaControl();
 			RectBigSave = new Rectangle(new Point(RectBigSave.Width - nDistanceToButton, 0),
 		    																	new Size(nDistanceToButton, bounds.Height));
-			colorAlpha.Initialize(RectBigSave, (object)(Convert.ToInt32(alphaTemp.A)), colorPicker.Color);
+			colorAlpha.Initialize(RectBigSave, Convert.ToInt32(alphaTemp.A), colorPicker.Color);
 
 
 			colorPicker.Tag = value != null ? value.GetType() : null;
