@@ -826,7 +826,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             // find all selections that overlap the new one and delete them
             for (int i = 0; i < _selection.Count; i++)
             {
-                Selection s = (Selection)_selection[i];
+                Selection s = _selection[i];
                 if (s.Overlaps(addMe))
                 {
                     addMe.Start = Math.Min(s.Start, addMe.Start);
@@ -842,7 +842,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             bool bAddedSel = false;
             for (int i = 0; i < _selection.Count; i++)
             {
-                Selection s = (Selection)_selection[i];
+                Selection s = _selection[i];
                 if (addMe.Start < s.Start)
                 {
                     _selection.Insert(i, addMe);
