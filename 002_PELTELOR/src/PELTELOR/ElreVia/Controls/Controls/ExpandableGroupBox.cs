@@ -381,16 +381,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			points[1] = new Point(-iHeight, 0);
 			points[2] = new Point(iHeight, 0);					
 
-			Matrix matrix1 = new Matrix();
+			Matrix matrix = new Matrix();
 			if( this._bCollapsed == true )
-				matrix1.RotateAt(-90f, new PointF(0f,0f),MatrixOrder.Append);
+				matrix.RotateAt(-90f, new PointF(0f,0f),MatrixOrder.Append);
 			else
-				matrix1.RotateAt(-45f, new PointF(0f,0f),MatrixOrder.Append);
+				matrix.RotateAt(-45f, new PointF(0f,0f),MatrixOrder.Append);
 
 			float l = (float)Math.Sqrt(Math.Pow(iHeight,2) + Math.Pow(iHeight / 2,2));
-			matrix1.Translate(Math.Max(xOffset, l), Math.Max(l, yOffset), MatrixOrder.Append);
-			matrix1.TransformPoints(points);
-			matrix1.Dispose();
+			matrix.Translate(Math.Max(xOffset, l), Math.Max(l, yOffset), MatrixOrder.Append);
+			matrix.TransformPoints(points);
+			matrix.Dispose();
 
 			if(MouseInFocusRectangle)
 			{
