@@ -75,5 +75,19 @@ namespace RennoFen.GMTool.CommonUtil
 
         /// <summary>The grid of each item group, by group name.</summary>
         public Dictionary<string, DataGridView> ItemGroups { get { return itemGroups; } }
+
+        /// <summary>
+        /// Hooks a form's handler to RowEnter of every group grid, once only, or unhooks it: a form
+        /// listens while it is shown, so a closed form keeps no handler on the shared grids.
+        /// </summary>
+        public void ListenRowEnter(DataGridViewCellEventHandler handler, bool listen)
+        {
+            foreach (DataGridView dgv in itemGroups.Values)
+            {
+                dgv.RowEnter -= handler;
+                if (listen)
+                    dgv.RowEnter += handler;
+            }
+        }
     }
 }

@@ -236,11 +236,7 @@ namespace RennoFen.GMTool.Controls
 			{
                 this.pnlItemList.Controls.Add(AcItemList.Instance);
 			}
-			foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
-			{
-				dgv.RowEnter -= new DataGridViewCellEventHandler(this.dgv_RowEnter);
-				dgv.RowEnter += new DataGridViewCellEventHandler(this.dgv_RowEnter);
-			}
+			AcItemList.Instance.ListenRowEnter(this.dgv_RowEnter, true);
 		}
 
 		public void setInitData(int parentIdx, int idx)
@@ -354,8 +350,7 @@ namespace RennoFen.GMTool.Controls
 		void FrmCashItem_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			this.isShow = false;
-			foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
-				dgv.RowEnter -= new DataGridViewCellEventHandler(this.dgv_RowEnter);
+			AcItemList.Instance.ListenRowEnter(this.dgv_RowEnter, false);
 		}
 
 		private void btnAddItem_Click(object sender, EventArgs e)

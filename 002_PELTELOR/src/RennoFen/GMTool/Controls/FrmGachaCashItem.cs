@@ -61,8 +61,7 @@ namespace RennoFen.GMTool.Controls
         void FrmGachaCashItem_FormClosed(object sender, FormClosedEventArgs e)
         {
             isShow = false;
-            foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
-                dgv.RowEnter -= new DataGridViewCellEventHandler(dgv_RowEnter);
+            AcItemList.Instance.ListenRowEnter(dgv_RowEnter, false);
         }
 
         void pbFullImage_MouseClick(object sender, MouseEventArgs e)
@@ -124,11 +123,7 @@ namespace RennoFen.GMTool.Controls
             {
                 pnlItemList.Controls.Add(AcItemList.Instance);
             }
-            foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
-            {
-                dgv.RowEnter -= new DataGridViewCellEventHandler(dgv_RowEnter);
-                dgv.RowEnter += new DataGridViewCellEventHandler(dgv_RowEnter);
-            }
+            AcItemList.Instance.ListenRowEnter(dgv_RowEnter, true);
         }
 
         /// <summary>

@@ -112,9 +112,8 @@ namespace RennoFen.GMTool.Controls
                 // Clearing the selection makes the operator pick an item freshly each time the
                 // form is shown.
                 dgv.ClearSelection();
-                dgv.RowEnter -= new DataGridViewCellEventHandler(dgv_RowEnter);
-                dgv.RowEnter += new DataGridViewCellEventHandler(dgv_RowEnter);
             }
+            AcItemList.Instance.ListenRowEnter(dgv_RowEnter, true);
         }
         #endregion
 
@@ -246,10 +245,7 @@ namespace RennoFen.GMTool.Controls
         private void FrmItemSearch_FormClosed(object sender, FormClosedEventArgs e)
         {
             isShow = false;
-            foreach (DataGridView dgv in AcItemList.Instance.ItemGroups.Values)
-            {
-                dgv.RowEnter -= new DataGridViewCellEventHandler(dgv_RowEnter);
-            }
+            AcItemList.Instance.ListenRowEnter(dgv_RowEnter, false);
         }
 
         private void btnClose_Click(object sender, EventArgs e)
