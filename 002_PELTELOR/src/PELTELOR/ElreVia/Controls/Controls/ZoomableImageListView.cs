@@ -263,21 +263,27 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			rToAdjust = r;
 		}
 
-		private void _tbZoom_Scroll(object sender, System.EventArgs e)
+		/// <summary>
+		/// Drops the resized bitmaps of the old zoom size, releasing them.
+		/// </summary>
+		private void DisposeImageCache()
 		{
-			int iZoomValue = _tbZoom.Value;
 			foreach (Image cached in _ImageCache.Values)
 				cached.Dispose();
 			_ImageCache.Clear();
+		}
+
+		private void _tbZoom_Scroll(object sender, System.EventArgs e)
+		{
+			int iZoomValue = _tbZoom.Value;
+			DisposeImageCache();
 			_lvImages.LargeImageList.ImageSize = new Size(iZoomValue, iZoomValue);
 		}
 
 		private void _tbZoom_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			int iZoomValue = _tbZoom.Value;
-			foreach (Image cached in _ImageCache.Values)
-				cached.Dispose();
-			_ImageCache.Clear();
+			DisposeImageCache();
 			_lvImages.LargeImageList.ImageSize = new Size(iZoomValue, iZoomValue);
 
 			UpdateProviderItemsForSpecificSizeAndFilter();
