@@ -279,11 +279,12 @@ namespace Tests
         }
 
         [Fact]
-        public void SignIn_StandInSetsTheCookieTheAdminPagesCheck()
+        public void SignIn_StandInSignsTheSessionInThatTheAdminPagesCheck()
         {
             Assert.Contains("location.href='Login.aspx'", Get("/manage/AdminDefault.aspx"));
+            cookies.Add(new Uri(Site), new Cookie("CookieUserId", "1"));
+            Assert.Contains("location.href='Login.aspx'", Get("/manage/AdminCategoryList.aspx"));
             SignIn();
-            Assert.Equal("1", cookies.GetCookies(new Uri(Site))["CookieUserId"].Value);
             Assert.Contains("AdminCategoryList.aspx", Get("/manage/AdminDefault.aspx"));
         }
 

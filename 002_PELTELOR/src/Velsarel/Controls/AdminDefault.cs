@@ -17,7 +17,7 @@ namespace Velsarel.Controls
 		}
 		protected override void InitSkin(Control skin)
 		{
-            if (System.Web.HttpContext.Current.Request.Cookies["CookieUserId"] == null)
+            if (System.Web.HttpContext.Current.Session["CookieUserId"] == null)
             {
                 Globals.AlertMessage("请先登陆!", true, "Login.aspx");
             }

@@ -32,7 +32,7 @@ namespace Velsarel.Controls.Admin
     protected override void InitSkin(Control skin)
     {
 
-      if (System.Web.HttpContext.Current.Request.Cookies["CookieUserId"] == null)
+      if (System.Web.HttpContext.Current.Session["CookieUserId"] == null)
       { Velsarel.Bill.Globals.AlertMessage("请先登陆!", true, "Login.aspx"); }
 
       SkinPath=(System.Web.UI.WebControls.TextBox)skin.FindControl("SkinPath");

@@ -34,7 +34,7 @@ namespace Velsarel.Controls.Admin
             		
 		protected override void InitSkin(Control skin)
 		{
-            if (HttpContext.Current.Request.Cookies["CookieUserId"] == null)
+            if (HttpContext.Current.Session["CookieUserId"] == null)
             {
                 Velsarel.Bill.Globals.AlertMessage("请先登陆!", true, "Login.aspx");
             }

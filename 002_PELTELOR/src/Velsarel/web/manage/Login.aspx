@@ -1,13 +1,11 @@
 <%@ Page Language="C#" %>
 <%-- Stand-in sign-in: the site's sign-in service can't be had here. Any non-empty user name signs in
-     and gets the CookieUserId cookie that the admin pages check for. --%>
+     and gets the CookieUserId entry in its session, which the admin pages check for. --%>
 <script runat="server">
 void SignIn(object sender, EventArgs e)
 {
 	if (UserName.Text.Trim() == "") { Message.Text = "请输入用户名!"; return; }
-	HttpCookie cookie = new HttpCookie("CookieUserId", "1");
-	cookie.Path = "/";
-	Response.Cookies.Add(cookie);
+	Session["CookieUserId"] = "1";
 	Response.Redirect("AdminDefault.aspx");
 }
 </script>
