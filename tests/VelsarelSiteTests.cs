@@ -275,7 +275,10 @@ namespace Tests
             Assert.Contains("Apple", page);
             page = PostBack("/controls/Default.aspx", page, "Tree", "BOpear");
             Assert.Contains("Clicked: pear", page);
+            Assert.Contains("#0000aa;color:#ffffff;' onclick=javascript:__doPostBack('Tree','BOpear')", page);
             Assert.DoesNotContain("Apple", PostBack("/controls/Default.aspx", page, "Tree", "COfruit"));
+            PostBack("/controls/Default.aspx", page, "Tree", "BOgrain");
+            Assert.DoesNotContain("#0000aa", new HttpClient().GetStringAsync(Site + "/controls/").Result);
         }
 
         [Fact]

@@ -20,11 +20,13 @@ namespace Controls
 		}
 		
 		/// <summary>
-		/// These fields are static, so the selected node and the attached control are shared by
-		/// every tree in the application, not kept per page or per user.
+		/// The control being rendered and its selected node (kept in its view state), set by
+		/// TreeControl.Render for the current thread, so each request renders its own.
 		/// </summary>
+		[System.ThreadStatic]
 		public static string SelectedNodeId=string.Empty;
 
+		[System.ThreadStatic]
 		public static TreeControl AttachControl;
 
         public void Render(HtmlTextWriter output)
@@ -144,9 +146,10 @@ namespace Controls
 
 		protected override void Render(HtmlTextWriter output)
 		{
-			// The static control must be set before rendering, because Tree.Render reads its style
-			// and page.
+			// The static control and selection must be set before rendering, because Tree.Render
+			// and the nodes read its style, page and selected id.
 			Tree.AttachControl=this;
+			Tree.SelectedNodeId=(string)ViewState["SelectedNodeId"];
 
 			InitNodeState();
 			tree.Render(output);			
@@ -174,7 +177,7 @@ namespace Controls
 			switch(head)
 			{
 				case "BO":
-                    Tree.SelectedNodeId = id;
+                    ViewState["SelectedNodeId"] = id;
 
 					if(ClickBodyHandleDelegate!=null)
 						ClickBodyHandleDelegate(id); 
