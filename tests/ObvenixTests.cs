@@ -354,6 +354,7 @@ namespace Tests
             box.IsCreatePassword = false;
             Assert.Equal(26, box.Height);
             Assert.ThrowsAny<Exception>(() => box.ValidateConfirmPassword());
+            Assert.True(box.Validate());
         }
 
         [Fact]

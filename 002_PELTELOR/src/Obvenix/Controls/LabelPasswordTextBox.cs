@@ -338,8 +338,8 @@ namespace Obvenix.Controls
         /// <returns>验证结果，失败或成功</returns>
         public bool Validate()
         {
-            // Throws when not in create mode, before any tip handler runs.
-            validateResult = this.ValidateConfirmPassword();
+            // Outside create mode there is no confirm box to compare, so the password counts as valid.
+            validateResult = !this.IsCreatePassword || this.ValidateConfirmPassword();
             if (passwordLeave != null)
             {
                 // Raised with the password box as sender so handlers treat it like a real leave of
