@@ -103,10 +103,8 @@ namespace Controls
             get { return m_activeSelection; }
             set
             {
-                // The change is announced before the field is written, so a listener reading the
-                // value during the event sees the old one.
-                NotifyPropertyChanged("ActiveSelection");
                 m_activeSelection = value; 
+                NotifyPropertyChanged("ActiveSelection");
             }
         }
         public override bool HasFocus
