@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows;
@@ -14,6 +15,13 @@ namespace BelraRio.Controls
     public class AttachmentIconValueConvertor : IValueConverter
     {
         readonly string[] weburlSchemes = new string[] { "ftp", "http", "https" };
+        // One PNG temp file per link, reused by later conversions and deleted when the process exits.
+        static readonly Dictionary<string, string> iconFiles = new Dictionary<string, string>();
+
+        static AttachmentIconValueConvertor()
+        {
+            AppDomain.CurrentDomain.ProcessExit += delegate { foreach (string file in iconFiles.Values) File.Delete(file); };
+        }
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -24,15 +32,21 @@ namespace BelraRio.Controls
             {
                 return ResourceHelper.GetResource(ResourceType.Images, "Url");
             }
+            string tempFile;
+            if (iconFiles.TryGetValue(resourceUri.OriginalString, out tempFile))
+            {
+                return tempFile;
+            }
             using (Icon icon = AttachmentIconValueConvertor.GetFileIcon(resourceUri.OriginalString))
             {
                 if (icon == null)
                 {
                     return ResourceHelper.GetResource(ResourceType.Images, "Unknown");
                 }
-                // Each call writes a new PNG temp file and returns its path rather than an image,
-                // so the binding target must accept a path string.
-                string tempFile = Path.GetTempFileName();
+                // The first call for a link writes a PNG temp file and returns its path rather than
+                // an image, so the binding target must accept a path string.
+                tempFile = Path.GetTempFileName();
+                iconFiles[resourceUri.OriginalString] = tempFile;
                 using (Bitmap bitmap = icon.ToBitmap())
                 {
                     using (FileStream f = new FileStream(tempFile, FileMode.Create, FileAccess.Write))
