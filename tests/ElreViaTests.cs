@@ -402,6 +402,11 @@ namespace Tests
                 Assert.Equal(2, changes);
                 var combo = picker.Controls.OfType<ComboBox>().Single();
                 Assert.Contains(combo.Items.Cast<IColorItem>(), i => i.Name == "Empty");
+                // The empty colour selects the empty entry, not black.
+                picker.Color = Color.Empty;
+                Assert.True(picker.Color.IsEmpty);
+                picker.Color = Color.FromArgb(128, Color.Red);
+                Assert.Equal(128, picker.Color.A);
                 GC.KeepAlive(onChange);
             }
         }

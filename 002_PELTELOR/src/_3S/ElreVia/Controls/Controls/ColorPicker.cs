@@ -276,9 +276,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				foreach (IColorItem colorRow in _comboBox.Items)
 				{
 					SimpleColorItem colorItem = colorRow as SimpleColorItem;
-					if (colorItem != null)
-					{ // Wird z.B. von NamedColorItem nicht unterstützt
-						if ((colorRow.Color.R == value.R) && (colorRow.Color.G == value.G) && (colorRow.Color.B == value.B))
+					if (colorItem != null || (colorRow is NamedColorItem && colorRow.Color.IsEmpty))
+					{ // Wird z.B. von NamedColorItem nicht unterstützt, ausser vom leeren Eintrag
+						if ((colorRow.Color.A == value.A) && (colorRow.Color.R == value.R) && (colorRow.Color.G == value.G) && (colorRow.Color.B == value.B) && (colorRow.Color.IsEmpty == value.IsEmpty))
 						{
 							_comboBox.SelectedItem = colorRow;
 							return ;
