@@ -409,6 +409,13 @@ namespace Tests
                 Assert.Equal(128, picker.Color.A);
                 GC.KeepAlive(onChange);
             }
+            // An unlisted colour replaces the last one added, never one of the caller's colours.
+            var own = new[] { Color.FromArgb(1, 2, 3), Color.FromArgb(4, 5, 6) };
+            var explicitPicker = new ColorPicker(own, true);
+            explicitPicker.Color = Color.FromArgb(7, 8, 9);
+            explicitPicker.Color = Color.FromArgb(10, 11, 12);
+            Assert.Equal(new[] { own[0], own[1], Color.FromArgb(10, 11, 12) },
+                explicitPicker.Controls.OfType<ComboBox>().Single().Items.Cast<IColorItem>().Select(i => i.Color).ToArray());
         }
 
         [Fact]

@@ -297,7 +297,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 						SimpleColorItem simpleItem = colorRow as SimpleColorItem;
 						if (simpleItem != null)
 						{ // Wird z.B. von NamedColorItem nicht unterstützt
-							if (!(colorRow.Color.IsNamedColor))
+							if (Array.IndexOf(_explicitColors ?? COLORS, colorRow) < 0)
 							{
 								_comboBox.Items.Remove(colorRow);
 								break;
