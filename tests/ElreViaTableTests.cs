@@ -278,6 +278,8 @@ namespace Tests
             Assert.Same(a, _table.Cells[0, 1]);
             Assert.Same(b, _table.Cells[2, 2]);
             Assert.Null(_table.Cells[1, 2]);
+            // An empty slot cannot be edited.
+            Assert.False(_table.BeginEdit(1, 2));
             Assert.Equal(3, List.Items.Count);
             Assert.Equal(2, b.Row);
 

@@ -491,9 +491,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			// Any open edit is committed first, so at most one editor control exists at a time,
 			// even when the same cell is requested again.
 			EndEdit(false);
-			// A cell marked NoEdit, or one with no effective editor, cannot be edited, and false
-			// is returned before any event is raised.
-			if (Cells[nRow, nColumn].NoEdit)
+			// An empty slot, a cell marked NoEdit, or one with no effective editor, cannot be
+			// edited, and false is returned before any event is raised.
+			if (Cells[nRow, nColumn] == null || Cells[nRow, nColumn].NoEdit)
 				return false;
 
 			TableCell cell = _cells[nRow, nColumn];
