@@ -307,6 +307,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ClosingTheForm_ReleasesTheMessageFilter()
+        {
+            var filters = (System.Collections.IList)typeof(Application).GetField("message_filters", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.Contains(_table, filters.Cast<object>());
+            // Hidden and shown again, the view still filters Return and Escape.
+            _form.Hide();
+            _form.Show();
+            Assert.Contains(_table, filters.Cast<object>());
+            _form.Close();
+            _form.Dispose();
+            Assert.DoesNotContain(_table, filters.Cast<object>());
+        }
+
+        [Fact]
         public void Editing_CanBeVetoedOrCancelled()
         {
             TableView.BeforeCellEditHandler veto = (s, e) => e.CancelEdit = true;

@@ -204,6 +204,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			{
 				components.Dispose();
 			}
+			// The filter registered in OnLoad would otherwise keep the disposed view alive.
+			if (disposing)
+				Application.RemoveMessageFilter(this);
 			base.Dispose(disposing);
 		}
 
