@@ -232,6 +232,18 @@ namespace Tests
             Pump(1000);
             Assert.Equal("Offline Drive A", node.Text);
             Assert.Equal(Color.Blue, node.ForeColor);
+
+            // Rebuilding a com with four drives leaves each drive one rename subscription.
+            var com = (DriveDevice.Com)At(project, "1/1");
+            var driveC = com.Add(Sample.CreateDrive(3, "Drive C"));
+            var driveD = com.Add(Sample.CreateDrive(4, "Drive D"));
+            view.BeginPartialUpdate(com);
+            view.EndPartialUpdate(com);
+            int renames = 0;
+            view.OnDeviceRenamed += (c, device) => renames++;
+            foreach (var d in new[] { drive, driveB, driveC, driveD })
+                d.DeviceName += "!";
+            Assert.Equal(4, renames);
             view.FindForm().Close();
         }
 

@@ -187,8 +187,8 @@ namespace Vendor.DriveServiceTool.Controls {
             
             // Child nodes are cleaned recursively after the base call, and the node itself is then
             // taken out of the tree.
-            foreach (TreeNode n in node.Nodes)
-                RemoveRecursiv(n);
+            for (int i=node.Nodes.Count-1; i>=0; i--)
+                RemoveRecursiv(node.Nodes[i]);
             
             node.Remove();
             return;
