@@ -520,6 +520,17 @@ namespace Tests
             Assert.Equal(count - 1, grid.c1FlexGrid1.Rows.Count);
             Assert.Null(RowOf(grid, At(project, "1/1/1/2/200/1")));
             Assert.NotNull(RowOf(grid, At(project, "1/1/1/2/200")));
+
+            // Rows taken out by object or by write level can be added again.
+            var ramp = (ISubPara)At(project, "1/1/1/2/200/2");
+            grid.RemoveObject(ramp);
+            grid.Add(ramp, false);
+            Assert.NotNull(RowOf(grid, ramp));
+            var word = (ISubPara)At(project, "1/1/1/2/201/0");
+            grid.RemoveNoneEditable();
+            Assert.Null(RowOf(grid, word));
+            grid.Add(word, true);
+            Assert.NotNull(RowOf(grid, word));
             grid.FindForm().Close();
         }
     }

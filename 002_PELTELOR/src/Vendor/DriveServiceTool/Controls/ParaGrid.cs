@@ -943,6 +943,8 @@ namespace Vendor.DriveServiceTool.Controls
                     if ((iRow.UserData != null) && (iRow.UserData is IDmObject))
                         if (obj.IdRootPath == (iRow.UserData as IDmObject).IdRootPath)
                         {
+                            if (content != null)
+                                content.Remove(iRow.UserData);
                             c1FlexGrid1.RemoveItem(iRow.Index);
                             break;
                         }
@@ -983,7 +985,11 @@ namespace Vendor.DriveServiceTool.Controls
                             break;
                         }
                     if (appRow != null)
+                    {
+                        if (content != null)
+                            content.Remove(appRow.UserData);
                         c1FlexGrid1.Rows.Remove(appRow);
+                    }
 
                 } while ( appRow != null );
             }
