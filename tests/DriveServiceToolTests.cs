@@ -473,6 +473,7 @@ namespace Tests
 
             grid.SearchVisible = false;
             Assert.True(shown("1/1/1/2/200/1"));
+            Assert.True(shown("1/1/1/1"));
             grid.FindForm().Close();
         }
 

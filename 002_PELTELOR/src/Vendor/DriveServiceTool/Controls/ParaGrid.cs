@@ -1376,7 +1376,7 @@ namespace Vendor.DriveServiceTool.Controls
             this.BeginInit();
             try
             {
-                // An empty text shows every parameter and sub-parameter row again.
+                // An empty text shows every group, parameter and sub-parameter row again.
                 if (SearchText == "")
                 {
                     foreach (Row actRow in c1FlexGrid1.Rows)
@@ -1384,7 +1384,8 @@ namespace Vendor.DriveServiceTool.Controls
                         if (actRow.UserData == null)
                             continue;
                         if ((actRow.UserData is ISubPara) ||
-                            (actRow.UserData is IPara))
+                            (actRow.UserData is IPara) ||
+                            (actRow.UserData is IParaGroup))
                             actRow.Visible = true;
 
                     }
