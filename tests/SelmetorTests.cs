@@ -140,6 +140,9 @@ namespace Tests
                 Assert.False(one.Visible);
                 ((System.Collections.IList)tabs.GTabPages).Remove(two);
                 Assert.Equal(1, tabs.GTabPages.Count);
+                // The selected last page went; choosing another page still works.
+                tabs.SelectedIndex = 0;
+                Assert.True(one.Visible);
             }
         }
 

@@ -559,11 +559,12 @@ namespace selmetor.controls
 				try
 				{
 					// Out-of-range or unchanged values are ignored, with no exception thrown. The
-					// old page is hidden before the new one is shown, then the event fires.
+					// old page is hidden, when its index still names a page, before the new one is
+					// shown, then the event fires.
 					if(_SelectedIndex!=value && (value>-1 && value<GTabPages .Count ))
 					{
 						//隐藏以前的控件
-						_GTabPages[_SelectedIndex].GetType ().GetMethod("Hide").Invoke(GTabPages[_SelectedIndex],null);
+						if(_SelectedIndex<GTabPages .Count ) _GTabPages[_SelectedIndex].GetType ().GetMethod("Hide").Invoke(GTabPages[_SelectedIndex],null);
 						//显示当前控件
 						_GTabPages[value].GetType().GetMethod ("Show").Invoke(GTabPages[value],null);
 						_SelectedIndex=value;
