@@ -84,7 +84,7 @@ namespace Tests
         {
             string html = Get(url);
             var fields = Fields(html);
-            foreach (var value in values) fields[value.Key.Contains("$") || value.Key == "id" ? value.Key : Name(fields, html, value.Key)] = value.Value;
+            foreach (var value in values) fields[value.Key.Contains("$") || value.Key == "id" || value.Key == "PictureTitle" ? value.Key : Name(fields, html, value.Key)] = value.Value;
             foreach (string box in unchecks) fields.Remove(Name(fields, html, box));
             fields[Name(fields, html, button)] = "x";
             string action = Attr(Regex.Match(html, "<form[^>]*>").Value, "action");
@@ -399,6 +399,10 @@ namespace Tests
             Assert.Contains("value=\"第二页\"", Get(url));
             Post(url, "Save0", new Dictionary<string, string> { { "Title", "第二页(改)" }, { "Detail", "<p>改过的第二页</p>" } });
             Assert.Contains("改过的第二页", Get("/Detail.aspx?parentid=0.1.2.13.15&InfoID=103&Page=2"));
+            // A page's picture stays when an edit's title count differs from its picture count.
+            Post(url, "Save0", new Dictionary<string, string> { { "TxField", ",1,,u,t" }, { "PictureTitle", "图一" } });
+            Assert.Contains("图片数与标题数不符", Post(url, "Save0", new Dictionary<string, string> { { "PictureTitle", "甲,乙" } }));
+            Assert.Contains("green.svg,图一\"", Get(url));
 
             string deleted = Post("/manage/Admin_InfoDetail_List.aspx?InfoID=103&ParentId=1", "Delete", new Dictionary<string, string> { { "id", id } });
             Assert.Equal(1, Count(deleted, "name=\"id\""));

@@ -155,8 +155,6 @@ namespace Velsarel.Controls.Admin
 				InfoPictureModel.InfoId = DetailModel.DeatilID;
 				InfoPictureModel.InfoType = (int)InfoPictureModel.InfoTypeList.DetailPicture;
 
-				InfoPictureBill.Table_InfoPictureDelete(InfoPictureModel);
-
 				if(TxField.Text!="")
 				{
 					string[] pictureEntries;
@@ -168,6 +166,7 @@ namespace Velsarel.Controls.Admin
 						Globals.AlertMessage("图片信息有问题，图片数与标题数不符,内容保存成功，图片未保存成功,信息数："+pictureEntries.Length+"；标题数："+pictureTitles.Length+"！",true,true);
 						return;
 					}
+					InfoPictureBill.Table_InfoPictureDelete(InfoPictureModel);
 					for(int i=0;i<pictureEntries.Length;i++)
 					{
 						string infoPictureIdText;
@@ -192,6 +191,10 @@ namespace Velsarel.Controls.Admin
 						int ID=(infoPictureIdText==string.Empty?0:Convert.ToInt32(infoPictureIdText));
 						InfoPictureBill.Table_InfoPictureAdd(InfoPictureModel,ref ID);
 					}
+				}
+				else
+				{
+					InfoPictureBill.Table_InfoPictureDelete(InfoPictureModel);
 				}
 			
 			
