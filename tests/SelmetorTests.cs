@@ -124,7 +124,7 @@ namespace Tests
         [Fact]
         public void DTabControl_PagesSwitchInsideTheStripPaddingAndRemove()
         {
-            var tabs = new DTabControl { Location = new Point(5, 5), Size = new Size(200, 120), ItemBackGround = new GImage() };
+            var tabs = new DTabControl { Location = new Point(5, 5), Size = new Size(200, 120) };
             tabs.Alignment = GAlignment.Top;
             tabs.ItemSize = new Size(60, 24);
             var one = new GTabPage { Text = "one", Dock = DockStyle.Fill };
@@ -133,6 +133,7 @@ namespace Tests
             tabs.GTabPages.Add(two);
             using (Host(tabs))
             {
+                Assert.False(tabs.IsDisposed); // its first paint, with no item background set, did not throw
                 Assert.Equal(new Rectangle(5, 5, 200, 120), tabs.Bounds);
                 Assert.Equal(24, one.Top);
                 tabs.SelectedIndex = 1;

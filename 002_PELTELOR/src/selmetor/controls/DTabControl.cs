@@ -299,6 +299,7 @@ namespace selmetor.controls
 		public DTabControl()
 		{
 			_GTabPages=new GTabPageCollection(this);
+			_ItemBackGround=new selmetor.common.GImage();
 		}
 		protected override void OnSizeChanged(EventArgs e)
 		{
@@ -505,8 +506,6 @@ namespace selmetor.controls
 					}
 				}
 				img =page.GImage.GetImageByState (state);
-				// _ItemBackGround is dereferenced without a check, so it must be set before the
-				// first paint.
 				img1=_ItemBackGround.GetImageByState (state);
 				if(img1!=null)
 				{
