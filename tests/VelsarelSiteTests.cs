@@ -72,11 +72,12 @@ namespace Tests
             return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
         }
 
-        /// <summary>The field whose name ends with $id (a control of a skin).</summary>
+        /// <summary>The field whose name ends with $id (a control of a skin), else id itself (a field a page script adds).</summary>
         static string Name(Dictionary<string, string> fields, string html, string id)
         {
             string name = fields.Keys.FirstOrDefault(k => k == id || k.EndsWith("$" + id));
-            return name ?? Regex.Match(html, "name=\"((?:[^\"]*\\$)?" + id + ")\"").Groups[1].Value;
+            Match found = Regex.Match(html, "name=\"((?:[^\"]*\\$)?" + id + ")\"");
+            return name ?? (found.Success ? found.Groups[1].Value : id);
         }
 
         /// <summary>Fetches url, sets the named controls, unticks the named check boxes, clicks button; returns the answer.</summary>
@@ -84,7 +85,7 @@ namespace Tests
         {
             string html = Get(url);
             var fields = Fields(html);
-            foreach (var value in values) fields[value.Key.Contains("$") || value.Key == "id" || value.Key == "PictureTitle" ? value.Key : Name(fields, html, value.Key)] = value.Value;
+            foreach (var value in values) fields[value.Key.Contains("$") || value.Key == "id" ? value.Key : Name(fields, html, value.Key)] = value.Value;
             foreach (string box in unchecks) fields.Remove(Name(fields, html, box));
             fields[Name(fields, html, button)] = "x";
             string action = Attr(Regex.Match(html, "<form[^>]*>").Value, "action");
