@@ -76,8 +76,9 @@ namespace Tests
         static string Name(Dictionary<string, string> fields, string html, string id)
         {
             string name = fields.Keys.FirstOrDefault(k => k == id || k.EndsWith("$" + id));
+            if (name != null) return name;
             Match found = Regex.Match(html, "name=\"((?:[^\"]*\\$)?" + id + ")\"");
-            return name ?? (found.Success ? found.Groups[1].Value : id);
+            return found.Success ? found.Groups[1].Value : id;
         }
 
         /// <summary>Fetches url, sets the named controls, unticks the named check boxes, clicks button; returns the answer.</summary>
